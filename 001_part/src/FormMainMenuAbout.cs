@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class FormMainMenuAbout : MonoBehaviour 
+{
+	// Use this for initialization
+    void Start() 
+    {
+        Gui.Forms[25] = this.transform;
+        Gui.SetVisible(Gui.Forms[25], false);
+	}
+	
+	// Update is called once per frame
+	void Update() 
+    {
+	}
+
+    void GuiBttnDwn() 
+    {
+        Gui.FocusControl.GetComponent<BttnUV>().ToggleBttnOn(ref Gui.FocusControl, true);
+        Sound.PlaySound(Sound.eSoundID.eAccept);
+    }
+
+    void GuiBttnExit() 
+    {
+        Gui.FocusControl.GetComponent<BttnUV>().ToggleBttnOn(ref Gui.FocusControl, false);
+    }
+}

@@ -1,0 +1,98 @@
+using UnityEngine;
+
+/// <summary>
+/// Merges every enabled child mesh under a parent into one mesh on the parent, then hides the
+/// source renderers.
+/// </summary>
+public class MeshCombineWorking  {
+
+
+
+
+    public void combineMeshes(GameObject parent) {
+
+        //see if we have a mesh filter already attached to parent game object (no no)
+        MeshFilter thisFilter = null;
+
+        // The parent needs its own filter and renderer to display the result, so they are added
+        // when absent.
+        thisFilter = parent.GetComponent<MeshFilter>();
+
+        if (thisFilter == null) {
+
+            thisFilter = parent.AddComponent<MeshFilter>();
+
+        }//end if we didn't have a mesh filter
+
+        //next see if we have a grand daddy mesh renderer
+        MeshRenderer thisRend = null;
+
+        thisRend = parent.GetComponent<MeshRenderer>();
+
+        if (thisRend == null) {
+
+            thisRend = parent.AddComponent<MeshRenderer>();
+
+        }
+
+
+        //now fetch all chidlren 
+        MeshFilter[] filters = parent.GetComponentsInChildren<MeshFilter>();
+
+        // Sized for every filter found, but skipped filters leave default entries at the end of
+        // the array.
+        CombineInstance[] combine = new CombineInstance[filters.Length];
+
+        int i = 0;
+        int rememberSubmesh = -1;
+
+        //loop thru all of children and build up combine instance
+        for (int j = 0; j < filters.Length; j++) {
+
+            // Filters with no mesh or a disabled renderer are left out of the merge.
+            if (filters[j].sharedMesh == null) {
+                continue;
+            }
+
+            if (!filters[j].renderer.enabled) {
+                continue;
+            }//end if render is not enabled
+
+            // This is recorded before the parent check, so the parent's own filter can become the
+            // material source.
+            if (rememberSubmesh == -1) {
+                rememberSubmesh = j;
+            }//end if we haven't stored this yet
+
+            //don't let the mesh filter of the parent mess us up
+            if (filters[j].Equals(thisFilter)) {
+                continue;
+            }//end if the current mesh filter is the same as the parent
+
+            //transfer mesh and move to parent's space
+            combine[i].mesh = filters[j].sharedMesh;
+            // localToWorldMatrix places each piece in world space, so the parent's own transform
+            // is not applied here.
+            combine[i++].transform = filters[j].transform.localToWorldMatrix;
+
+            //turn of rendering of this renderer
+            filters[j].renderer.enabled = false;
+
+        }//end for each filter
+
+
+        //assign the mesh now
+        thisFilter.mesh.CombineMeshes(combine);
+
+        //most Qubicle models have several materials - hence several submeshes - for our final result, we can 
+       // obliterate it all down to one submesh
+        Debug.Log(rememberSubmesh);
+        // All sources share one material, taken from the first usable filter. If no filter
+        // qualified, rememberSubmesh is still -1 and this index fails.
+        thisRend.material = filters[rememberSubmesh].renderer.material;
+
+    }//end combine meshes 
+   
+
+
+}//END CLASS

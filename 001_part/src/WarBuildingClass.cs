@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class WarBuildingClass : BuildingClass
+{
+	public eEntity[] eProductionListCo;
+	public eEntity[] eProductionListUn;
+	
+}
