@@ -144,7 +144,7 @@ public class ConquestDictionary : ScriptableObject {
     /// Maps a unit-type key to the enemy unit for the player's faction; only "vehicle" and "air"
     /// differ for mercenaries.
     /// </summary>
-    public static eEntity GetEnemyUnitType(string key, bool merc) {
+    public static eEntity GetEnemyUnitType(string key, bool merc = false) {
 
         switch (key){
             case "normal":

@@ -4,6 +4,8 @@ public enum eEntity
 {
     // GUI Types
     None = 0,
+    Unassigned = None,
+    Unknown = None,
     Gui_Icons,
     Gui_NPC,
     Gui_Quest,
@@ -34,6 +36,7 @@ public enum eEntity
     /// without colliding with Amb_Tree1.
     /// </summary>
     Amb_Tree1 = 25,
+    Amb_LongLog = Amb_Tree1,
     Amb_Tree2,
     Amb_Tree3,
     Amb_Tree4,
@@ -48,6 +51,7 @@ public enum eEntity
     Bld_DwellingIII,
     Bld_DwellingIV,
     Bld_DwellingV,
+    Bld_DwellingX = Bld_DwellingV,
 
     /// <summary>
     /// Each building type has five tiers with consecutive values: Dwelling 50 to 54, Mill 55 to 59,
@@ -70,8 +74,11 @@ public enum eEntity
     Bld_InstituteIII,
     Bld_InstituteIV,
     Bld_InstituteV,
+    Bld_InstituteX = Bld_InstituteV,
 
     Bld_Archives,
+    Bld_Archives1 = Bld_Archives,
+    Bld_Archives5 = Bld_Archives + 4,
 
     /// <summary>
     /// Archives is 70, so the capitol is pinned to 75 and 71 to 74 stay unused.
@@ -154,6 +161,9 @@ public enum eEntity
     /// Alias of Tech_Infantry_Damage (305); the values that follow are 306 onward.
     /// </summary>
     Tech_Global_Start = Tech_Infantry_Damage,
+    Tech_Royal_Roads = Tech_Infantry_Damage,
+    Res_FireR = Tech_Infantry_Damage,
+    Wrks_DF_Attack = Tech_Infantry_Damage,
     Tech_Infantry_HP,
     Tech_Infantry_Defense,
 
@@ -167,8 +177,11 @@ public enum eEntity
 
     Tech_WarKnowledge,
     Tech_Cartography,
+    Wrks_AA_Haste = Tech_Cartography,
 
     Tech_Boost_Heal,
+    Res_StrikeR = Tech_Boost_Heal,
+    Boost_Heal = Tech_Boost_Heal,
     Tech_Boost_Repair,
     Tech_Boost_Reinforce,
     Tech_Boost_Courage,
@@ -176,6 +189,8 @@ public enum eEntity
     Tech_Boost_Haste,
     Tech_Boost_Eagle_Eye,
     Tech_Boost_Critical,
+    Res_DiscM = Tech_Boost_Critical,
+    Boost_Skyfire = Tech_Boost_Critical,
 
     /// <summary>
     /// Equals 324, one past Tech_Boost_Critical = 323.
@@ -194,6 +209,7 @@ public enum eGameState
 public enum eOperation
 {
     Clear = 0,
+    Destroy = Clear,
     Build,
     Move,
     Interact,
@@ -206,6 +222,7 @@ public enum eOperation
 public enum eSoundType
 {
     Machine = 0,
+    Metal = Machine,
     Flesh,
     Bullet,
     Explosion,

@@ -5,7 +5,7 @@ public class DeviceTokenHolder : MonoBehaviour
 {
 	private string sThisToken;
 	private bool bSendToken;
-	private string sPushTokenURL = "http://push.example/PutToken.php?";
+	public static string sPushTokenURL = "http://push.example/PutToken.php?";
 	private string sTokenStartTag = "DeviceToken=";
 	private string sDeviceIDStart = "&DeviceID=";
 	private string sPlatformStart = "&Platform=";

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 public class Economy : MonoBehaviour {
+	public enum ePrice { Aether, Gold }; //the currency of a priced popup icon, kept in TaskNode.nProgress
 
 	static string resPath = "Prefabs/Collectable";
 	

@@ -11,6 +11,7 @@ using System.Net.Security;
 /// </summary>
 public class Facebook {
 	private static Facebook _Api;
+	public static string sGraphURL = "https://graph.facebook.com/";
 	
 	public readonly FacebookUser user;
 	private readonly string accessToken;
@@ -64,7 +65,7 @@ public class Facebook {
 		options["access_token"] = accessToken;
 		
 		var qs = QueryString(options);
-		var url = new System.Uri("https://graph.facebook.com/" + path + "?" + qs);
+		var url = new System.Uri(sGraphURL + path + "?" + qs);
 		
 		var request = (HttpWebRequest)WebRequest.Create(url);
 		request.Method = method;

@@ -2027,7 +2027,7 @@ public class FormBattle : MonoBehaviour
 			int nWhenValue = battleTask.nWhenValue;
 			
 			// Unlock CSA Pirates
-			if (nWhenValue == (int)Unlocks.eConquestBattle.CSAPirates)
+			if (nWhenValue == (int)AILevelLoader.eConquestLevelNames.eConquest_8_CsaPirates)
 			{
 				// Add CSA Pirates to rental list
 				if (Game.mUnitsAvailable4Hire.Contains(eEntity.Unit_CSAPirates) == false)
@@ -2037,7 +2037,7 @@ public class FormBattle : MonoBehaviour
 				
 				Game.theGLAchievements.GetSingleTimeAchievement(GL_Achievements.eAchSingleTime.RaidersArk).CheckStatus();
 			}
-			else if (nWhenValue == (int)Unlocks.eConquestBattle.BraggartsCove) // Unlock Phantoms
+			else if (nWhenValue == (int)AILevelLoader.eConquestLevelNames.eConquest_26_ghost_ship) // Unlock Phantoms
 			{
 				// Add Phantoms to rental list
 				if (Game.mUnitsAvailable4Hire.Contains(eEntity.Unit_Phantoms) == false)

@@ -155,7 +155,7 @@ public class FormMainMenu : MonoBehaviour
         if (Game.theOFPlugin != null) {
             Game.theOFPlugin.OpenDashboard();
         } else {
-            Game.theOFPlugin = new OpenFeintPlugin("Gaslight", "YOUR_OPENFEINT_PRODUCT_KEY", "YOUR_OPENFEINT_PRODUCT_SECRET", "YOUR_OPENFEINT_APP_ID", GameUtility.eOrientation.eLandscape);
+            Game.theOFPlugin = new OpenFeintPlugin("Gaslight", "YOUR_OPENFEINT_PRODUCT_KEY", "YOUR_OPENFEINT_PRODUCT_SECRET", "YOUR_OPENFEINT_APP_ID", (int)GameUtility.eOrientation.eLandscape);
         }
     }
 

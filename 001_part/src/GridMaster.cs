@@ -383,7 +383,7 @@ public static class GridMaster
                 Gui.SetVisible(Gui.Forms[17], false);
                 DestroyConfirmed("Yes");
             }
-            else if (((BuildingClass)theGrid[(int)lastClick.x, (int)lastClick.y].theTileData.theUnitClass).eDoingThisNow < eActions.Build_Upgrade_Level_I)
+            else if (((BuildingClass)theGrid[(int)lastClick.x, (int)lastClick.y].theTileData.theUnitClass).eDoingThisNow < eEntity.First_Tech)
             {
                 Gui.SetVisible(Gui.Forms[17], false);
                 Gui.ShowPromptYesNo("Are you sure?", "Yes", "No", new Gui.StringEvent(DestroyConfirmed));
@@ -788,7 +788,7 @@ public static class GridMaster
 
         BuildingClass bcl = (BuildingClass) theGrid[x, y].theTileData.theUnitClass;
 
-        if(bcl.eDoingThisNow >= eActions.Build_Upgrade_Level_I)
+        if(bcl.eDoingThisNow >= eEntity.First_Tech)
         {
             Gui.SetVisible(Gui.Forms[17], false);
             TaskNode[] t = new TaskNode[1];

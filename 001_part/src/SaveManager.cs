@@ -27,7 +27,7 @@ public class SaveManager : MonoBehaviour
 		{
 			for ( int y = 0; y < GridMaster.height; y++ )
 			{
-				if ( GridMaster.theGrid[x,y].theTileData.eSpaceType != TileData.eTileType.Empty )
+				if ( GridMaster.theGrid[x,y].theTileData.eSpaceType != eSpaceType.Free )
 					GridMaster.Destroy( new Vector2( x, y ), true );
 			}
 		}
@@ -78,7 +78,7 @@ public class SaveManager : MonoBehaviour
 		return CITY_NAMES[ Random.Range( 0, CITY_NAMES.Length ) ];
 	}
 
-	public static void Save( eSaveType inSaveType, WWWEvent inEvent )
+	public static void Save( eSaveType inSaveType, WWWEvent inEvent = null )
 	{
 		nSecondsSinceSave = 0;
 
@@ -138,7 +138,7 @@ public class SaveManager : MonoBehaviour
 		{
 			for ( int y = 0; y < GridMaster.height; y++ )
 			{
-				if ( GridMaster.theGrid[x,y].theTileData.eSpaceType != TileData.eTileType.Empty )
+				if ( GridMaster.theGrid[x,y].theTileData.eSpaceType != eSpaceType.Free )
 				{
 					SaveManager.SaveString( ref theSaveString, "entity", Entity.GetKeyByValue( GridMaster.theGrid[x,y].theTileData.theUnitClass.theEntity ) );
 					SaveManager.SaveInt( ref theSaveString, "x", x );

@@ -157,7 +157,7 @@ public class TaskManager : MonoBehaviour
                     //capture special achievement case
                     if (Game.mQuests[i].sTaskName == "Explore")
                     {
-                        GL_Achievements.SingleTimeAchievement StreetFightAch = Game.theGLAchievements.GetSingleTimeAchievement(GL_Achievements.eAchSingleTime.BootCamp);
+                        SingleTimeAchievement StreetFightAch = Game.theGLAchievements.GetSingleTimeAchievement(GL_Achievements.eAchSingleTime.BootCamp);
                         StreetFightAch.CheckStatus();
                     }
 
@@ -166,7 +166,7 @@ public class TaskManager : MonoBehaviour
                         Game.mIcons.Remove(Game.mQuests[i]);
 
                     //Achievement
-                    GL_Achievements.CountAchievement StayTunedAch = Game.theGLAchievements.GetCountAchievement(GL_Achievements.eAchCount.StayWhileListen);
+                    CountAchievement StayTunedAch = Game.theGLAchievements.GetCountAchievement(GL_Achievements.eAchCount.StayWhileListen);
                     StayTunedAch.CheckStatus();
 
                     //remove

@@ -5,6 +5,7 @@ public class Unlocks : MonoBehaviour
 	public enum eConquestState
 	{
 		Locked = 0,
+		None = Locked,
 		Unlocked = 1,
 		Completed = 2
 	}

@@ -13,4 +13,5 @@ public enum eCombatBooster
 	/// Max equals the number of boosters, 8, so new boosters go above it.
 	/// </summary>
 	Max,
+	MAX_VALUES = Max,
 }

@@ -1,0 +1,63 @@
+// stand-in of UnityEngine.Input, Touch, TouchPhase, KeyCode and iPhoneKeyboard
+namespace UnityEngine
+{
+	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+
+	public enum KeyCode
+	{
+		None = 0, Escape = 27, Space = 32, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51,
+		C = 99, D = 100, E = 101, F = 102, RightArrow = 275, LeftArrow = 276
+	}
+
+	public struct Touch
+	{
+		public int fingerId { get; internal set; }
+		public Vector2 position { get; internal set; }
+		public Vector2 deltaPosition { get; internal set; }
+		public float deltaTime { get; internal set; }
+		public int tapCount { get; internal set; }
+		public TouchPhase phase { get; internal set; }
+	}
+
+	//the host queues one-finger touches (UnityHost.Touch); each frame shows the oldest one
+	public sealed class Input
+	{
+		public static int touchCount { get { return UnityHost.theTouches.Count > 0 ? 1 : 0; } }
+
+		public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new Touch[] { GetTouch(0) }; } }
+
+		public static Touch GetTouch(int index)
+		{
+			if (index >= touchCount) throw new System.IndexOutOfRangeException("Index out of bounds.");
+			Touch t = UnityHost.theTouches.Peek();
+			if (t.phase == TouchPhase.Moved || t.phase == TouchPhase.Stationary)
+				t.deltaPosition = t.position - UnityHost.vLastTouch;
+			t.deltaTime = Time.deltaTime;
+			return t;
+		}
+
+		//a touch also moves the mouse, as on the device
+		public static Vector3 mousePosition { get { return touchCount > 0 ? (Vector3)UnityHost.theTouches.Peek().position : UnityHost.MousePosition; } }
+
+		public static bool GetKeyDown(KeyCode key) { return UnityHost.mKeysDown.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return UnityHost.mKeysUp.Contains(key); }
+	}
+
+	public enum iPhoneKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7 }
+
+	//the text typed is UnityHost.KeyboardText
+	public sealed class iPhoneKeyboard
+	{
+		public bool active { get; set; }
+		public bool done { get { return !active; } }
+		public string text { get { return UnityHost.KeyboardText; } set { UnityHost.KeyboardText = value; } }
+
+		public static iPhoneKeyboard Open(string text, iPhoneKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure)
+		{
+			if (UnityHost.KeyboardText == null) UnityHost.KeyboardText = text;
+			iPhoneKeyboard k = new iPhoneKeyboard();
+			k.active = true;
+			return k;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+// stand-in of UnityEngine.LayerMask: an int of layer bits
+namespace UnityEngine
+{
+	public struct LayerMask
+	{
+		int m_Mask;
+
+		public int value { get { return m_Mask; } set { m_Mask = value; } }
+
+		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
+	}
+}
