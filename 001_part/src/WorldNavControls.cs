@@ -71,6 +71,7 @@ public class WorldNavControls : MonoBehaviour
 	void Start ()
 	{
 		theCamHandle = theCam.parent;
+		GridMaster.SetUpGridMaster(60, gameObject, theCam);
 		InitWorldNavData ();
 		// With the limits 30 and 75 this comes to 54.75, which is 55% of the way from the zoom-in
 		// limit to the zoom-out limit.

@@ -1,4 +1,5 @@
 // stand-in of UnityEngine.Physics, Collider, BoxCollider and Rigidbody
+using System.Collections.Generic;
 using System;
 
 namespace UnityEngine
@@ -99,5 +100,30 @@ namespace UnityEngine
 		public Vector3 velocity { get; set; }
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
+
+		//one physics step: gravity, then the move, stopped by the first other collider in the way
+		internal static void Simulate(float dt)
+		{
+			foreach (GameObject go in new List<GameObject>(UnityHost.AllGameObjects()))
+			{
+				Rigidbody rb = go.activeInHierarchy ? go.GetComponent<Rigidbody>() : null;
+				if (rb == null || rb.isKinematic) continue;
+				if (rb.useGravity) rb.velocity += new Vector3(0f, -9.81f * dt, 0f);
+				Vector3 vStep = rb.velocity * dt;
+				if (vStep == Vector3.zero) continue;
+				Collider own = go.GetComponent<Collider>();
+				bool bOwn = own != null && own.enabled;
+				if (bOwn) own.enabled = false;
+				RaycastHit hit = new RaycastHit();
+				bool bHit = rb.useGravity && Physics.Raycast(new Ray(go.transform.position, vStep), out hit, vStep.magnitude);
+				if (bOwn) own.enabled = true;
+				if (bHit)
+				{
+					go.transform.position = hit.point;
+					rb.velocity = Vector3.zero;
+				}
+				else go.transform.position += vStep;
+			}
+		}
 	}
 }

@@ -70,6 +70,11 @@ namespace UnityEngine
 			mGuiDrawing.Clear();
 		}
 
+		static partial void OnReset()
+		{
+			ResetDevice();
+		}
+
 		//clears the device state; called by UnityHost.Reset
 		internal static void ResetDevice()
 		{

@@ -106,6 +106,7 @@ namespace UnityEngine
 						if (e != null) mb.StartCoroutine(e);
 					}
 				Phase(0);
+				Rigidbody.Simulate(dt);
 				Phase(1);
 				RunInvokes();
 				Coroutine.RunAll();

@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Microsoft.AspNetCore.Builder;
+using UnityEngine;
+using Xunit;
+
+// the city ("GameScene") and the battle ("Battle") as the player builds them, against the server stand-in
+public class SceneCityTests : IDisposable
+{
+	string sDir = Path.Combine(Path.GetTempPath(), "scenecity-" + Guid.NewGuid().ToString("N"));
+	WebApplication theServer;
+
+	public SceneCityTests()
+	{
+		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
+		theFree.Start();
+		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
+		theFree.Stop();
+		theServer = Servers.Start(nPort, sDir);
+		UnityHost.Reset();
+		UnityHost.PlayerPrefsFile = Path.Combine(sDir, "prefs.txt");
+		Game.sServerURL = "http://127.0.0.1:" + nPort + "/";
+		Scenes.Register();
+
+		//a new game, as the faction form's Start sets it
+		TaskDictionary.ClearDictionary();
+		Game.Reset();
+		Unlocks.Reset();
+		TaskTest.Reset();
+		SaveManager.bRestoreFromBattle = false;
+		Game.bIsMemberOfCoalition = true;
+		Game.nServerGameID = 0;
+		PlayerPrefs.SetString("CityName", SaveManager.GetRandCityName());
+	}
+
+	public void Dispose()
+	{
+		UnityHost.Reset();
+		theServer.StopAsync().GetAwaiter().GetResult();
+		Directory.Delete(sDir, true);
+	}
+
+	static string Text(string inPath)
+	{
+		bool bActive;
+		return Commands.Find(inPath, out bActive).GetComponent<TextMesh>().text;
+	}
+
+	[Fact]
+	public void CityStartsWithItsHudAndTutorial()
+	{
+		Application.LoadLevel("GameScene");
+		UnityHost.Run(3f);
+
+		Assert.Empty(UnityHost.Exceptions);
+		Assert.Equal(Economy.nEnergy.ToString(), Text("FormHud/TextEnergy"));
+		Assert.Equal(Economy.nGold.ToString(), Text("FormHud/TextGold"));
+		Assert.Equal(Economy.nAether.ToString(), Text("FormHud/TextAether"));
+		Assert.Equal(Economy.nPopulation.ToString(), Text("FormHud/TextPopulation"));
+		Assert.Equal(Game.mLevelingData.nLevel.ToString(), Text("FormHud/TextXP"));
+		Assert.True(Game.mLevelingData.nLevel >= 1);
+		Assert.StartsWith("tapped", Commands.Do("tap FormHud/XP"));
+		Assert.Equal(Game.mLevelingData.nFloor + " / " + Game.mLevelingData.nCeiling, Text("FormHud/XPDropdown/XPDropdownText"));
+		//the grid is set up with its four open blocks, and the faction's first tutorial task shows
+		Assert.NotNull(GridMaster.theGrid);
+		Assert.True(GridMaster.bUnLocked[3, 3]);
+		Assert.True(Gui.GetVisible(Gui.Forms[(int)Gui.eForms.NPC]));
+		Assert.Contains("Welcome, Governor!", Text("FormNPC/Label"));
+	}
+
+	[Fact]
+	public void SkirmishFromTheArmyFormStartsABattle()
+	{
+		for (int i = 0; i < 8; i++)
+		{
+			Game.mPaidArmy.Add(eEntity.Unit_RebelSquad);
+		}
+		Application.LoadLevel("GameScene");
+		UnityHost.Run(2f);
+		Assert.StartsWith("tapped", Commands.Do("tap FormNPC/bnContinue"));
+		UnityHost.Run(1.5f);
+		Assert.StartsWith("tapped", Commands.Do("tap FormCityName/bnApply"));
+		UnityHost.Run(1.5f);
+
+		//the army form's skirmish opens the battle picker against a random enemy
+		Assert.StartsWith("tapped", Commands.Do("tap FormHud/bnArmy"));
+		Assert.StartsWith("tapped", Commands.Do("tap FormArmy/BnBattle"));
+		Assert.True(Gui.GetVisible(Gui.Forms[(int)Gui.eForms.BattlePicker]));
+		for (int i = 0; i < 8; i++)
+		{
+			Commands.Do("tap FormBattlePicker/PlayerIcon0/bnPlus");
+		}
+		Assert.Equal(UIButton.eState.Normal, Gui.Forms[(int)Gui.eForms.BattlePicker].FindChild("BnBattle").GetComponent<UIButton>().state);
+		Assert.Contains("now in Loader", Commands.Do("tap FormBattlePicker/BnBattle"));
+		UnityHost.Run(3f);
+
+		Assert.Equal("Battle", Application.loadedLevelName);
+		Assert.NotEmpty(FormBattle.mPlayerUnits);
+		Assert.NotEmpty(FormBattle.mEnemyUnits);
+		Assert.Equal(FormBattle.mPlayerUnits.Count, FormBattle.mEnemyUnits.Count);
+		Assert.Empty(UnityHost.Exceptions);
+	}
+}
