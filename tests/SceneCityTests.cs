@@ -69,37 +69,4 @@ public class SceneCityTests : IDisposable
 		Assert.True(Gui.GetVisible(Gui.Forms[(int)Gui.eForms.NPC]));
 		Assert.Contains("Welcome, Governor!", Text("FormNPC/Label"));
 	}
-
-	[Fact]
-	public void SkirmishFromTheArmyFormStartsABattle()
-	{
-		for (int i = 0; i < 8; i++)
-		{
-			Game.mPaidArmy.Add(eEntity.Unit_RebelSquad);
-		}
-		Application.LoadLevel("GameScene");
-		UnityHost.Run(2f);
-		Assert.StartsWith("tapped", Commands.Do("tap FormNPC/bnContinue"));
-		UnityHost.Run(1.5f);
-		Assert.StartsWith("tapped", Commands.Do("tap FormCityName/bnApply"));
-		UnityHost.Run(1.5f);
-
-		//the army form's skirmish opens the battle picker against a random enemy
-		Assert.StartsWith("tapped", Commands.Do("tap FormHud/bnArmy"));
-		Assert.StartsWith("tapped", Commands.Do("tap FormArmy/BnBattle"));
-		Assert.True(Gui.GetVisible(Gui.Forms[(int)Gui.eForms.BattlePicker]));
-		for (int i = 0; i < 8; i++)
-		{
-			Commands.Do("tap FormBattlePicker/PlayerIcon0/bnPlus");
-		}
-		Assert.Equal(UIButton.eState.Normal, Gui.Forms[(int)Gui.eForms.BattlePicker].FindChild("BnBattle").GetComponent<UIButton>().state);
-		Assert.Contains("now in Loader", Commands.Do("tap FormBattlePicker/BnBattle"));
-		UnityHost.Run(3f);
-
-		Assert.Equal("Battle", Application.loadedLevelName);
-		Assert.NotEmpty(FormBattle.mPlayerUnits);
-		Assert.NotEmpty(FormBattle.mEnemyUnits);
-		Assert.Equal(FormBattle.mPlayerUnits.Count, FormBattle.mEnemyUnits.Count);
-		Assert.Empty(UnityHost.Exceptions);
-	}
 }

@@ -509,7 +509,7 @@ public static class CivBuildingActions {
 				return retString;
 			}
 		}
-		// Exactly 60 seconds is not above 60, so it shows "60 seconds". 3660 shows "1h 1 minutes".
+		// Exactly 60 seconds is not above 60, so it shows "60 seconds". 3660 shows "1h 60 seconds".
 		if (seconds > 60)
 		{
 			temp = seconds / 60;
@@ -521,11 +521,11 @@ public static class CivBuildingActions {
 			}
 			else
 			{
-				retString = temp + " minutes";
+				retString += temp + " minutes";
 				return retString;
 			}
 		}
-		retString = seconds + " seconds";
+		retString += seconds + " seconds";
 		return retString;
 	}
 	

@@ -989,7 +989,7 @@ public class Economy : MonoBehaviour {
 			if(justTheCostMaam == false){
 				if(aCurrentlyResearchingTechs.Contains(theEnt)){
 					// -1 means the tech is already queued. When a charge is intended, adding it to
-					// the queue here reserves it even before payment.
+					// the queue here reserves it before payment; CheckTechCosts frees it if unpaid.
 					return -1;
 				}
 				aCurrentlyResearchingTechs.Add(theEnt);
@@ -1043,6 +1043,7 @@ public class Economy : MonoBehaviour {
 			return true;
 		}
 		else if (mCost > nAether) {
+			aCurrentlyResearchingTechs.Remove(theEnt);	//not paid, so not queued
 			TaskNode[] theNodes = new TaskNode[2];
 			theNodes[0] = new TaskNode();
 			theNodes[0].sString = "Okay";

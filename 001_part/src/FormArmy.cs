@@ -230,6 +230,13 @@ public class FormArmy : MonoBehaviour
         Gui.SetVisible(Gui.Forms[9], true);
     }
 
+    void GuiExplore()
+    {
+        Gui.SetVisible(transform, false);
+        TaskManager.CompleteGuiTask(eEntity.Gui_Army);
+        Gui.SetVisible(Gui.Forms[12], true);
+    }
+
     void GuiConquest()
     {
         Gui.SetVisible(transform, false);

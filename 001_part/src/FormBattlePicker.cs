@@ -80,6 +80,7 @@ public class FormBattlePicker : MonoBehaviour
 		    	// Mercenaries are filled into mMercs by the mercenary form, so it must be cleared
 		    	// first or picks would be added twice.
 		    	FormMercenary.SelectInThePicker();
+				nMercCost = FormMercenary.nMercCost;	//the charge goes with the mercenaries picked up here
 			
 				// Initialize:
 			    nNumMercs = mMercs.Count;

@@ -73,7 +73,7 @@ public class FormMainMenu : MonoBehaviour
         if ( Game.mGameIDs.Count > 0 ) {
             int index = 0;
             int oldest = 99999999;
-            for ( int i = 1; i < Game.mGameIDs.Count; i++ ) {
+            for ( int i = 0; i < Game.mGameIDs.Count; i++ ) {
                 if ( Game.mGameIDs[i].nSecondsOld < oldest ) {
                     index = i;
                     oldest = Game.mGameIDs[i].nSecondsOld;
@@ -142,7 +142,7 @@ public class FormMainMenu : MonoBehaviour
 
     private void GuiTapjoy() 
     {
-        Gui.FocusControl.GetComponent<BttnUV>().ToggleBttnOn(ref Gui.FocusControl, false);
+        MainMenuManager.TransitionToTapjoy();
 
         if ( Game.theTapJoyInstance != null ) {
             Game.theTapJoyInstance.SetUserID(Game.nServerGameID.ToString());
@@ -213,7 +213,7 @@ public class FormMainMenu : MonoBehaviour
         if ( Game.theFBPlugin != null ) {
             Game.theFBPlugin.Login();
 
-            Game.theGLAchievements.GetSingleTimeAchievement( GL_Achievements.eAchSingleTime.ReadAllAboutIt);
+            Game.theGLAchievements.GetSingleTimeAchievement( GL_Achievements.eAchSingleTime.ReadAllAboutIt).CheckStatus();
             
 
         } else {

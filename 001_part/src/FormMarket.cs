@@ -440,7 +440,7 @@ public class FormMarket : MonoBehaviour
     void GetStoreData(string sPHPSort)
     {
         StartTimeout();
-        StartCoroutine(IEGetStoreData(sPHPSort));
+        StartCoroutine("IEGetStoreData", sPHPSort);
 
     }
 

@@ -50,6 +50,7 @@ public static class GridMaster
             theBotBuildMaterial.renderQueue = 2997;
         }
 
+        bUnLocked = new bool[6, 6];
         bUnLocked[3, 3] = true;
         bUnLocked[2, 2] = true;
         bUnLocked[2, 3] = true;
@@ -825,8 +826,8 @@ public static class GridMaster
             bool[] bExistingUpgrades = b.bUpgradeResearched;
                
             Destroy(x, y, true);
-            Build(x, y, en);
-            // Writes back to the old instance held in bcl, not to the one Build returns.
+            bcl = (BuildingClass)Build(x, y, en) ?? bcl;
+            // The new building, once built, keeps the research of the old one.
             bcl.bUpgradeResearched = bExistingUpgrades;
         }
     }

@@ -80,6 +80,7 @@ public class SaveManager : MonoBehaviour
 
 	public static void Save( eSaveType inSaveType, WWWEvent inEvent = null )
 	{
+		Game.nLastSavePlayTime += nSecondsSinceSave;
 		nSecondsSinceSave = 0;
 
 		if ( Game.nServerGameID == -1 )
@@ -406,14 +407,17 @@ public class SaveManager : MonoBehaviour
 		}
 	}
 
+	static WWWEvent theRetryEvent;
+
 	public static void PromptSaveFailed( WWWEvent inEvent )
 	{
+		theRetryEvent = inEvent;
 		Gui.ShowPromptOK( "Unable to save to Brightforge servers.\nPlease check your internet\nconnection and try again.", "Retry", new Gui.StringEvent( SaveFailedRetry ) );
 	}
 	
 	public static void SaveFailedRetry( string inRetryText )
 	{
-		SaveManager.Save( eSaveType.SaveLocalAndServer, null );
+		SaveManager.Save( eSaveType.SaveLocalAndServer, theRetryEvent );
 	}
 
 	public static void SaveString( ref string inSaveString, string inName, string inValue )

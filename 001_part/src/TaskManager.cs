@@ -18,11 +18,10 @@ public class TaskManager : MonoBehaviour
         //my instance
         mInstance = this;
 
-        //don't load game if we're logging onto the server (save will be loaded)
-        if (LoadScripts && Game.nServerGameID <= 0)
+        //after a battle the log kept in memory goes on; a loaded save skips the tasks already met
+        if (LoadScripts && !SaveManager.bRestoreFromBattle)
         {
-            // Only tasks flagged onStart go into the log. When a server game is used, the loaded
-            // save supplies the log.
+            // Only tasks flagged onStart go into the log.
             Game.mTaskLog = LoadTasks();
         }
 
@@ -263,6 +262,8 @@ public class TaskManager : MonoBehaviour
             case eEntity.Gui_Army: theForm = Gui.Forms[2]; break;
 
             case eEntity.Gui_CityName: theForm = Gui.Forms[26]; break;
+            case eEntity.Gui_Market: theForm = Gui.Forms[3]; break;
+            case eEntity.Gui_Conquest: theForm = Gui.Forms[16]; break;
 
             // An unknown entity is removed here. Otherwise it would stay at the front and block
             // the rest of the queue.
@@ -473,6 +474,8 @@ public class TaskManager : MonoBehaviour
 
     public static void ProcessTaskComplete(TaskNode inTask)
     {
+        //QuestTracker replaces a completed random quest
+        inTask.completed = true;
         // Completion tasks go through ProcessTask, so they can queue more guis, rewards or quests,
         // each in its own chain.
         if (inTask.sComplete != null)
@@ -504,9 +507,9 @@ public class TaskManager : MonoBehaviour
             //Destruction of Units
             else if (Game.mRewards[i].eVerb == eVerb.Destroy)
             {
-                // Destroy removes one unit whatever nQuantity is, and nothing happens if no
-                // matching unit exists.
-                RemoveUnits(Game.mRewards[i].eEntity, ref Game.mPaidArmy, 1);
+                // Destroy removes nQuantity units (the explore results merge repeats into it), and
+                // nothing happens if no matching unit exists.
+                RemoveUnits(Game.mRewards[i].eEntity, ref Game.mPaidArmy, Game.mRewards[i].nQuantity);
             }
             //Enlisting Units
             else if (Game.mRewards[i].eVerb == eVerb.Enlist)

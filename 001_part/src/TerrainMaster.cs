@@ -17,7 +17,8 @@ public class TerrainMaster : MonoBehaviour
     public static Transform[,] TheChildz = new Transform[6, 6];
 
     /// <summary>
-    /// Starts at 6 * 6 = 36, one for each sector. Unlock decrements it and Lock never restores it.
+    /// Set to 6 * 6 = 36 by Init at each city start, one for each sector. Unlock decrements it and
+    /// Lock never restores it.
     /// </summary>
     public static int nUnlocksRemaining = 36;
 
@@ -29,6 +30,7 @@ public class TerrainMaster : MonoBehaviour
     {
         int x = -1;
         int y = -1;
+        nUnlocksRemaining = 36;
         Transform[] gridGO = GameObject.Find("GridDimmer").GetComponentsInChildren<Transform>();
         // Starts at 1 because GetComponentsInChildren also returns the parent's own Transform at
         // index 0.

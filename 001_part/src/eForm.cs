@@ -14,5 +14,5 @@ public enum eForm
 	Highlight = 18,
 	IngameOptions = 22,
 	Map = 28,
-	DangerMessage = 31,
+	DangerMessage = 13, //the explore status form: the explore icon opens it
 }

@@ -10,7 +10,7 @@ public static class Commands
 	public static float fStep = 0.02f;	//seconds per frame
 	public static bool bQuit;
 
-	public const string Help = "commands: tap <path> | drag <path or x,y> <x,y> | key <KeyCode> | type <text> | wait <seconds> | show | gui <label> | pause | resume | offline | online | quit";
+	public const string Help = "commands: tap <path or form/label> | drag <path or x,y> <x,y> | drag pinch <path or x,y> <px> <px> | key <KeyCode> | type <text> | wait <seconds> | show | gui <label> | java <object> <method> [text] | pause | resume | offline | online | quit";
 
 	static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
@@ -58,6 +58,20 @@ public static class Commands
 				UnityHost.ClickGuiButton(sArg);
 				Frames(1);
 				return "clicked " + sArg;
+			case "java":
+				string[] sParts = sArg.Split(new char[] { ' ' }, 3);
+				if (sParts.Length < 2)
+				{
+					return "java <object> <method> [text]";
+				}
+				//the billing side answers unpaid: no typed reply may mark a purchase paid
+				if (sParts[1] == "CheckPurchaseListen")
+				{
+					return "java: billing answers unpaid";
+				}
+				UnityHost.UnitySendMessage(sParts[0], sParts[1], sParts.Length > 2 ? sParts[2] : string.Empty);
+				Frames(1);
+				return "java sent " + sParts[1] + " to " + sParts[0];
 			case "pause":
 				UnityHost.Pause(true);
 				return "paused";
@@ -115,6 +129,22 @@ public static class Commands
 			if (i < 0)
 			{
 				return go;
+			}
+		}
+		//else the last name is a label as the player reads it (the first line of a text): "FormContextual/Move" is the
+		//control labelled Move in that form, the text's own control or the one beside it (a popup icon's)
+		foreach (GameObject go in UnityHost.AllGameObjects())
+		{
+			TextMesh theText = go.GetComponent<TextMesh>();
+			if (theText != null && theText.text != null && theText.text.Split('\n')[0] == sNames[sNames.Length - 1] && ActiveInHierarchy(go)
+				&& ("/" + Path(go.transform)).Contains("/" + sNames[0] + "/"))
+			{
+				UIButton theButton = go.GetComponent<UIButton>() ?? go.transform.parent.GetComponentInChildren<UIButton>();
+				if (theButton != null)
+				{
+					bActive = true;
+					return theButton.gameObject;
+				}
 			}
 		}
 		return null;
@@ -222,6 +252,10 @@ public static class Commands
 		string[] sArgs = inArg.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		Vector2 vFrom, vTo;
 		string sWhy;
+		if (sArgs.Length == 4 && sArgs[0] == "pinch")
+		{
+			return Pinch(sArgs);
+		}
 		if (sArgs.Length != 2)
 		{
 			return "drag <path or x,y> <x,y>";
@@ -241,6 +275,37 @@ public static class Commands
 		UnityHost.Touch(vTo, TouchPhase.Ended);
 		Frames(1);
 		return "dragged " + Pt(vFrom) + " to " + Pt(vTo);
+	}
+
+	//"pinch <point> <from> <to>": two fingers on a line through the point, their distance in pixels going from one
+	//value to the other (the second finger lands a frame after the first, as fingers do)
+	static string Pinch(string[] sArgs)
+	{
+		Vector2 v;
+		string sWhy;
+		float fFrom, fTo;
+		if (!Point(sArgs[1], out v, out sWhy) || !float.TryParse(sArgs[2], NumberStyles.Float, Inv, out fFrom) || !float.TryParse(sArgs[3], NumberStyles.Float, Inv, out fTo))
+		{
+			return "can't pinch: " + (sWhy ?? "drag pinch <path or x,y> <from px> <to px>");
+		}
+		const int nMoves = 10;
+		Vector2 vHalf = new Vector2(fFrom / 2f, 0f);
+		UnityHost.Touch(v - vHalf, TouchPhase.Began);
+		Frames(1);
+		UnityHost.Touch(v - vHalf, TouchPhase.Stationary);
+		UnityHost.Touch(v + vHalf, TouchPhase.Began, 1);
+		Frames(1);
+		for (int i = 1; i <= nMoves; i++)
+		{
+			vHalf = new Vector2(Mathf.Lerp(fFrom, fTo, (float)i / nMoves) / 2f, 0f);
+			UnityHost.Touch(v - vHalf, TouchPhase.Moved);
+			UnityHost.Touch(v + vHalf, TouchPhase.Moved, 1);
+			Frames(1);
+		}
+		UnityHost.Touch(v - vHalf, TouchPhase.Ended);
+		UnityHost.Touch(v + vHalf, TouchPhase.Ended, 1);
+		Frames(1);
+		return "pinched " + Pt(v) + " from " + sArgs[2] + " to " + sArgs[3] + " px";
 	}
 
 	//-- show ----------------------------------

@@ -8,11 +8,11 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Usage = "usage: Player [--server URL] [--push URL] [--graph URL] [--seed N] [--prefs FILE] [--step SECONDS]";
+	const string Usage = "usage: Player [--server URL] [--push URL] [--graph URL] [--seed N] [--prefs FILE] [--step SECONDS] [--scene NAME]";
 
 	public static int Main(string[] args)
 	{
-		string sServer = null, sPush = null, sGraph = null;
+		string sServer = null, sPush = null, sGraph = null, sScene = Scenes.FirstScene;
 		for (int i = 0; i < args.Length; i++)
 		{
 			string sValue = i + 1 < args.Length ? args[i + 1] : null;
@@ -24,6 +24,7 @@ public static class Program
 				case "--seed": UnityHost.Seed(int.Parse(sValue, CultureInfo.InvariantCulture)); break;
 				case "--prefs": UnityHost.PlayerPrefsFile = sValue; break;
 				case "--step": Commands.fStep = float.Parse(sValue, CultureInfo.InvariantCulture); break;
+				case "--scene": sScene = sValue; break;
 				default:
 					Console.Error.WriteLine(Usage);
 					return 2;
@@ -58,7 +59,7 @@ public static class Program
 
 		Console.WriteLine("server " + Game.sServerURL + ", push " + DeviceTokenHolder.sPushTokenURL + ", graph " + Facebook.sGraphURL);
 		Scenes.Register();
-		Application.LoadLevel(Scenes.FirstScene);
+		Application.LoadLevel(sScene);
 		Console.WriteLine("loaded " + Application.loadedLevelName + "; " + Commands.Help);
 
 		//typed at a terminal, frames run in real time between commands; piped, only the commands run frames

@@ -398,8 +398,7 @@ public static class SceneCity
 			f.UnpaidLeft = Bn(t, "UnpaidLeft", "GuiUnpaidLeft", -5f, 2.4f, "<", 1f);
 			f.UnpaidRight = Bn(t, "UnpaidRight", "GuiUnpaidRight", 5f, 2.4f, ">", 1f);
 			f.BnPayAll = Bn(t, "BnPayAll", "GuiPayAll", -3.6f, -1.2f, "Pay All");
-			//the army form has no handler for exploring: the button only shows its state
-			f.BnExplore = Bn(t, "BnExplore", string.Empty, 0f, -1.2f, "Explore");
+			f.BnExplore = Bn(t, "BnExplore", "GuiExplore", 0f, -1.2f, "Explore");
 			f.BnBattle = Bn(t, "BnBattle", "GuiBattle", 3.6f, -1.2f, "Skirmish");
 			f.GoldText = SceneKit.Text(t, "GoldText", "", -4f, 3.6f);
 			f.PayAllText = SceneKit.Text(t, "PayAllText", "", -3.6f, -1.8f);

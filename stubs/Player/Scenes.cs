@@ -15,6 +15,7 @@ public static class Scenes
 		UnityHost.RegisterScene("Loader", BuildLoader);
 		UnityHost.RegisterScene("GameScene", SceneCity.BuildCity);
 		UnityHost.RegisterScene("Battle", SceneBattle.BuildBattle);
+		UnityHost.RegisterScene("Debug", BuildDebug);
 	}
 
 	//-- Startup: the plugins, then the main menu; the objects that live across scenes
@@ -27,6 +28,7 @@ public static class Scenes
 			d.sLevelToAutoLoad = string.Empty;
 		});
 		SceneKit.Add<IAPManager>("IAPManager");
+		SceneKit.Add<TapJoyPlugInManager>("TapJoyPlugInManager");
 		SceneKit.Add<DeviceTokenHolder>("DeviceTokenHolder");
 		SceneKit.Add<QuestTracker>("QuestTracker");
 	}
@@ -161,6 +163,13 @@ public static class Scenes
 		});
 
 		SceneKit.Add<MainMenuManager>("MainMenuManager");
+	}
+
+	//-- Debug (started with --scene Debug, not in the build order): the OnGUI debug screens
+	static void BuildDebug()
+	{
+		SceneKit.Add<TestExplore>("TestExplore").style = new GUIStyle();
+		SceneKit.Add<OFUnityTest>("OFUnityTest");
 	}
 
 	//-- Loader: the load icon, then FormLoader.sNextSceneName

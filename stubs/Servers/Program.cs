@@ -24,9 +24,11 @@ public static class Servers
 	static readonly object theLock = new object();
 	static readonly JsonSerializerOptions theJsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
+	static long nClockAhead;	//seconds a test has moved the clock on (POST clock)
+
 	static long Now()
 	{
-		return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		return DateTimeOffset.UtcNow.ToUnixTimeSeconds() + nClockAhead;
 	}
 
 	static string Json(object inObject)
@@ -43,13 +45,15 @@ public static class Servers
 	public static WebApplication Start(int nPort, string sDataDir)
 	{
 		sDataDir = Path.GetFullPath(sDataDir);
+		nClockAhead = 0;
 		string sGames = Path.Combine(sDataDir, "games");
 		Directory.CreateDirectory(sGames);
 		string sTokens = Path.Combine(sDataDir, "tokens.txt");
 		string sPosts = Path.Combine(sDataDir, "posts.txt");
 		string sStore = Path.Combine(AppContext.BaseDirectory, "store.json");
 
-		WebApplicationBuilder theBuilder = WebApplication.CreateSlimBuilder();
+		//no config file watchers: tests start many servers in one process
+		WebApplicationBuilder theBuilder = WebApplication.CreateSlimBuilder(new[] { "--hostBuilder:reloadConfigOnChange=false" });
 		theBuilder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
 		theBuilder.WebHost.ConfigureKestrel(o => o.Listen(IPAddress.Loopback, nPort));
 		WebApplication theApp = theBuilder.Build();
@@ -57,6 +61,17 @@ public static class Servers
 		//game server: each game is games/<gid>.info (uuid, city name, unix time of its last save), games/<gid>.save (the save text)
 		//and games/<gid>.aether (aether credited by a test and not yet loaded)
 		theApp.MapGet("/GetTime.php", () => Now().ToString());
+
+		//a test moves the clock on by "seconds", as when the player comes back later (answers the new time)
+		theApp.MapPost("/clock", async (HttpRequest inRequest) =>
+		{
+			IFormCollection theForm = await Form(inRequest);
+			lock (theLock)
+			{
+				nClockAhead += long.Parse(theForm["seconds"]);
+				return Now().ToString();
+			}
+		});
 
 		theApp.MapPost("/GetGames.php", async (HttpRequest inRequest) =>
 		{

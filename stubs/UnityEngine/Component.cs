@@ -64,6 +64,15 @@ namespace UnityEngine
 			return Coroutine.Start(this, routine);
 		}
 
+		//as Unity: only a coroutine started by its name can be stopped by its name
+		public Coroutine StartCoroutine(string methodName, object value = null)
+		{
+			System.Reflection.MethodInfo m = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+			Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value }));
+			if (c != null) c.byName = true;
+			return c;
+		}
+
 		public void StopCoroutine(string methodName) { Coroutine.Stop(this, methodName); }
 		public void StopAllCoroutines() { Coroutine.Stop(this, null); }
 	}

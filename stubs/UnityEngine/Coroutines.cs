@@ -24,7 +24,7 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal string method;
-		internal bool done;
+		internal bool done, byName;
 		int resumeFrame;
 		double resumeTime;
 		Coroutine waitFor;
@@ -90,11 +90,11 @@ namespace UnityEngine
 			all.RemoveAll(c => c.done);
 		}
 
-		//methodName null: every coroutine of the behaviour
+		//methodName null: every coroutine of the behaviour; else those started by that name
 		internal static void Stop(MonoBehaviour mb, string methodName)
 		{
 			foreach (Coroutine c in all)
-				if ((object)c.owner == mb && (methodName == null || c.method == methodName)) c.done = true;
+				if ((object)c.owner == mb && (methodName == null || (c.byName && c.method == methodName))) c.done = true;
 		}
 	}
 }

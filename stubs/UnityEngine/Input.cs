@@ -19,16 +19,17 @@ namespace UnityEngine
 		public TouchPhase phase { get; internal set; }
 	}
 
-	//the host queues one-finger touches (UnityHost.Touch); each frame shows the oldest one
+	//the host queues touches of a first and a second finger (UnityHost.Touch); each frame shows the oldest of each
 	public sealed class Input
 	{
-		public static int touchCount { get { return UnityHost.theTouches.Count > 0 ? 1 : 0; } }
+		public static int touchCount { get { return (UnityHost.theTouches.Count > 0 ? 1 : 0) + (UnityHost.theTouches2.Count > 0 ? 1 : 0); } }
 
-		public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new Touch[] { GetTouch(0) }; } }
+		public static Touch[] touches { get { Touch[] a = new Touch[touchCount]; for (int i = 0; i < a.Length; i++) a[i] = GetTouch(i); return a; } }
 
 		public static Touch GetTouch(int index)
 		{
 			if (index >= touchCount) throw new System.IndexOutOfRangeException("Index out of bounds.");
+			if (index == 1 || UnityHost.theTouches.Count == 0) return UnityHost.theTouches2.Peek();
 			Touch t = UnityHost.theTouches.Peek();
 			if (t.phase == TouchPhase.Moved || t.phase == TouchPhase.Stationary)
 				t.deltaPosition = t.position - UnityHost.vLastTouch;
@@ -37,7 +38,7 @@ namespace UnityEngine
 		}
 
 		//a touch also moves the mouse, as on the device
-		public static Vector3 mousePosition { get { return touchCount > 0 ? (Vector3)UnityHost.theTouches.Peek().position : UnityHost.MousePosition; } }
+		public static Vector3 mousePosition { get { return UnityHost.theTouches.Count > 0 ? (Vector3)UnityHost.theTouches.Peek().position : UnityHost.MousePosition; } }
 
 		public static bool GetKeyDown(KeyCode key) { return UnityHost.mKeysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return UnityHost.mKeysUp.Contains(key); }

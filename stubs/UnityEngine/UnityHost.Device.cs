@@ -11,21 +11,23 @@ namespace UnityEngine
 		public static string DeviceId = "device-0001";
 
 		// --- input ---
-		internal static readonly Queue<Touch> theTouches = new Queue<Touch>();
+		internal static readonly Queue<Touch> theTouches = new Queue<Touch>(), theTouches2 = new Queue<Touch>();
 		internal static Vector2 vLastTouch;
 		internal static readonly List<KeyCode> mKeysDown = new List<KeyCode>(), mKeysUp = new List<KeyCode>();
 
 		public static Vector3 MousePosition;
 		public static string KeyboardText;
 
-		//queues a one-finger touch; each frame shows the oldest queued touch, then drops it
-		public static void Touch(Vector2 screenPos, TouchPhase phase)
+		//queues a touch of the first finger (finger 1: the second one, for a pinch); each frame shows the oldest
+		//queued touch of each finger, then drops it
+		public static void Touch(Vector2 screenPos, TouchPhase phase, int finger = 0)
 		{
 			Touch t = new Touch();
+			t.fingerId = finger;
 			t.position = screenPos;
 			t.phase = phase;
 			t.tapCount = 1;
-			theTouches.Enqueue(t);
+			(finger == 0 ? theTouches : theTouches2).Enqueue(t);
 		}
 
 		//GetKeyDown is true on the next frame, GetKeyUp on the frame after
@@ -35,6 +37,14 @@ namespace UnityEngine
 
 		// --- java bridge ---
 		public static Dictionary<string, Func<object[], object>> JavaAnswers = new Dictionary<string, Func<object[], object>>();
+
+		//the Java side's UnityPlayer.UnitySendMessage: the named object's scripts get the message with its text
+		public static void UnitySendMessage(string gameObject, string methodName, string message)
+		{
+			GameObject go = GameObject.Find(gameObject);
+			if (go == null) Debug.Log("SendMessage: object " + gameObject + " not found!");
+			else go.SendMessage(methodName, message);
+		}
 
 		// --- gui ---
 		internal static readonly List<string> mGuiClicks = new List<string>();
@@ -61,6 +71,7 @@ namespace UnityEngine
 				vLastTouch = theTouches.Dequeue().position;
 				MousePosition = vLastTouch;
 			}
+			if (theTouches2.Count > 0) theTouches2.Dequeue();
 			mKeysUp.Clear();
 			mKeysUp.AddRange(mKeysDown);
 			mKeysDown.Clear();
@@ -83,6 +94,7 @@ namespace UnityEngine
 			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			MousePosition = Vector3.zero;
 			theTouches.Clear();
+			theTouches2.Clear();
 			mKeysDown.Clear();
 			mKeysUp.Clear();
 			mGuiClicks.Clear();

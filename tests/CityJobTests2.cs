@@ -1,0 +1,457 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Microsoft.AspNetCore.Builder;
+using UnityEngine;
+using Xunit;
+
+// city jobs C8 to C14 driven from the player: taps on the HUD, on cells (their screen points) and on the popup's icons
+public class CityJobTests2 : IDisposable
+{
+	string sDir = Path.Combine(Path.GetTempPath(), "cityjobs2-" + Guid.NewGuid().ToString("N"));
+	WebApplication theServer;
+
+	public CityJobTests2()
+	{
+		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
+		theFree.Start();
+		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
+		theFree.Stop();
+		theServer = Servers.Start(nPort, sDir);
+		UnityHost.Reset();
+		UnityHost.Seed(1);
+		UnityHost.PlayerPrefsFile = Path.Combine(sDir, "prefs.txt");
+		Game.sServerURL = "http://127.0.0.1:" + nPort + "/";
+		Scenes.Register();
+
+		//a new game, as the faction form's Start sets it, past the welcome and the city's name
+		TaskDictionary.ClearDictionary();
+		Game.Reset();
+		Unlocks.Reset();
+		TaskTest.Reset();
+		Game.theGLAchievements = new GL_Achievements();
+		FreshClock();
+		SaveManager.bRestoreFromBattle = false;
+		Game.bIsMemberOfCoalition = true;
+		Game.nServerGameID = 0;
+		PlayerPrefs.SetString("CityName", SaveManager.GetRandCityName());
+		Application.LoadLevel("GameScene");
+		//the TaskManager's tutorial hints off: the tutorial stops after the city's name, its popups stay away
+		GameObject.Find("TaskManager").GetComponent<TaskManager>().ShowTutorials = false;
+		UnityHost.Run(2f);
+		Commands.Do("tap FormNPC/bnContinue");
+		UnityHost.Run(1.5f);
+		Commands.Do("tap FormCityName/bnApply");
+		UnityHost.Run(1.5f);
+	}
+
+	//the clocks of a fresh start: this class runs game time ahead of the server's (Wait), the next test starts anew
+	static void FreshClock()
+	{
+		Game.nServerTime = 0;
+		Economy.fUpdateTime = 0;
+		SaveManager.nSecondsSinceSave = 0;
+	}
+
+	public void Dispose()
+	{
+		UnityHost.Reset();
+		FreshClock();
+		theServer.StopAsync().GetAwaiter().GetResult();
+		Directory.Delete(sDir, true);
+	}
+
+	//-- the player's side ----------------------
+
+	static string Pt(Vector3 v)
+	{
+		return v.x.ToString("0", CultureInfo.InvariantCulture) + "," + v.y.ToString("0", CultureInfo.InvariantCulture);
+	}
+
+	//a tap on a cell: the world camera's screen point of the cell
+	static string TapCell(int x, int y)
+	{
+		return Commands.Do("tap " + Cell(x, y));
+	}
+
+	static string Cell(int x, int y)
+	{
+		return Pt(Camera.main.WorldToScreenPoint(GridMaster.GetPos(x, y)));
+	}
+
+	//the popup's icon labelled inLabel (its first line)
+	static Transform Icon(string inLabel)
+	{
+		foreach (Transform t in Gui.Forms[(int)Gui.eForms.Contextual].GetComponent<FormContextual>().IconsRoot)
+		{
+			if (t.FindChild("lbItem").GetComponent<TextMesh>().text.Split('\n')[0] == inLabel)
+			{
+				return t;
+			}
+		}
+		return null;
+	}
+
+	//a tap on the popup's icon labelled inLabel, as the player names it
+	static string TapIcon(string inLabel)
+	{
+		return Commands.Do("tap FormContextual/" + inLabel);
+	}
+
+	static int Cost(string inLabel)
+	{
+		return int.Parse(Icon(inLabel).FindChild("lbCost").GetComponent<TextMesh>().text);
+	}
+
+	//the popup as "show" lists it
+	static string Popup()
+	{
+		string s = Commands.Show();
+		return s.Contains("[17 ") ? s.Substring(s.IndexOf("[17 ")) : string.Empty;
+	}
+
+	static string Text(string inPath)
+	{
+		bool bActive;
+		return Commands.Find(inPath, out bActive).GetComponent<TextMesh>().text;
+	}
+
+	//-- setup only: a building as a saved city holds it (no price, no checks), done on the next timer pass
+	static void Place(int x, int y, eEntity inEntity, bool bFinished = true)
+	{
+		SaveManager.bIsLoading = true;
+		UnitBaseClass b = GridMaster.Build(x, y, inEntity);
+		SaveManager.bIsLoading = false;
+		if (bFinished)
+		{
+			b.nActionComplete = Game.nServerTime - 1;
+		}
+	}
+
+	//minutes at the player's --step 0.5: game time runs ahead of the server's clock, so the 5-minute save (whose
+	//answer sets the server's time) is held off
+	static void Wait(float inSeconds)
+	{
+		SaveManager.nSecondsSinceSave = 0;
+		UnityHost.Run(inSeconds, 0.5f);
+	}
+
+	static Grid At(int x, int y)
+	{
+		return GridMaster.theGrid[x, y];
+	}
+
+	//-- C8 ---------------------------------------
+
+	[Fact]
+	public void HurryFinishesConstructionForGold()
+	{
+		Place(12, 12, eEntity.Bld_DwellingI, false);
+		TapCell(12, 12);
+		Assert.Contains("construction. 30 seconds left.", Popup());
+
+		//too little gold: the price popup, still building
+		Economy.nGold = 2;
+		Assert.StartsWith("tapped", TapIcon("Hurry Building"));
+		Assert.Contains("You Need: 5 Gold", Popup());
+		TapIcon("Okay");
+		Commands.Do("wait 1");
+		Assert.False(At(12, 12).theTileData.theUnitClass.bFinishedBuilding);
+
+		Economy.nGold = 200;
+		int nEnergy = Economy.nEnergy;
+		TapCell(12, 12);
+		int nCost = Cost("Hurry Building");
+		TapIcon("Hurry Building");
+		Commands.Do("wait 2");
+		Assert.True(At(12, 12).theTileData.theUnitClass.bFinishedBuilding);
+		Assert.Equal(200 - nCost, Economy.nGold);
+		Assert.Equal(nEnergy - 1, Economy.nEnergy);
+		Assert.Equal(100, Economy.nPopulation);
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
+	[Fact]
+	public void HurryPaysGoldForTrainingAndAetherForResearch()
+	{
+		Place(12, 12, eEntity.Bld_GarrisonII);
+		Commands.Do("wait 2");
+		Economy.nAether = 400;
+		TapCell(12, 12);
+		TapIcon("Research");
+		TapIcon("Infantry Damage");
+		Assert.Equal(50, Economy.nAether);
+		TapCell(12, 12);
+		Assert.Equal(175, Cost("Hurry Progress"));
+		TapIcon("Hurry Progress");
+		Assert.Contains("You Need: 175 Aether Crystal", Popup());
+		TapIcon("Okay");
+		Economy.nAether = 200;
+		TapCell(12, 12);
+		TapIcon("Hurry Progress");
+		Commands.Do("wait 2");
+		Assert.Equal(25, Economy.nAether);
+		Assert.Equal(1, Economy.theUpgrades[0]);
+
+		TapCell(12, 12);
+		TapIcon("Production");
+		TapIcon("Varian Longrifle");
+		Assert.Equal(160, Economy.nGold);
+		TapCell(12, 12);
+		Assert.Equal(20, Cost("Hurry Progress"));
+		TapIcon("Hurry Progress");
+		Commands.Do("wait 2");
+		Assert.Equal(140, Economy.nGold);
+		Assert.Contains(eEntity.Unit_Longrifles, Game.mPaidArmy);
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
+	//-- C9 ---------------------------------------
+
+	[Fact]
+	public void UpgradeRaisesBuildingsToTheTopTier()
+	{
+		Place(12, 12, eEntity.Bld_DwellingIV);
+		Place(12, 13, eEntity.Bld_DwellingIV);
+		Place(9, 9, eEntity.Bld_InstituteIV);
+		((BuildingClass)At(12, 12).theTileData.theUnitClass).bUpgradeResearched[0] = true;
+		Commands.Do("wait 2");
+		Assert.Equal(800, Economy.nPopulation);
+		Assert.Equal(4, Economy.nInstituteLevel);
+
+		//a tier above the institute's: not researched yet
+		Economy.nAether = 400;
+		TapCell(12, 12);
+		TapIcon("Upgrade");
+		Assert.Contains("You haven't researched that!", Popup());
+		TapIcon("Okay");
+
+		TapCell(9, 9);
+		Assert.StartsWith("tapped", TapIcon("Upgrade"));
+		Assert.Equal(eEntity.Bld_InstituteV, At(9, 9).theTileData.theUnitClass.theEntity);
+		Assert.Equal(150, Economy.nAether);
+		Economy.nGold = 1000;
+		TapCell(9, 9);
+		Assert.Equal(150, Cost("Hurry Building"));
+		TapIcon("Hurry Building");
+		Commands.Do("wait 2");
+		Assert.Equal(5, Economy.nInstituteLevel);
+		Assert.Equal(5, Economy.nAllowedLevel);
+		Assert.True(Economy.TechUnlocked(eEntity.Tech_Boost_Critical, 5));
+
+		TapCell(12, 12);
+		TapIcon("Upgrade");
+		Assert.Equal(eEntity.Bld_DwellingV, At(12, 12).theTileData.theUnitClass.theEntity);
+		TapCell(12, 12);
+		TapIcon("Hurry Building");
+		Commands.Do("wait 2");
+		Assert.Equal(900, Economy.nPopulation);
+		Assert.True(((BuildingClass)At(12, 12).theTileData.theUnitClass).bUpgradeResearched[0]);
+		TapCell(12, 12);
+		Assert.Null(Icon("Upgrade"));
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
+	//-- C10 --------------------------------------
+
+	//the first tree on the open land
+	static Vector2 Tree()
+	{
+		for (int x = 8; x < 16; x++)
+		{
+			for (int y = 8; y < 16; y++)
+			{
+				if (At(x, y).theTileData.eSpaceType == eSpaceType.Tree)
+				{
+					return new Vector2(x, y);
+				}
+			}
+		}
+		return -Vector2.one;
+	}
+
+	[Fact]
+	public void MoveCarriesABuildingOrATree()
+	{
+		Place(12, 12, eEntity.Bld_DwellingI);
+		Commands.Do("wait 2");
+		TapCell(12, 12);
+		TapIcon("Move");
+		Assert.StartsWith("dragged", Commands.Do("drag " + Cell(12, 12) + " " + Cell(10, 13)));
+		Commands.Do("wait 1");
+		Assert.Equal(eSpaceType.Free, At(12, 12).theTileData.eSpaceType);
+		Assert.Equal(eEntity.Bld_DwellingI, At(10, 13).theTileData.theUnitClass.theEntity);
+		Assert.Equal(GridMaster.GetPos(10, 13), At(10, 13).theGameObject.transform.position);
+
+		//a tree dragged onto the building goes back
+		Vector2 v = Tree();
+		int x = (int)v.x, y = (int)v.y;
+		GameObject theTree = At(x, y).theGameObject;
+		TapCell(x, y);
+		Assert.Contains("You can move this tree", Popup());
+		TapIcon("Move");
+		Commands.Do("drag " + Cell(x, y) + " " + Cell(10, 13));
+		Commands.Do("wait 1");
+		Assert.Same(theTree, At(x, y).theGameObject);
+		Assert.Equal(GridMaster.GetPos(x, y), theTree.transform.position);
+		Assert.Equal(eEntity.Bld_DwellingI, At(10, 13).theTileData.theUnitClass.theEntity);
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
+	//-- C11 --------------------------------------
+
+	static int Trees()
+	{
+		int n = 0;
+		foreach (Grid g in GridMaster.theGrid)
+		{
+			n += g.theTileData.eSpaceType == eSpaceType.Tree ? 1 : 0;
+		}
+		return n;
+	}
+
+	[Fact]
+	public void DemolishAsksFirstAndTreesNeedLevelThreeAndRegrow()
+	{
+		Place(12, 12, eEntity.Bld_DwellingI);
+		Commands.Do("wait 2");
+		int nEnergy = Economy.nEnergy;
+		TapCell(12, 12);
+		TapIcon("Delete");
+		Assert.Equal("Are you sure?", Text("FormPrompt/lbText"));
+		Commands.Do("tap FormPrompt/Bttn2");
+		Assert.Equal(eSpaceType.CivBuilding, At(12, 12).theTileData.eSpaceType);
+		TapCell(12, 12);
+		TapIcon("Delete");
+		Commands.Do("tap FormPrompt/Bttn1");
+		Assert.Equal(eSpaceType.Free, At(12, 12).theTileData.eSpaceType);
+		Assert.Equal(nEnergy - 1, Economy.nEnergy);
+		Assert.Equal(0, Economy.nPopulation);
+
+		//a tree: cut from level 3 on, with its own log sound
+		Vector2 v = Tree();
+		int x = (int)v.x, y = (int)v.y;
+		eEntity eTree = At(x, y).theTileData.theUnitClass.theEntity;
+		TapCell(x, y);
+		TapIcon("Requires Level 3");
+		Assert.Equal(eSpaceType.Tree, At(x, y).theTileData.eSpaceType);
+		Game.mLevelingData.nLevel = 3;
+		TapCell(x, y);
+		TapIcon("Cut Down");
+		Assert.Equal(eSpaceType.Free, At(x, y).theTileData.eSpaceType);
+		Assert.Contains(eTree == eEntity.Amb_Tree1 ? "eLogLight" : "eLogTree" + ((int)eTree - (int)eEntity.Amb_Tree1 + 1), UnityHost.Played);
+		Assert.Equal(1, Game.theGLAchievements.GetCountAchievement(GL_Achievements.eAchCount.SawingLogs).GrabCurrentCount);
+		Assert.Equal(eEntity.Res_XP, GameObject.Find("Collectable(Clone)").GetComponent<CollectableControl>().eBonusType);
+
+		//when the regrowth time comes a tree grows, and the next is 2 to 6 hours away
+		int nTrees = Trees();
+		Economy.nNextTree = Game.nServerTime;
+		Commands.Do("wait 2");
+		Assert.Equal(nTrees + 1, Trees());
+		Assert.InRange(Economy.nNextTree - Game.nServerTime, 7200 - 2, 21600);
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
+	//-- C12 --------------------------------------
+
+	[Fact]
+	public void ExpandBuysALockedBlockForAether()
+	{
+		Place(12, 12, eEntity.Bld_CapitolI);
+		Commands.Do("wait 2");
+		int nEnergy = Economy.nEnergy;
+		TapCell(12, 12);
+		Assert.Equal(500, Cost("Expand"));
+		TapIcon("Expand");
+		Assert.Equal(eOperation.Expand, WorldNavControls.theOp);
+		Assert.Equal(nEnergy - 1, Economy.nEnergy);
+		TapCell(16, 12);
+		Assert.Contains("You Need: 500 Aether Crystal", Popup());
+		Assert.False(GridMaster.bUnLocked[4, 3]);
+		TapIcon("Okay");
+
+		Economy.nAether = 600;
+		TapCell(12, 12);
+		TapIcon("Expand");
+		TapCell(16, 12);
+		Assert.True(GridMaster.bUnLocked[4, 3]);
+		Assert.True(GridMaster.CheckExpansions(19, 15));
+		Assert.Equal(100, Economy.nAether);
+		Assert.False(GameObject.Find("GridDimmer").transform.FindChild("Dimmer43").renderer.enabled);
+		Assert.Equal(eOperation.Interact, WorldNavControls.theOp);
+
+		//kept when the city comes back from a battle, with 31 blocks left to buy
+		SaveManager.Save(SaveManager.eSaveType.SaveLocalOnly, null);
+		SaveManager.bRestoreFromBattle = true;
+		Application.LoadLevel("GameScene");
+		Commands.Do("wait 1");
+		Assert.True(GridMaster.CheckExpansions(16, 12));
+		Assert.Equal(31, TerrainMaster.nUnlocksRemaining);
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
+	//-- C13 --------------------------------------
+
+	[Fact]
+	public void EnergyEmptyBlocksAndRegrowsToALevelCap()
+	{
+		Game.mLevelingData.nLevel = 3;
+		Economy.nEnergy = 1;
+		Vector2 v = Tree();
+		TapCell((int)v.x, (int)v.y);
+		TapIcon("Cut Down");
+		Commands.Do("wait 1");
+		Assert.Equal("0", Text("FormHud/TextEnergy"));
+		v = Tree();
+		TapCell((int)v.x, (int)v.y);
+		TapIcon("Cut Down");
+		Assert.Contains("You need more energy.", Popup());
+		Assert.Contains("Wait ", Popup());
+		Assert.Equal(eSpaceType.Tree, At((int)v.x, (int)v.y).theTileData.eSpaceType);
+
+		//a point each 150 s of server time, the first one after the wait the popup tells, up to 20 + level / 2
+		Wait(Economy.nLastEnergy + Economy.nEnergyDelay - Game.nServerTime + 2);
+		Assert.Equal("1", Text("FormHud/TextEnergy"));
+		Economy.nEnergy = 21;
+		Wait(150f);
+		Assert.Equal(21, Economy.nEnergy);
+		Game.mLevelingData.nLevel = 10;
+		Wait(150f);
+		Assert.Equal(22, Economy.nEnergy);
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
+	//-- C14 --------------------------------------
+
+	[Fact]
+	public void DropsAreCollectedAndXpRaisesTheLevel()
+	{
+		UnityHost.JavaAnswers["com.Aldaza.OpenFeint.OpenFeintActivity.isUserLoggedIn"] = a => true;
+		Game.theOFPlugin = new OpenFeintPlugin("Gaslight", "key", "secret", "id", 1);
+		Game.mLevelingData.nLevel = 59;
+		Game.mLevelingData.nFloor = 99;
+		Economy.nEnergy = 5;
+
+		//the finished building's experience drop, tapped: level 60, half the cap (49) back, the flag, Hero
+		Place(12, 12, eEntity.Bld_DwellingI);
+		Commands.Do("wait 4");
+		Assert.StartsWith("tapped", Commands.Do("tap Collectable(Clone)"));
+		Assert.Equal(60, Game.mLevelingData.nLevel);
+		Assert.Equal(1, Game.mLevelingData.nFloor);
+		Assert.Equal(29, Economy.nEnergy);
+		Assert.Contains("TheRedFlag/lbValue: \"LEVEL UP!\"", Commands.Show());
+		Assert.Equal("60", Text("FormHud/TextXP"));
+		Assert.Contains("eLevelUp", UnityHost.Played);
+		Assert.Contains("java: com.Aldaza.OpenFeint.OpenFeintActivity.UnlockAchievement(1303402)", UnityHost.Logged);
+
+		//a drop left alone pays 15 s after it falls
+		Place(13, 12, eEntity.Bld_DwellingI);
+		Commands.Do("wait 14");
+		Assert.Equal(1, Game.mLevelingData.nFloor);
+		Commands.Do("wait 4");
+		Assert.Equal(3, Game.mLevelingData.nFloor);
+		Assert.Empty(UnityHost.Exceptions);
+	}
+}

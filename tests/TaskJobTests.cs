@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using Microsoft.AspNetCore.Builder;
+using UnityEngine;
+using Xunit;
+
+// the tasks, quests and achievements (jobs T1 to T3) played from a new game, against the server stand-in
+public class TaskJobTests : IDisposable
+{
+	string sDir = Path.Combine(Path.GetTempPath(), "taskjob-" + Guid.NewGuid().ToString("N"));
+	WebApplication theServer;
+
+	public TaskJobTests()
+	{
+		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
+		theFree.Start();
+		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
+		theFree.Stop();
+		theServer = Servers.Start(nPort, sDir);
+		UnityHost.Reset();
+		UnityHost.PlayerPrefsFile = Path.Combine(sDir, "prefs.txt");
+		UnityHost.Seed(1);
+		Game.sServerURL = "http://127.0.0.1:" + nPort + "/";
+		Scenes.Register();
+		//what a fresh start of the app has (frames run faster than the server's clock: no timer left ahead of it)
+		Game.nServerTime = 0;
+		Economy.fUpdateTime = 0;
+		QuestTracker.state = 0;
+		QuestTracker.primaryTimer = QuestTracker.ancillaryTimer = 0f;
+		Game.theGLAchievements = new GL_Achievements();
+	}
+
+	public void Dispose()
+	{
+		UnityHost.Reset();
+		Game.nServerTime = 0;
+		Economy.fUpdateTime = 0;
+		theServer.StopAsync().GetAwaiter().GetResult();
+		Directory.Delete(sDir, true);
+	}
+
+	//the player's commands, each carried out
+	static void Play(params string[] inLines)
+	{
+		foreach (string s in inLines)
+		{
+			string sAnswer = Commands.Do(s);
+			Assert.False(sAnswer.StartsWith("can't"), s + ": " + sAnswer);
+		}
+	}
+
+	static string Text(string inPath)
+	{
+		bool bActive;
+		return Commands.Find(inPath, out bActive).GetComponent<TextMesh>().text;
+	}
+
+	static bool Visible(Gui.eForms inForm)
+	{
+		return Gui.GetVisible(Gui.Forms[(int)inForm]);
+	}
+
+	//a new Coalition city from the main menu, up to its first dialog
+	static void NewCity()
+	{
+		Application.LoadLevel("Startup");
+		Play("wait 2", "tap FormMain/New", "tap FormFaction/Coalition", "tap FormFaction/Start", "wait 3");
+	}
+
+	//the first tutorial steps: the dialog, the city's name, then Build and a household placed mid-screen and finished
+	static void FirstHousehold()
+	{
+		Play("tap FormNPC/bnContinue", "wait 1.5", "tap FormCityName/bnApply", "wait 1.5", "tap FormHud/bnBuild", "wait 1",
+			"tap FormMarket/Slot1", "wait 1.5", "tap FormQuest/BnContinue", "tap 240,160", "wait 32");
+	}
+
+	[Fact]
+	public void TutorialRunsItsDialogsQuestsAndRewards()
+	{
+		NewCity();
+		Assert.Contains("Welcome, Governor!", Text("FormNPC/Label"));
+		Play("tap FormNPC/bnContinue", "wait 1.5");
+		Assert.True(Visible(Gui.eForms.CityName));
+		Play("tap FormCityName/bnApply", "wait 1.5");
+		Assert.Equal("Tap Build to see what you can build.", Text("FormHighlight/TextRoot/Text"));
+		//Build ends the highlight step: its completion queues the household quest, shown once the market closes
+		Play("tap FormHud/bnBuild", "wait 1");
+		Assert.False(Visible(Gui.eForms.Highlight));
+		Play("tap FormMarket/Slot1", "wait 1.5");
+		Assert.Equal("Place a Household", Text("FormQuest/Task0/lbMessage"));
+		Assert.Contains(Game.mTaskLog, t => t.sTaskName == "Battle Tutorial 00");
+		Play("tap FormQuest/BnContinue", "tap 240,160", "wait 32");
+
+		//built: the quest's rewards, then the next quest in the chain
+		Assert.Equal("Quest Completed!\nHere are your rewards:", Text("FormRewards/Label"));
+		Play("tap FormRewards/bnContinue", "wait 1.5");
+		Assert.Equal("Build a Mill", Text("FormQuest/Task0/lbMessage"));
+		int nGold = Economy.nGold;
+		Play("tap FormQuest/BnContinue", "wait 16");
+		Assert.Equal(nGold + 100, Economy.nGold);
+		//the battle tutorial waited for a population of 10: now it is an icon
+		Assert.DoesNotContain(Game.mTaskLog, t => t.sTaskName == "Battle Tutorial 00");
+		Assert.Contains(Game.mIcons, t => t.sTaskName == "Battle Tutorial 00");
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
+	[Fact]
+	public void MarketTutorialWaitsForItsGoldThenOpensTheMarket()
+	{
+		NewCity();
+		Play("tap FormNPC/bnContinue", "wait 1.5", "tap FormCityName/bnApply", "wait 1.5");
+		//no dialog waits, but with 200 gold the task stays in the log; the exchange brings 500
+		Assert.Empty(Game.mGuis);
+		Assert.Contains(Game.mTaskLog, t => t.sTaskName == "Market Tutorial 01");
+		Play("tap FormHud/bnExchange", "wait 1.5");
+		for (int i = 0; i < 10; i++)
+		{
+			Play("tap FormExchange/bnGold");
+		}
+		Play("tap FormExchange/BnExchange", "wait 1.5");
+		Assert.Equal(500, Economy.nGold);
+		//the quest queued by the highlight step first, then the task whose gold is there, then its market
+		Play("tap FormQuest/BnContinue", "wait 1.5");
+		Assert.Equal("The treasury is full.\nSpend gold in the Market.", Text("FormNPC/Label"));
+		Play("tap FormNPC/bnContinue", "wait 1.5");
+		Assert.True(Visible(Gui.eForms.Market));
+		Play("tap FormMarket/bnClose", "wait 1.5");
+		Assert.Empty(Game.mGuis);
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
+	[Fact]
+	public void RandomQuestFollowsActionsAndIsReplaced()
+	{
+		NewCity();
+		FirstHousehold();
+		//the tutorial's rewards start the random quests: with this seed, one more household
+		UnityHost.Seed(8);
+		Play("tap FormRewards/bnContinue", "wait 1", "tap FormQuest/BnContinue", "wait 10");
+		TaskNode theQuest = QuestTracker.instance.primaryQuest.task;
+		TaskNode theBuild = theQuest.mSubtasks[0];
+		Assert.Equal(eEntity.Bld_DwellingI, theBuild.eEntity);
+		TapIcon(theQuest);
+		Assert.Equal(theBuild.sString, Text("FormQuest/Task0/lbMessage"));
+
+		//placing it is not finishing it: no progress until it is built
+		Play("tap FormQuest/BnContinue", "tap FormHud/bnBuild", "wait 1", "tap FormMarket/Slot1", "wait 1.5", "tap 200,160", "wait 2");
+		Assert.Equal(0, theBuild.nProgress);
+		Play("wait 30");
+		Assert.Equal(1, theBuild.nProgress);
+		Assert.Equal("Quest Completed!\nHere are your rewards:", Text("FormRewards/Label"));
+
+		//done: another random quest comes two minutes later
+		Play("tap FormRewards/bnContinue", "wait 125");
+		Assert.DoesNotContain(theQuest, Game.mQuests);
+		Assert.NotNull(QuestTracker.instance.ancillaryQuest);
+		Assert.Contains(QuestTracker.instance.ancillaryQuest.task, Game.mIcons);
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
+	[Fact]
+	public void AchievementsCountThenUnlockAndSaveWhenSignedIn()
+	{
+		NewCity();
+		FirstHousehold();
+		Play("tap FormRewards/bnContinue", "wait 1", "tap FormQuest/BnContinue", "wait 2");
+		//signed out (the stand-in's answer): the household and the quest are counted all the same
+		Assert.Equal(1, Game.theGLAchievements.GetCountAchievement(GL_Achievements.eAchCount.AllInTheFamily).GrabCurrentCount);
+		Assert.Equal(1, Game.theGLAchievements.GetCountAchievement(GL_Achievements.eAchCount.StayWhileListen).GrabCurrentCount);
+		Assert.DoesNotContain(UnityHost.Logged, s => s.Contains("UnlockAchievement"));
+
+		//signed in: an institute (its aether earned on the server, loaded as the market opens) unlocks Higher Learning
+		UnityHost.JavaAnswers["com.Aldaza.OpenFeint.OpenFeintActivity.isUserLoggedIn"] = a => true;
+		using (HttpClient theClient = new HttpClient())
+		{
+			theClient.PostAsync(Game.sServerURL + "credit", new FormUrlEncodedContent(new Dictionary<string, string> { { "gameid", Game.nServerGameID.ToString() }, { "amount", "20" } })).GetAwaiter().GetResult();
+		}
+		Play("tap FormHud/bnBuild", "wait 1");
+		Assert.Equal("You received 20 Aether", Text("FormContextual/PosRoot/IconsRoot/Icon(Clone)/lbItem"));
+		Play("tap FormContextual/bnCancel", "tap FormMarket/Slot4", "wait 1.5", "tap 280,160", "wait 62");
+		Assert.True(Game.theGLAchievements.GetSingleTimeAchievement(GL_Achievements.eAchSingleTime.HigherLearning).GrabStatus);
+		Assert.Contains(UnityHost.Logged, s => s.Contains("OpenFeintActivity.UnlockAchievement(1322962)"));
+
+		//saved with the game as the player logs out, and loaded back with it by a fresh start's Continue
+		Play("tap FormHud/bnOptions", "wait 1", "tap FormIngameOptions/bnLogOut", "wait 3");
+		string sSave = File.ReadAllText(Path.Combine(sDir, "games", Game.nServerGameID + ".save"));
+		Assert.Contains("HigherLearning=\"1\" ", sSave);
+		Assert.Contains("AllInTheFamilyCount=\"1\" ", sSave);
+		Game.theGLAchievements = new GL_Achievements();
+		Play("tap FormMain/Continue", "wait 5");
+		Assert.True(Game.theGLAchievements.GetSingleTimeAchievement(GL_Achievements.eAchSingleTime.HigherLearning).GrabStatus);
+		Assert.Equal(1, Game.theGLAchievements.GetCountAchievement(GL_Achievements.eAchCount.AllInTheFamily).GrabCurrentCount);
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
+	//a quest icon: they stack up from the origin in Game.mIcons' order
+	static void TapIcon(TaskNode inTask)
+	{
+		bool bActive;
+		Transform theOrigin = Commands.Find("FormIcons/OriginPic", out bActive).transform;
+		Vector3 v = Commands.CameraFor(theOrigin.gameObject).WorldToScreenPoint(theOrigin.position + Vector3.up * 1.2f * Game.mIcons.IndexOf(inTask));
+		Play("tap " + (int)v.x + "," + (int)v.y);
+	}
+}
