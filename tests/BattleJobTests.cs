@@ -10,47 +10,13 @@ using UnityEngine;
 using Xunit;
 
 // the army, battle and conquest jobs (A1-A7) as a player runs them: from "GameScene" through "Battle" and back
-public class BattleJobTests : IDisposable
+public class BattleJobTests : GameSession
 {
-	string sDir = Path.Combine(Path.GetTempPath(), "battlejob-" + Guid.NewGuid().ToString("N"));
-	WebApplication theServer;
-
 	public BattleJobTests()
 	{
-		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
-		theFree.Start();
-		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
-		theFree.Stop();
-		theServer = Servers.Start(nPort, sDir);
-		UnityHost.Reset();
-		UnityHost.PlayerPrefsFile = Path.Combine(sDir, "prefs.txt");
-		Game.sServerURL = "http://127.0.0.1:" + nPort + "/";
-		Scenes.Register();
-
-		//a new coalition game, as the faction form's Start sets it
-		TaskDictionary.ClearDictionary();
-		Game.Reset();
-		Unlocks.Reset();
-		TaskTest.Reset();
-		SaveManager.bRestoreFromBattle = false;
-		Game.bIsMemberOfCoalition = true;
-		Game.nServerGameID = 0;
-		PlayerPrefs.SetString("CityName", SaveManager.GetRandCityName());
+		NewGame();
 	}
 
-	public void Dispose()
-	{
-		UnityHost.Reset();
-		theServer.StopAsync().GetAwaiter().GetResult();
-		Directory.Delete(sDir, true);
-	}
-
-	static string Tap(string inWhere)
-	{
-		string s = Commands.Do("tap " + inWhere);
-		Assert.StartsWith("tapped", s);
-		return s;
-	}
 
 	//a tap where the object shows (units and icons share their paths with others)
 	static string TapAt(Component inWhat)
@@ -61,11 +27,6 @@ public class BattleJobTests : IDisposable
 		return Tap(string.Format(CultureInfo.InvariantCulture, "{0},{1}", v.x, v.y));
 	}
 
-	static string Text(string inPath)
-	{
-		bool bActive;
-		return Commands.Find(inPath, out bActive).GetComponent<TextMesh>().text;
-	}
 
 	static bool Shown(Gui.eForms inForm)
 	{

@@ -8,35 +8,13 @@ using UnityEngine;
 using Xunit;
 
 // city jobs C8 to C14 driven from the player: taps on the HUD, on cells (their screen points) and on the popup's icons
-public class CityJobTests2 : IDisposable
+public class CityJobTests2 : GameSession
 {
-	string sDir = Path.Combine(Path.GetTempPath(), "cityjobs2-" + Guid.NewGuid().ToString("N"));
-	WebApplication theServer;
-
 	public CityJobTests2()
 	{
-		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
-		theFree.Start();
-		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
-		theFree.Stop();
-		theServer = Servers.Start(nPort, sDir);
-		UnityHost.Reset();
 		UnityHost.Seed(1);
-		UnityHost.PlayerPrefsFile = Path.Combine(sDir, "prefs.txt");
-		Game.sServerURL = "http://127.0.0.1:" + nPort + "/";
-		Scenes.Register();
-
-		//a new game, as the faction form's Start sets it, past the welcome and the city's name
-		TaskDictionary.ClearDictionary();
-		Game.Reset();
-		Unlocks.Reset();
-		TaskTest.Reset();
-		Game.theGLAchievements = new GL_Achievements();
-		FreshClock();
-		SaveManager.bRestoreFromBattle = false;
-		Game.bIsMemberOfCoalition = true;
-		Game.nServerGameID = 0;
-		PlayerPrefs.SetString("CityName", SaveManager.GetRandCityName());
+		//a new game past the welcome and the city's name
+		NewGame();
 		Application.LoadLevel("GameScene");
 		//the TaskManager's tutorial hints off: the tutorial stops after the city's name, its popups stay away
 		GameObject.Find("TaskManager").GetComponent<TaskManager>().ShowTutorials = false;
@@ -45,22 +23,6 @@ public class CityJobTests2 : IDisposable
 		UnityHost.Run(1.5f);
 		Commands.Do("tap FormCityName/bnApply");
 		UnityHost.Run(1.5f);
-	}
-
-	//the clocks of a fresh start: this class runs game time ahead of the server's (Wait), the next test starts anew
-	static void FreshClock()
-	{
-		Game.nServerTime = 0;
-		Economy.fUpdateTime = 0;
-		SaveManager.nSecondsSinceSave = 0;
-	}
-
-	public void Dispose()
-	{
-		UnityHost.Reset();
-		FreshClock();
-		theServer.StopAsync().GetAwaiter().GetResult();
-		Directory.Delete(sDir, true);
 	}
 
 	//-- the player's side ----------------------
@@ -112,11 +74,6 @@ public class CityJobTests2 : IDisposable
 		return s.Contains("[17 ") ? s.Substring(s.IndexOf("[17 ")) : string.Empty;
 	}
 
-	static string Text(string inPath)
-	{
-		bool bActive;
-		return Commands.Find(inPath, out bActive).GetComponent<TextMesh>().text;
-	}
 
 	//-- setup only: a building as a saved city holds it (no price, no checks), done on the next timer pass
 	static void Place(int x, int y, eEntity inEntity, bool bFinished = true)

@@ -8,51 +8,14 @@ using UnityEngine;
 using Xunit;
 
 // exploration (E1, E2) and the debug screens and keys (D1 to D3), driven through the player's scenes
-public class ExploreDebugJobTests : IDisposable
+public class ExploreDebugJobTests : GameSession
 {
-	string sDir = Path.Combine(Path.GetTempPath(), "explore-" + Guid.NewGuid().ToString("N"));
-	WebApplication theServer;
-
 	public ExploreDebugJobTests()
 	{
-		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
-		theFree.Start();
-		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
-		theFree.Stop();
-		theServer = Servers.Start(nPort, sDir);
-		UnityHost.Reset();
-		UnityHost.PlayerPrefsFile = Path.Combine(sDir, "prefs.txt");
-		Game.sServerURL = "http://127.0.0.1:" + nPort + "/";
-		Scenes.Register();
-
-		//a new game, as the faction form's Start sets it
-		TaskDictionary.ClearDictionary();
-		Game.Reset();
-		Unlocks.Reset();
-		TaskTest.Reset();
-		SaveManager.bRestoreFromBattle = false;
-		Game.bIsMemberOfCoalition = true;
-		Game.nServerGameID = 0;
-		PlayerPrefs.SetString("CityName", SaveManager.GetRandCityName());
+		NewGame();
 	}
 
-	public void Dispose()
-	{
-		UnityHost.Reset();
-		theServer.StopAsync().GetAwaiter().GetResult();
-		Directory.Delete(sDir, true);
-	}
 
-	static string Text(string inPath)
-	{
-		bool bActive;
-		return Commands.Find(inPath, out bActive).GetComponent<TextMesh>().text;
-	}
-
-	static void Tap(string inPath)
-	{
-		Assert.StartsWith("tapped", Commands.Do("tap " + inPath));
-	}
 
 	//the city past its welcome and its name, with a paid army of four squads and a longrifle
 	static void StartCity()

@@ -12,33 +12,13 @@ using UnityEngine;
 using Xunit;
 
 // the main-menu jobs (M1-M8) driven by the player's commands, against the server stand-in
-public class MainMenuJobTests : IDisposable
+public class MainMenuJobTests : GameSession
 {
-	string sDir = Path.Combine(Path.GetTempPath(), "mainmenujobs-" + Guid.NewGuid().ToString("N"));
-	WebApplication theServer;
-
 	public MainMenuJobTests()
 	{
-		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
-		theFree.Start();
-		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
-		theFree.Stop();
-		theServer = Servers.Start(nPort, sDir);
-		UnityHost.Reset();
-		UnityHost.PlayerPrefsFile = Path.Combine(sDir, "prefs.txt");
-		Game.sServerURL = "http://127.0.0.1:" + nPort + "/";
-		Scenes.Register();
-
 		//as a fresh start of the game
 		Game.nServerGameID = -1;
 		Game.mGameIDs.Clear();
-	}
-
-	public void Dispose()
-	{
-		UnityHost.Reset();
-		theServer.StopAsync().GetAwaiter().GetResult();
-		Directory.Delete(sDir, true);
 	}
 
 	//a city saved earlier on this device, in the game's own save format; answers its game id
@@ -76,16 +56,7 @@ public class MainMenuJobTests : IDisposable
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
-	static bool Visible(Gui.eForms inForm)
-	{
-		return Gui.GetVisible(Gui.Forms[(int)inForm]);
-	}
 
-	static string Text(string inPath)
-	{
-		bool bActive;
-		return Commands.Find(inPath, out bActive).GetComponent<TextMesh>().text;
-	}
 
 	static UIButton.eState State(string inPath)
 	{
@@ -93,10 +64,6 @@ public class MainMenuJobTests : IDisposable
 		return Commands.Find(inPath, out bActive).GetComponent<UIButton>().state;
 	}
 
-	static void Tap(string inPath)
-	{
-		Assert.StartsWith("tapped", Commands.Do("tap " + inPath));
-	}
 
 	//M1: the plugin wrappers at once, the main menu after the loader's delay
 	[Fact]

@@ -10,24 +10,11 @@ using UnityEngine;
 using Xunit;
 
 // the market, currency and saving jobs (K1-K4, S1, S2) driven by the player's commands, against the server stand-in
-public class MarketSaveJobTests : IDisposable
+public class MarketSaveJobTests : GameSession
 {
-	string sDir = Path.Combine(Path.GetTempPath(), "marketsavejobs-" + Guid.NewGuid().ToString("N"));
-	WebApplication theServer;
-
 	public MarketSaveJobTests()
 	{
-		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
-		theFree.Start();
-		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
-		theFree.Stop();
-		theServer = Servers.Start(nPort, sDir);
-		UnityHost.Reset();
-		UnityHost.PlayerPrefsFile = Path.Combine(sDir, "prefs.txt");
-		Game.sServerURL = "http://127.0.0.1:" + nPort + "/";
-		Scenes.Register();
 		UnityHost.Seed(1);
-
 		//as a fresh start of the game
 		Game.nServerGameID = -1;
 		Game.mGameIDs.Clear();
@@ -36,24 +23,7 @@ public class MarketSaveJobTests : IDisposable
 		FormMarket.theAllMarketArray = null;
 	}
 
-	public void Dispose()
-	{
-		UnityHost.Reset();
-		theServer.StopAsync().GetAwaiter().GetResult();
-		theServer.DisposeAsync().AsTask().GetAwaiter().GetResult();
-		Directory.Delete(sDir, true);
-	}
 
-	static void Tap(string inPath)
-	{
-		Assert.StartsWith("tapped", Commands.Do("tap " + inPath));
-	}
-
-	static string Text(string inPath)
-	{
-		bool bActive;
-		return Commands.Find(inPath, out bActive).GetComponent<TextMesh>().text;
-	}
 
 	static bool Shown(string inPath)
 	{

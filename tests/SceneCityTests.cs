@@ -7,46 +7,13 @@ using UnityEngine;
 using Xunit;
 
 // the city ("GameScene") and the battle ("Battle") as the player builds them, against the server stand-in
-public class SceneCityTests : IDisposable
+public class SceneCityTests : GameSession
 {
-	string sDir = Path.Combine(Path.GetTempPath(), "scenecity-" + Guid.NewGuid().ToString("N"));
-	WebApplication theServer;
-
 	public SceneCityTests()
 	{
-		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
-		theFree.Start();
-		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
-		theFree.Stop();
-		theServer = Servers.Start(nPort, sDir);
-		UnityHost.Reset();
-		UnityHost.PlayerPrefsFile = Path.Combine(sDir, "prefs.txt");
-		Game.sServerURL = "http://127.0.0.1:" + nPort + "/";
-		Scenes.Register();
-
-		//a new game, as the faction form's Start sets it
-		TaskDictionary.ClearDictionary();
-		Game.Reset();
-		Unlocks.Reset();
-		TaskTest.Reset();
-		SaveManager.bRestoreFromBattle = false;
-		Game.bIsMemberOfCoalition = true;
-		Game.nServerGameID = 0;
-		PlayerPrefs.SetString("CityName", SaveManager.GetRandCityName());
+		NewGame();
 	}
 
-	public void Dispose()
-	{
-		UnityHost.Reset();
-		theServer.StopAsync().GetAwaiter().GetResult();
-		Directory.Delete(sDir, true);
-	}
-
-	static string Text(string inPath)
-	{
-		bool bActive;
-		return Commands.Find(inPath, out bActive).GetComponent<TextMesh>().text;
-	}
 
 	[Fact]
 	public void CityStartsWithItsHudAndTutorial()

@@ -1,9 +1,3 @@
-using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
-using Microsoft.AspNetCore.Builder;
 using UnityEngine;
 using Xunit;
 
@@ -11,49 +5,29 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // the player's scenes, built through its registry and driven by its commands, against the server stand-in
-public class SceneTests
+public class SceneTests : GameSession
 {
 	[Fact]
-	public async Task StartupReachesMainMenuAndNewGameReachesLoader()
+	public void StartupReachesMainMenuAndNewGameReachesLoader()
 	{
-		string sDir = Path.Combine(Path.GetTempPath(), "scenetest-" + Guid.NewGuid().ToString("N"));
-		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
-		theFree.Start();
-		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
-		theFree.Stop();
-		WebApplication theServer = Servers.Start(nPort, sDir);
-		try
-		{
-			UnityHost.Reset();
-			UnityHost.PlayerPrefsFile = Path.Combine(sDir, "prefs.txt");
-			Game.sServerURL = "http://127.0.0.1:" + nPort + "/";
-			Scenes.Register();
+		//the DelayedLevelLoader opens the main menu after its delay
+		Application.LoadLevel("Startup");
+		UnityHost.Run(3f);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Contains("Found 0 GameSave(s)", UnityHost.Logged);
+		string sShow = Commands.Do("show");
+		Assert.Contains("button New (Normal)", sShow);
+		Assert.Contains("button Continue (Disabled)", sShow);
 
-			//the DelayedLevelLoader opens the main menu after its delay
-			Application.LoadLevel("Startup");
-			UnityHost.Run(3f);
-			Assert.Equal("MainMenu", Application.loadedLevelName);
-			Assert.Contains("Found 0 GameSave(s)", UnityHost.Logged);
-			string sShow = Commands.Do("show");
-			Assert.Contains("button New (Normal)", sShow);
-			Assert.Contains("button Continue (Disabled)", sShow);
-
-			//new game: a faction, then the Loader with its load icon (it moves on after TimeDelay)
-			Assert.StartsWith("tapped", Commands.Do("tap FormMain/New"));
-			Assert.StartsWith("tapped", Commands.Do("tap FormFaction/Coalition"));
-			Assert.True(Game.bIsMemberOfCoalition);
-			Assert.Contains("now in Loader", Commands.Do("tap FormFaction/Start"));
-			UnityHost.Run(0.5f);
-			Assert.Equal("Loader", Application.loadedLevelName);
-			Assert.Equal("GameScene", FormLoader.sNextSceneName);
-			Assert.Contains(UnityHost.Logged, s => s.Contains("GeneralActivity.LoadingScreenIcon"));
-			Assert.Empty(UnityHost.Exceptions);
-		}
-		finally
-		{
-			UnityHost.Reset();
-			await theServer.StopAsync();
-			Directory.Delete(sDir, true);
-		}
+		//new game: a faction, then the Loader with its load icon (it moves on after TimeDelay)
+		Assert.StartsWith("tapped", Commands.Do("tap FormMain/New"));
+		Assert.StartsWith("tapped", Commands.Do("tap FormFaction/Coalition"));
+		Assert.True(Game.bIsMemberOfCoalition);
+		Assert.Contains("now in Loader", Commands.Do("tap FormFaction/Start"));
+		UnityHost.Run(0.5f);
+		Assert.Equal("Loader", Application.loadedLevelName);
+		Assert.Equal("GameScene", FormLoader.sNextSceneName);
+		Assert.Contains(UnityHost.Logged, s => s.Contains("GeneralActivity.LoadingScreenIcon"));
+		Assert.Empty(UnityHost.Exceptions);
 	}
 }

@@ -9,52 +9,25 @@ using Xunit;
 
 // the services (Facebook, OpenFeint, analytics, the web page, push tokens) run from the player, on the
 // Java bridge of the engine stand-in and the server stand-in
-public class ServiceJobTests : IDisposable
+public class ServiceJobTests : GameSession
 {
 	const string FB = "com.Aldaza.Zorro.ProjectZorroActivity.";
 	const string OF = "com.Aldaza.OpenFeint.OpenFeintActivity.";
-	string sDir = Path.Combine(Path.GetTempPath(), "servicejobs-" + Guid.NewGuid().ToString("N"));
-	string sServer;
-	WebApplication theServer;
 	bool bFBSignedIn;
 
 	//the main menu; the Facebook stand-in answers signed in only once the test sets bFBSignedIn
 	public ServiceJobTests()
 	{
-		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
-		theFree.Start();
-		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
-		theFree.Stop();
-		theServer = Servers.Start(nPort, sDir);
-		UnityHost.Reset();
-		UnityHost.PlayerPrefsFile = Path.Combine(sDir, "prefs.txt");
-		sServer = "http://127.0.0.1:" + nPort + "/";
-		Game.sServerURL = sServer;
-		DeviceTokenHolder.sPushTokenURL = sServer + "PutToken.php?";
-		Facebook.sGraphURL = sServer + "graph/";
 		Game.theGLAchievements = new GL_Achievements();
-		Scenes.Register();
 		Application.LoadLevel("Startup");
 		UnityHost.Run(2f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		UnityHost.JavaAnswers[FB + "GetStatus"] = a => bFBSignedIn;
 	}
 
-	public void Dispose()
-	{
-		UnityHost.Reset();
-		theServer.StopAsync().GetAwaiter().GetResult();
-		Directory.Delete(sDir, true);
-	}
-
 	static bool Logged(string inLine)
 	{
 		return UnityHost.Logged.Contains(inLine);
-	}
-
-	static void Tap(string inPath)
-	{
-		Assert.StartsWith("tapped", Commands.Do("tap " + inPath));
 	}
 
 	//a new game from the main menu, past the tutorial's first two steps (the NPC and the city name)

@@ -9,38 +9,14 @@ using UnityEngine;
 using Xunit;
 
 // the tasks, quests and achievements (jobs T1 to T3) played from a new game, against the server stand-in
-public class TaskJobTests : IDisposable
+public class TaskJobTests : GameSession
 {
-	string sDir = Path.Combine(Path.GetTempPath(), "taskjob-" + Guid.NewGuid().ToString("N"));
-	WebApplication theServer;
-
 	public TaskJobTests()
 	{
-		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
-		theFree.Start();
-		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
-		theFree.Stop();
-		theServer = Servers.Start(nPort, sDir);
-		UnityHost.Reset();
-		UnityHost.PlayerPrefsFile = Path.Combine(sDir, "prefs.txt");
 		UnityHost.Seed(1);
-		Game.sServerURL = "http://127.0.0.1:" + nPort + "/";
-		Scenes.Register();
-		//what a fresh start of the app has (frames run faster than the server's clock: no timer left ahead of it)
-		Game.nServerTime = 0;
-		Economy.fUpdateTime = 0;
 		QuestTracker.state = 0;
 		QuestTracker.primaryTimer = QuestTracker.ancillaryTimer = 0f;
 		Game.theGLAchievements = new GL_Achievements();
-	}
-
-	public void Dispose()
-	{
-		UnityHost.Reset();
-		Game.nServerTime = 0;
-		Economy.fUpdateTime = 0;
-		theServer.StopAsync().GetAwaiter().GetResult();
-		Directory.Delete(sDir, true);
 	}
 
 	//the player's commands, each carried out
@@ -53,16 +29,7 @@ public class TaskJobTests : IDisposable
 		}
 	}
 
-	static string Text(string inPath)
-	{
-		bool bActive;
-		return Commands.Find(inPath, out bActive).GetComponent<TextMesh>().text;
-	}
 
-	static bool Visible(Gui.eForms inForm)
-	{
-		return Gui.GetVisible(Gui.Forms[(int)inForm]);
-	}
 
 	//a new Coalition city from the main menu, up to its first dialog
 	static void NewCity()
