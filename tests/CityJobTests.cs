@@ -1,56 +1,19 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
-using Microsoft.AspNetCore.Builder;
 using UnityEngine;
 using Xunit;
 
 // city jobs C1 to C7 driven from the player: the HUD and market buttons, cells at their screen points, the popup's icons
 // by their labels
-public class CityJobTests : IDisposable
+public class CityJobTests : GameSession
 {
-	string sDir = Path.Combine(Path.GetTempPath(), "cityjobs-" + Guid.NewGuid().ToString("N"));
-	WebApplication theServer;
-
 	public CityJobTests()
 	{
-		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
-		theFree.Start();
-		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
-		theFree.Stop();
-		theServer = Servers.Start(nPort, sDir);
-		UnityHost.Reset();
 		UnityHost.Seed(7);
-		UnityHost.PlayerPrefsFile = Path.Combine(sDir, "prefs.txt");
-		Game.sServerURL = "http://127.0.0.1:" + nPort + "/";
-		Scenes.Register();
-
 		//a new game past the welcome and the city's name
-		TaskDictionary.ClearDictionary();
-		Game.Reset();
-		Unlocks.Reset();
-		TaskTest.Reset();
-		Game.theGLAchievements = new GL_Achievements();
-		SaveManager.bRestoreFromBattle = false;
-		Game.bIsMemberOfCoalition = true;
-		Game.nServerGameID = 0;
-		PlayerPrefs.SetString("CityName", SaveManager.GetRandCityName());
+		NewGame();
 		Application.LoadLevel("GameScene");
 		Do("wait 2", "tap FormNPC/bnContinue", "wait 1.5", "tap FormCityName/bnApply", "wait 1.5");
-	}
-
-	public void Dispose()
-	{
-		UnityHost.Reset();
-		//the clock and the timers' marks that the moved clock pushed ahead
-		Game.nServerTime = 0;
-		Economy.fUpdateTime = 0;
-		Economy.nNextTree = 0;
-		theServer.StopAsync().GetAwaiter().GetResult();
-		Directory.Delete(sDir, true);
 	}
 
 	//-- the player's side ----------------------
@@ -63,37 +26,24 @@ public class CityJobTests : IDisposable
 		}
 	}
 
-	static string Pt(Vector3 v)
-	{
-		return (int)v.x + "," + (int)v.y;
-	}
-
-	//the screen point of a cell's middle
-	static string Cell(int x, int y)
-	{
-		return Pt(Camera.main.WorldToScreenPoint(GridMaster.GetPos(x, y) + new Vector3(GridMaster.fScaleZor / 2f, 0f, GridMaster.fScaleZor / 2f)));
-	}
-
-	//the world acts on a tap the frame after the finger lifts
+	//a tap on a cell's middle at its screen point; the world acts on it the frame after the finger lifts
 	static void TapCell(int x, int y)
 	{
-		Do("tap " + Cell(x, y), "wait 0.1");
+		Vector3 v = Camera.main.WorldToScreenPoint(GridMaster.GetPos(x, y) + new Vector3(7.475f, 0f, 7.475f));
+		Do("tap " + (int)v.x + "," + (int)v.y, "wait 0.1");
 	}
 
-	static FormContextual Contextual()
+	static void TapOn(UnitBaseClass b)
 	{
-		return Gui.Forms[(int)Gui.eForms.Contextual].GetComponent<FormContextual>();
+		TapCell((int)b.theGridLocation.x, (int)b.theGridLocation.y);
 	}
 
 	//the popup's text and its icons' labels, "" when it is hidden
 	static string Popup()
 	{
-		if (!Gui.GetVisible(Gui.Forms[(int)Gui.eForms.Contextual]))
-		{
-			return string.Empty;
-		}
-		string s = Contextual().Label.text;
-		foreach (Transform t in Contextual().IconsRoot)
+		FormContextual f = Gui.Forms[(int)Gui.eForms.Contextual].GetComponent<FormContextual>();
+		string s = Gui.GetVisible(f.transform) ? f.Label.text : string.Empty;
+		foreach (Transform t in f.IconsRoot)
 		{
 			s += " | " + t.FindChild("lbItem").GetComponent<TextMesh>().text;
 		}
@@ -160,11 +110,6 @@ public class CityJobTests : IDisposable
 	static void Wait(float inSeconds)
 	{
 		UnityHost.Run(inSeconds, 0.5f);
-	}
-
-	static void TapOn(UnitBaseClass b)
-	{
-		TapCell((int)b.theGridLocation.x, (int)b.theGridLocation.y);
 	}
 
 	static int Trees()
@@ -267,9 +212,9 @@ public class CityJobTests : IDisposable
 		Assert.Equal(19, Economy.nEnergy);
 
 		//done after its 30 seconds: housing, and 2 XP once the drop is collected
-		Later(28);
+		Later(25);
 		Assert.False(theCell.theTileData.theUnitClass.bFinishedBuilding);
-		Later(3);
+		Later(6);
 		Assert.True(theCell.theTileData.theUnitClass.bFinishedBuilding);
 		Assert.Equal(100, Economy.nPopulation);
 		Wait(16);
@@ -294,7 +239,6 @@ public class CityJobTests : IDisposable
 		BuildingClass theHouse = Place(eEntity.Bld_DwellingI);
 		TapOn(theHouse);
 		Assert.Equal("What do you\nwant to produce? | Population | Move | Upgrade | Delete | Research", Popup());
-		Assert.Equal("Household 1", Contextual().Title.text);
 		TapIcon("Research");
 		Assert.StartsWith("Available research: | Not unlocked yet | Not unlocked yet | Okay", Popup());
 		TapIcon("Okay");

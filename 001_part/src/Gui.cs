@@ -48,12 +48,13 @@ public class Gui : MonoBehaviour
 		Map,
 		Faction,
 		Tapjoy,
-		DangerMessage,
+		Unused, //no form registers slot 31
 		Prompt,
 		Thinking,
 		Max,
 		BuildingTownHall = ExplorePicker,
 		Generic = Contextual,
+		DangerMessage = ExploreStatus,
 	}
 
 	public enum eFormMasterIndex
