@@ -1,9 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
-using Microsoft.AspNetCore.Builder;
 using UnityEngine;
 using Xunit;
 

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
-using Microsoft.AspNetCore.Builder;
 using UnityEngine;
 using Xunit;
 
