@@ -183,6 +183,14 @@ public class CityJobTests2 : GameSession
 		Assert.Contains("You haven't researched that!", Popup());
 		TapIcon("Okay");
 
+		//too little aether: the institute stays, and stays the only one
+		Economy.nAether = 10;
+		TapCell(9, 9);
+		TapIcon("Upgrade");
+		Assert.Equal(eEntity.Bld_InstituteIV, At(9, 9).theTileData.theUnitClass.theEntity);
+		Assert.Contains(eEntity.Bld_InstituteI, Economy.aUniqueBuildings.ToArray());
+		TapIcon("Okay");
+		Economy.nAether = 400;
 		TapCell(9, 9);
 		Assert.StartsWith("tapped", TapIcon("Upgrade"));
 		Assert.Equal(eEntity.Bld_InstituteV, At(9, 9).theTileData.theUnitClass.theEntity);

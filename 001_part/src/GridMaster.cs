@@ -830,6 +830,10 @@ public static class GridMaster
             // The new building, once built, keeps the research of the old one.
             bcl.bUpgradeResearched = bExistingUpgrades;
         }
+        else if (bcl.bUnique)
+        {
+            Economy.aUniqueBuildings.Add(ReduceToLevelOne(en));
+        }
     }
 
 
