@@ -15,7 +15,6 @@ public class BattleJobTests : GameSession
 		NewGame();
 	}
 
-
 	//a tap where the object shows (units and icons share their paths with others)
 	static string TapAt(Component inWhat)
 	{
@@ -24,7 +23,6 @@ public class BattleJobTests : GameSession
 		Assert.True(Commands.ScreenPoint(inWhat.gameObject, out v, out sWhy), sWhy);
 		return Tap(string.Format(CultureInfo.InvariantCulture, "{0},{1}", v.x, v.y));
 	}
-
 
 	static bool Shown(Gui.eForms inForm)
 	{
@@ -44,12 +42,7 @@ public class BattleJobTests : GameSession
 		{
 			Game.mPaidArmy.Add(inUnit);
 		}
-		Application.LoadLevel("GameScene");
-		UnityHost.Run(2f);
-		Tap("FormNPC/bnContinue");
-		UnityHost.Run(1.5f);
-		Tap("FormCityName/bnApply");
-		UnityHost.Run(1.5f);
+		StartCity();
 	}
 
 	//the army form's skirmish (its enemies drawn after nSeed) with nCount of the first group enlisted

@@ -72,7 +72,6 @@ public class CityJobTests2 : GameSession
 		return s.Contains("[17 ") ? s.Substring(s.IndexOf("[17 ")) : string.Empty;
 	}
 
-
 	//-- setup only: a building as a saved city holds it (no price, no checks), done on the next timer pass
 	static void Place(int x, int y, eEntity inEntity, bool bFinished = true)
 	{

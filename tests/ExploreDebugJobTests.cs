@@ -13,22 +13,15 @@ public class ExploreDebugJobTests : GameSession
 		NewGame();
 	}
 
-
-
 	//the city past its welcome and its name, with a paid army of four squads and a longrifle
-	static void StartCity()
+	static void ArmyCity()
 	{
 		for (int i = 0; i < 4; i++)
 		{
 			Game.mPaidArmy.Add(eEntity.Unit_RebelSquad);
 		}
 		Game.mPaidArmy.Add(eEntity.Unit_Longrifles);
-		Application.LoadLevel("GameScene");
-		UnityHost.Run(2f);
-		Tap("FormNPC/bnContinue");
-		UnityHost.Run(1.5f);
-		Tap("FormCityName/bnApply");
-		UnityHost.Run(1.5f);
+		StartCity();
 	}
 
 	//the explore icon is the newest quest icon, on top of the stack
@@ -45,7 +38,7 @@ public class ExploreDebugJobTests : GameSession
 	[Fact]
 	public void ExplorationSentFromTheArmyFormShowsOnTheStatusForm()
 	{
-		StartCity();
+		ArmyCity();
 		Tap("FormHud/bnArmy");
 		Tap("FormArmy/BnExplore");
 		Assert.True(Gui.GetVisible(Gui.Forms[(int)Gui.eForms.ExplorePicker]));
@@ -103,7 +96,7 @@ public class ExploreDebugJobTests : GameSession
 	[Fact]
 	public void ExplorationResultsPayOutAndBuryTheLost()
 	{
-		StartCity();
+		ArmyCity();
 		Tap("FormHud/bnArmy");
 		Tap("FormArmy/BnExplore");
 		for (int i = 0; i < 4; i++)
@@ -181,7 +174,7 @@ public class ExploreDebugJobTests : GameSession
 	[Fact]
 	public void DebugKeysInTheCity()
 	{
-		StartCity();
+		ArmyCity();
 
 		//Space: 90 XP (FormHud) and a camera flight to a random cell (WorldNavControls)
 		Transform theHandle = GameObject.Find("CameraHandle").transform;

@@ -53,6 +53,17 @@ public abstract class GameSession : IDisposable
 		PlayerPrefs.SetString("CityName", SaveManager.GetRandCityName());
 	}
 
+	//the new game's city past its welcome and its name
+	protected static void StartCity()
+	{
+		Application.LoadLevel("GameScene");
+		UnityHost.Run(2f);
+		Tap("FormNPC/bnContinue");
+		UnityHost.Run(1.5f);
+		Tap("FormCityName/bnApply");
+		UnityHost.Run(1.5f);
+	}
+
 	public void Dispose()
 	{
 		UnityHost.Reset();

@@ -54,14 +54,11 @@ public class MainMenuJobTests : GameSession
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
-
-
 	static UIButton.eState State(string inPath)
 	{
 		bool bActive;
 		return Commands.Find(inPath, out bActive).GetComponent<UIButton>().state;
 	}
-
 
 	//M1: the plugin wrappers at once, the main menu after the loader's delay
 	[Fact]

@@ -21,8 +21,6 @@ public class MarketSaveJobTests : GameSession
 		FormMarket.theAllMarketArray = null;
 	}
 
-
-
 	static bool Shown(string inPath)
 	{
 		bool bActive;

@@ -12,7 +12,6 @@ public class SceneCityTests : GameSession
 		NewGame();
 	}
 
-
 	[Fact]
 	public void CityStartsWithItsHudAndTutorial()
 	{

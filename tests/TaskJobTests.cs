@@ -27,8 +27,6 @@ public class TaskJobTests : GameSession
 		}
 	}
 
-
-
 	//a new Coalition city from the main menu, up to its first dialog
 	static void NewCity()
 	{
