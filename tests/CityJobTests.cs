@@ -231,6 +231,32 @@ public class CityJobTests : GameSession
 		Assert.Empty(UnityHost.Exceptions);
 	}
 
+	[Fact]
+	public void LevelTwoOpensTheBuildMenuWithItsPrices()
+	{
+		//level 2 (setup): its tutorial's tap also ends the Build highlight, whose quest shows first
+		Game.mLevelingData.nLevel = 2;
+		Do("wait 2.5");
+		Assert.StartsWith("You reached level 2!", Text("FormNPC/Label"));
+		Do("tap FormNPC/bnContinue", "wait 1.5", "tap FormQuest/BnContinue", "wait 1.5");
+		Assert.True(Visible(Gui.eForms.HudBuild));
+		int nCost = ((GameObject)Resources.Load(GridMaster.GetResPath(eEntity.Bld_MillI))).GetComponent<BuildingClass>().resourceCost;
+		Assert.Equal(nCost.ToString(), Text("FormHudBuild/bnMill/lbPrice"));
+
+		//the mill picked, then its cell: the menu's task is done
+		TaskNode theTask = TaskManager.GetGuiTask(eEntity.Gui_HudBuild);
+		int nAether = Economy.nAether;
+		Do("tap FormHudBuild/bnMill", "wait 0.5");
+		Assert.Equal(eOperation.Build, WorldNavControls.theOp);
+		Vector2 v = Free(1);
+		TapCell((int)v.x, (int)v.y);
+		Assert.Equal(eEntity.Bld_MillI, GridMaster.theGrid[(int)v.x, (int)v.y].theTileData.theUnitClass.theEntity);
+		Assert.Equal(nAether - nCost, Economy.nAether);
+		Assert.True(theTask.completed);
+		Assert.False(Visible(Gui.eForms.HudBuild));
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
 	//-- C4 ---------------------------------------
 
 	[Fact]
