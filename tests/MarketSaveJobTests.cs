@@ -236,9 +236,13 @@ public class MarketSaveJobTests : GameSession
 		sSave = sSave.Replace(" time=\"" + nTime + "\"", " time=\"" + (nTime - 86400) + "\"").Replace("lastEnergy=\"" + nLastEnergy + "\"", "lastEnergy=\"" + (nLastEnergy - 86400) + "\"");
 		File.WriteAllText(Path.Combine(sDir, "games", Game.nServerGameID + ".save"), sSave);
 
-		//Continue from the main menu: the Loader, then the city from the server
+		//Continue from the main menu, the other faction picked and the picker closed: the Loader, then the
+		//city from the server
 		Application.LoadLevel("Startup");
 		Commands.Do("wait 2");
+		Tap("FormMain/New");
+		Tap("FormFaction/Underground");
+		Tap("FormFaction/Close");
 		Tap("FormMain/Continue");
 		Commands.Do("wait 3");
 		Assert.Equal("GameScene", Application.loadedLevelName);
@@ -263,6 +267,10 @@ public class MarketSaveJobTests : GameSession
 		Tap("FormQuest/BnClose");
 		Commands.Do("wait 2");
 		Assert.Contains(Game.mIcons, t => t.sTaskName == "Battle Tutorial 00");
+		//the save's own faction script goes on
+		Economy.nGold = 500;
+		Commands.Do("wait 2");
+		Assert.Equal("The treasury is full.\nSpend gold in the Market.", Text("FormNPC/Label"));
 		Assert.Empty(UnityHost.Exceptions);
 	}
 

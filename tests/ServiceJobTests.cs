@@ -11,16 +11,14 @@ public class ServiceJobTests : GameSession
 {
 	const string FB = "com.Aldaza.Zorro.ProjectZorroActivity.";
 	const string OF = "com.Aldaza.OpenFeint.OpenFeintActivity.";
-	bool bFBSignedIn;
 
-	//the main menu; the Facebook stand-in answers signed in only once the test sets bFBSignedIn
+	//the main menu; the player's Java side signs in to Facebook on its Login(), to OpenFeint on its dashboard
 	public ServiceJobTests()
 	{
 		Game.theGLAchievements = new GL_Achievements();
 		Application.LoadLevel("Startup");
 		UnityHost.Run(2f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
-		UnityHost.JavaAnswers[FB + "GetStatus"] = a => bFBSignedIn;
 	}
 
 	static bool Logged(string inLine)
@@ -45,7 +43,6 @@ public class ServiceJobTests : GameSession
 	[Fact]
 	public void P1_FacebookLoginThenABuildIsPostedAndTheGraphClientReadsAndPosts()
 	{
-		UnityHost.JavaAnswers[FB + "Login"] = a => bFBSignedIn = true;
 		Tap("FormMain/Facebook");
 		Assert.True(Logged("java: " + FB + "Login()"));
 
@@ -85,7 +82,7 @@ public class ServiceJobTests : GameSession
 		OptionsManager.PostGaslightFBPost("Won");
 		Assert.False(Logged(sPost));
 
-		bFBSignedIn = true;
+		Tap("FormMain/Facebook");
 		PlayerPrefs.SetInt("FBPost", 2);
 		OptionsManager.PostGaslightFBPost("Won");
 		Assert.False(Logged(sPost));
@@ -105,15 +102,13 @@ public class ServiceJobTests : GameSession
 	[Fact]
 	public void P2_OpenFeintDashboardAndTheFacebookLoginAchievement()
 	{
-		Tap("FormMain/OpenFeint");
-		Assert.True(Logged("java: " + OF + "OpenDashboard()"));
-
 		string sUnlock = "java: " + OF + "UnlockAchievement(1322922)";
 		Tap("FormMain/Facebook");
 		Assert.False(Logged(sUnlock));
 		Assert.False(Game.theGLAchievements.GetSingleTimeAchievement(GL_Achievements.eAchSingleTime.ReadAllAboutIt).GrabStatus);
 
-		UnityHost.JavaAnswers[OF + "isUserLoggedIn"] = a => true;
+		Tap("FormMain/OpenFeint");
+		Assert.True(Logged("java: " + OF + "OpenDashboard()"));
 		Tap("FormMain/Facebook");
 		Tap("FormMain/Facebook");
 		Assert.Single(UnityHost.Logged, sUnlock);

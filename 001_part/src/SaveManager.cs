@@ -277,6 +277,9 @@ public class SaveManager : MonoBehaviour
 				{
 					nTime = SaveManager.LoadInt( ref theSaveString, "time", 0 );
 					Game.bIsMemberOfCoalition = ( SaveManager.LoadInt( ref theSaveString, "team", 0 ) != 0 ) ? true : false;
+					//the save's faction has its own script
+					TaskDictionary.ClearDictionary();
+					Game.mTaskLog = TaskManager.LoadTasks();
 					Game.nLastSavePlayTime = SaveManager.LoadInt( ref theSaveString, "playTime", 0 );
 					QuestTracker.state = SaveManager.LoadInt( ref theSaveString, "trackerState", 0 );
 					QuestTracker.primaryTimer = SaveManager.LoadFloat( ref theSaveString, "trackerPrimary", 0.0f );

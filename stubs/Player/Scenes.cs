@@ -16,6 +16,20 @@ public static class Scenes
 		UnityHost.RegisterScene("GameScene", SceneCity.BuildCity);
 		UnityHost.RegisterScene("Battle", SceneBattle.BuildBattle);
 		UnityHost.RegisterScene("Debug", BuildDebug);
+		SignIns();
+	}
+
+	//the Java side's sign-in services: Facebook's Login() signs the user in and Logout() out; opening
+	//OpenFeint's dashboard signs the user in there
+	static void SignIns()
+	{
+		const string FB = "com.Aldaza.Zorro.ProjectZorroActivity.", OF = "com.Aldaza.OpenFeint.OpenFeintActivity.";
+		bool bFacebook = false, bOpenFeint = false;
+		UnityHost.JavaAnswers[FB + "Login"] = a => bFacebook = true;
+		UnityHost.JavaAnswers[FB + "Logout"] = a => bFacebook = false;
+		UnityHost.JavaAnswers[FB + "GetStatus"] = a => bFacebook;
+		UnityHost.JavaAnswers[OF + "OpenDashboard"] = a => bOpenFeint = true;
+		UnityHost.JavaAnswers[OF + "isUserLoggedIn"] = a => bOpenFeint;
 	}
 
 	//-- Startup: the plugins, then the main menu; the objects that live across scenes
