@@ -430,28 +430,34 @@ public static class SceneCity
 		});
 	}
 
-	//rows, frame and buttons are placed by the form from QuestCenter
 	static void Quest(Transform ui)
 	{
-		Transform t = Form(ui, "FormQuest", Z_POPUP);
-		Transform[] theRoots = new Transform[3];
-		for (int i = 0; i < theRoots.Length; i++)
+		RowsForm<FormQuest>(ui, "FormQuest", "QuestCenter", "Task", 3, r =>
 		{
-			theRoots[i] = SceneKit.Obj("Task" + i, t).transform;
-			Pic(theRoots[i], "pcPic", -3.5f, 0f);
-			SceneKit.Text(theRoots[i], "lbMessage", "", -1f, 0.3f);
-			SceneKit.Text(theRoots[i], "lbProgress", "", 3f, 0f);
+			Pic(r, "pcPic", -3.5f, 0f);
+			SceneKit.Text(r, "lbMessage", "", -1f, 0.3f);
+			SceneKit.Text(r, "lbProgress", "", 3f, 0f);
+		}, "GuiContinue", (f, c, r, p, bc, bn) => { f.QuestCenter = c; f.TaskRoots = r; f.PcFrame = p; f.BnClose = bc; f.BnContinue = bn; });
+	}
+
+	//a form that places its rows, frame and buttons from its center: the rows inRow0.. (inParts makes a row's
+	//parts), the frame, the center, Close and Continue (both send inMessage), handed to the form's fields by inSet
+	static void RowsForm<T>(Transform ui, string inForm, string inCenter, string inRow, int nRows, System.Action<Transform> inParts, string inMessage,
+		System.Action<T, Transform, Transform[], Transform, Transform, Transform> inSet) where T : Component
+	{
+		Transform t = Form(ui, inForm, Z_POPUP);
+		Transform[] theRows = new Transform[nRows];
+		for (int i = 0; i < nRows; i++)
+		{
+			theRows[i] = SceneKit.Obj(inRow + i, t).transform;
+			inParts(theRows[i]);
 		}
 		Transform theFrame = Pic(t, "PcFrame", 0f, 1f);
 		theFrame.localScale = new Vector3(11f, 8.32f, 1f);
-		SceneKit.Filled<FormQuest>(t.gameObject, f =>
-		{
-			f.QuestCenter = SceneKit.Obj("QuestCenter", t, 0f, 1f, 0f).transform;
-			f.TaskRoots = theRoots;
-			f.PcFrame = theFrame;
-			f.BnClose = Bn(t, "BnClose", "GuiContinue", 4.6f, 3f, "Close", 1.6f);
-			f.BnContinue = Bn(t, "BnContinue", "GuiContinue", 0f, -1.2f, "Continue");
-		});
+		Transform theCenter = SceneKit.Obj(inCenter, t, 0f, 1f, 0f).transform;
+		Transform theClose = Bn(t, "BnClose", inMessage, 4.6f, 3f, "Close", 1.6f);
+		Transform theContinue = Bn(t, "BnContinue", inMessage, 0f, -1.2f, "Continue");
+		SceneKit.Filled<T>(t.gameObject, f => inSet(f, theCenter, theRows, theFrame, theClose, theContinue));
 	}
 
 	static void BattlePicker(Transform ui)
@@ -531,28 +537,14 @@ public static class SceneCity
 		});
 	}
 
-	//rows, frame and buttons are placed by the form from StatusCenter
 	static void ExploreStatus(Transform ui)
 	{
-		Transform t = Form(ui, "FormExploreStatus", Z_POPUP);
-		Transform[] theNodes = new Transform[4];
-		for (int i = 0; i < theNodes.Length; i++)
+		RowsForm<FormExploreStatus>(ui, "FormExploreStatus", "StatusCenter", "Explore", 4, r =>
 		{
-			theNodes[i] = SceneKit.Obj("Explore" + i, t).transform;
-			Pic(theNodes[i], "pcResource", -4f, 0f);
-			SceneKit.Text(theNodes[i], "lbTime", "", -2.5f, 0f);
-			Pic(theNodes[i], "pcIconPos", 2.5f, 0f);
-		}
-		Transform theFrame = Pic(t, "PcFrame", 0f, 1f);
-		theFrame.localScale = new Vector3(11f, 8.32f, 1f);
-		SceneKit.Filled<FormExploreStatus>(t.gameObject, f =>
-		{
-			f.StatusCenter = SceneKit.Obj("StatusCenter", t, 0f, 1f, 0f).transform;
-			f.ExploreNodes = theNodes;
-			f.PcFrame = theFrame;
-			f.BnClose = Bn(t, "BnClose", "GuiClose", 4.6f, 3f, "Close", 1.6f);
-			f.BnContinue = Bn(t, "BnContinue", "GuiClose", 0f, -1.2f, "Continue");
-		});
+			Pic(r, "pcResource", -4f, 0f);
+			SceneKit.Text(r, "lbTime", "", -2.5f, 0f);
+			Pic(r, "pcIconPos", 2.5f, 0f);
+		}, "GuiClose", (f, c, r, p, bc, bn) => { f.StatusCenter = c; f.ExploreNodes = r; f.PcFrame = p; f.BnClose = bc; f.BnContinue = bn; });
 	}
 
 	static void ExploreResults(Transform ui)

@@ -5,14 +5,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		internal string sClass;
 		internal string sWhat;
 
 		public AndroidJavaObject(string className, params object[] args) { sClass = className; sWhat = className; }
-
-		public void Dispose() { }
 
 		public void Call(string methodName, params object[] args) { Answer<object>(methodName, args); }
 		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(methodName, args); }
@@ -61,6 +59,5 @@ namespace UnityEngine
 	public sealed class JavaVM
 	{
 		public static int AttachCurrentThread() { return 0; }
-		public static int DetachCurrentThread() { return 0; }
 	}
 }

@@ -13,14 +13,12 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
-		public bool playOnAwake { get; set; } = true;
 
 		public bool isPlaying { get { return bPlaying && clip != null && (loop || Time.time < fStart + clip.length); } }
 
-		bool Audible(AudioClip c, float scale) { return c != null && enabled && gameObject.activeInHierarchy && !mute && volume * scale > 0f; }
+		bool Audible(AudioClip c, float scale) { return c != null && enabled && gameObject.activeInHierarchy && volume * scale > 0f; }
 
 		public void Play()
 		{

@@ -1,6 +1,4 @@
 // stand-in of UnityEngine.GUI, GUILayout, GUIStyle, Gizmos and GL: OnGUI draws into UnityHost.GuiLabels
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public class GUIStyle
@@ -9,8 +7,6 @@ namespace UnityEngine
 
 	public sealed class GUILayoutOption
 	{
-		internal string sName;
-		internal float fValue;
 	}
 
 	public class GUI
@@ -30,7 +26,7 @@ namespace UnityEngine
 		public static void Space(float pixels) { }
 		public static void BeginArea(Rect screenRect) { }
 		public static void EndArea() { }
-		public static GUILayoutOption Height(float height) { return new GUILayoutOption { sName = "Height", fValue = height }; }
+		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 	}
 
 	public sealed class Gizmos

@@ -70,8 +70,7 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type need in new Type[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (need != null && !need.IsAbstract && (object)GetComponent(need) == null) AddComponent(need);
+				if (!r.m_Type0.IsAbstract && (object)GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			Attach(c);
 			if (scene && c is MonoBehaviour)

@@ -11,11 +11,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
 		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
@@ -31,8 +28,6 @@ namespace UnityEngine
 			if (index >= touchCount) throw new System.IndexOutOfRangeException("Index out of bounds.");
 			if (index == 1 || UnityHost.theTouches.Count == 0) return UnityHost.theTouches2.Peek();
 			Touch t = UnityHost.theTouches.Peek();
-			if (t.phase == TouchPhase.Moved || t.phase == TouchPhase.Stationary)
-				t.deltaPosition = t.position - UnityHost.vLastTouch;
 			t.deltaTime = Time.deltaTime;
 			return t;
 		}

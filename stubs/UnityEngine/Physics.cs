@@ -99,7 +99,6 @@ namespace UnityEngine
 	{
 		public Vector3 velocity { get; set; }
 		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
 
 		//one physics step: gravity, then the move, stopped by the first other collider in the way
 		internal static void Simulate(float dt)
@@ -107,7 +106,7 @@ namespace UnityEngine
 			foreach (GameObject go in new List<GameObject>(UnityHost.AllGameObjects()))
 			{
 				Rigidbody rb = go.activeInHierarchy ? go.GetComponent<Rigidbody>() : null;
-				if (rb == null || rb.isKinematic) continue;
+				if (rb == null) continue;
 				if (rb.useGravity) rb.velocity += new Vector3(0f, -9.81f * dt, 0f);
 				Vector3 vStep = rb.velocity * dt;
 				if (vStep == Vector3.zero) continue;

@@ -27,7 +27,6 @@ namespace UnityEngine
 						if (p.Length != 3) continue;
 						string k = Unescape(p[0]), v = Unescape(p[2]);
 						if (p[1] == "int") mPrefs[k] = int.Parse(v, CultureInfo.InvariantCulture);
-						else if (p[1] == "float") mPrefs[k] = float.Parse(v, CultureInfo.InvariantCulture);
 						else mPrefs[k] = v;
 					}
 				}
@@ -56,8 +55,8 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in Prefs)
 			{
-				string t = kv.Value is int ? "int" : kv.Value is float ? "float" : "string";
-				string v = kv.Value is float ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture) : string.Format(CultureInfo.InvariantCulture, "{0}", kv.Value);
+				string t = kv.Value is int ? "int" : "string";
+				string v = string.Format(CultureInfo.InvariantCulture, "{0}", kv.Value);
 				sb.Append(Escape(kv.Key)).Append('\t').Append(t).Append('\t').Append(Escape(v)).Append('\n');
 			}
 			File.WriteAllText(UnityHost.PlayerPrefsFile, sb.ToString());
@@ -68,12 +67,9 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
 		public static void DeleteAll() { Prefs.Clear(); Save(); }
 	}
 }

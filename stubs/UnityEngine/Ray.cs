@@ -7,8 +7,8 @@ namespace UnityEngine
 
 		public Ray(Vector3 origin, Vector3 direction) { vOrigin = origin; vDirection = direction.normalized; }
 
-		public Vector3 origin { get { return vOrigin; } set { vOrigin = value; } }
-		public Vector3 direction { get { return vDirection; } set { vDirection = value.normalized; } }
+		public Vector3 origin { get { return vOrigin; } }
+		public Vector3 direction { get { return vDirection; } }
 		public Vector3 GetPoint(float distance) { return vOrigin + vDirection * distance; }
 		public override string ToString() { return "Origin: " + vOrigin + ", Dir: " + vDirection; }
 	}

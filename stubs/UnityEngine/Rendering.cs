@@ -38,22 +38,14 @@ namespace UnityEngine
 
 		public Shader shader { get; set; }
 		public int renderQueue { get; set; } = 2000;
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+		public Color color { get { return Get("_Color", Color.white); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return Get<Texture>("_MainTex", null); } set { SetTexture("_MainTex", value); } }
 
 		T Get<T>(string key, T def) { object o; return mValues.TryGetValue(key, out o) ? (T)o : def; }
 		public void SetColor(string propertyName, Color c) { mValues[propertyName] = c; }
-		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetFloat(string propertyName, float f) { mValues[propertyName] = f; }
-		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 		public void SetTexture(string propertyName, Texture t) { mValues[propertyName] = t; }
-		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
 		public void SetTextureOffset(string propertyName, Vector2 v) { mValues[propertyName + "_Offset"] = v; }
-		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_Offset", Vector2.zero); }
-		public void SetTextureScale(string propertyName, Vector2 v) { mValues[propertyName + "_Scale"] = v; }
-		public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + "_Scale", Vector2.one); }
 	}
 
 	public class Renderer : Component
@@ -61,7 +53,6 @@ namespace UnityEngine
 		Material mMaterial;
 
 		public bool enabled { get; set; } = true;
-		public Material sharedMaterial { get { return mMaterial; } set { mMaterial = value; } }
 
 		//the renderer's own copy, made on first use (a copied renderer makes its own again), as unity
 		public Material material
@@ -151,29 +142,23 @@ namespace UnityEngine
 		internal object theOwner;
 
 		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Vector3[] normals { get; set; } = new Vector3[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
-		public Color[] colors { get; set; } = new Color[0];
 		public int[] triangles { get; set; } = new int[0];
 		public Bounds bounds { get; set; }
-		public int vertexCount { get { return vertices.Length; } }
 
 		internal Mesh Copy()
 		{
 			Mesh m = new Mesh();
 			m.name = name;
 			m.vertices = (Vector3[])vertices.Clone();
-			m.normals = (Vector3[])normals.Clone();
 			m.uv = (Vector2[])uv.Clone();
-			m.colors = (Color[])colors.Clone();
 			m.triangles = (int[])triangles.Clone();
 			m.bounds = bounds;
 			return m;
 		}
 
-		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; bounds = new Bounds(); }
+		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; bounds = new Bounds(); }
 		public void Optimize() { }
-		public void RecalculateNormals() { normals = new Vector3[vertices.Length]; for (int i = 0; i < normals.Length; i++) normals[i] = Vector3.back; }
 
 		public void RecalculateBounds()
 		{
@@ -185,7 +170,7 @@ namespace UnityEngine
 		//appends the meshes (moved by their matrices) into this one
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
 		{
-			List<Vector3> mV = new List<Vector3>(), mN = new List<Vector3>();
+			List<Vector3> mV = new List<Vector3>();
 			List<Vector2> mUV = new List<Vector2>();
 			List<int> mT = new List<int>();
 			foreach (CombineInstance ci in combine)
@@ -193,12 +178,10 @@ namespace UnityEngine
 				if (ci.mesh == null) continue;
 				int nBase = mV.Count;
 				foreach (Vector3 v in ci.mesh.vertices) mV.Add(useMatrices ? ci.transform.MultiplyPoint3x4(v) : v);
-				foreach (Vector3 n in ci.mesh.normals) mN.Add(useMatrices ? ci.transform.MultiplyVector(n).normalized : n);
 				mUV.AddRange(ci.mesh.uv);
 				foreach (int t in ci.mesh.triangles) mT.Add(nBase + t);
 			}
 			vertices = mV.ToArray();
-			normals = mN.ToArray();
 			uv = mUV.ToArray();
 			triangles = mT.ToArray();
 			RecalculateBounds();
@@ -208,7 +191,6 @@ namespace UnityEngine
 	public struct CombineInstance
 	{
 		public Mesh mesh { get; set; }
-		public int subMeshIndex { get; set; }
 		public Matrix4x4 transform { get; set; }
 	}
 

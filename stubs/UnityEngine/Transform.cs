@@ -45,7 +45,6 @@ namespace UnityEngine
 				return (object)parentT == null ? m : parentT.localToWorldMatrix * m;
 			}
 		}
-		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{

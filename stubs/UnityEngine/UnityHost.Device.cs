@@ -23,10 +23,8 @@ namespace UnityEngine
 		public static void Touch(Vector2 screenPos, TouchPhase phase, int finger = 0)
 		{
 			Touch t = new Touch();
-			t.fingerId = finger;
 			t.position = screenPos;
 			t.phase = phase;
-			t.tapCount = 1;
 			(finger == 0 ? theTouches : theTouches2).Enqueue(t);
 		}
 
@@ -62,7 +60,6 @@ namespace UnityEngine
 
 		// --- what was played ---
 		public static List<string> Played = new List<string>();
-		public static List<string> AnimationsPlayed = new List<string>();
 
 		static partial void OnFrameEnd()
 		{
@@ -101,7 +98,6 @@ namespace UnityEngine
 			mGuiDrawing.Clear();
 			GuiLabels.Clear();
 			Played.Clear();
-			AnimationsPlayed.Clear();
 			KeyboardText = null;
 		}
 	}

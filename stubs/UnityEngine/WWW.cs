@@ -27,10 +27,7 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 		public string text { get; private set; } = "";
-		public byte[] bytes { get; private set; } = new byte[0];
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 
 		public WWW(string url) { Fetch(url, null); }
 		public WWW(string url, WWWForm form) { Fetch(url, form); }
@@ -60,8 +57,7 @@ namespace UnityEngine
 				HttpResponseMessage res = form == null
 					? theClient.GetAsync(uri).GetAwaiter().GetResult()
 					: theClient.PostAsync(uri, Content(form)).GetAwaiter().GetResult();
-				bytes = res.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-				text = Encoding.UTF8.GetString(bytes);
+				text = Encoding.UTF8.GetString(res.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult());
 				if (!res.IsSuccessStatusCode) error = (int)res.StatusCode + " " + res.ReasonPhrase;
 			}
 			catch (Exception e)
