@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 // What Gui needs in a scene:
-// - "Gui": this component; Prompt = the scene's prompt object; GuiCamera, or else the camera on "MasterGui".
+// - "Gui": this component; Prompt = the scene's prompt object; GuiCamera = the camera that draws the controls.
 // - Controls: colliders on a layer the GUI camera draws (cullingMask), each with a UIButton (sMessage = the
 //   form's handler) or a Touch; a control's form is the nearest parent registered in Forms, else its parent.
 // - Prompt (Forms[32]): a plain object with a TextMesh child "lbText" (the message) and children "Bttn1" and
@@ -54,7 +54,6 @@ public class Gui : MonoBehaviour
 		Max,
 		BuildingTownHall = ExplorePicker,
 		Generic = Contextual,
-		DangerMessage = ExploreStatus,
 	}
 
 	public enum eFormMasterIndex
@@ -383,15 +382,6 @@ public class Gui : MonoBehaviour
 	//the nearest GUI collider under a screen point
 	Transform GetControlAt(Vector2 inScreenPos)
 	{
-		if (GuiCamera == null)
-		{
-			GameObject theGO = GameObject.Find("MasterGui");
-			if (theGO)
-			{
-				GuiCamera = theGO.camera;
-			}
-		}
-
 		RaycastHit rhHit;
 		if (GuiCamera && Physics.Raycast(GuiCamera.ScreenPointToRay(inScreenPos), out rhHit, Mathf.Infinity, GuiCamera.cullingMask))
 		{

@@ -5,14 +5,15 @@ using UnityEngine;
 public class NineSliceButton : MonoBehaviour
 {
 	public Vector2 size;
-	public float fBorder = 0.5f;	//world size of a corner
-	public float fUVBorder = 0.25f;	//texture share of a corner
+
+	const float BORDER = 0.5f;	//world size of a corner
+	const float UV_BORDER = 0.25f;	//texture share of a corner
 
 	//the whole quad is size, the corners inside it
 	public void GenerateNewMesh()
 	{
 		Vector2 vOuter = size * 0.5f;
-		Vector2 vInner = new Vector2(Mathf.Max(vOuter.x - fBorder, 0.0f), Mathf.Max(vOuter.y - fBorder, 0.0f));
+		Vector2 vInner = new Vector2(Mathf.Max(vOuter.x - BORDER, 0.0f), Mathf.Max(vOuter.y - BORDER, 0.0f));
 		BuildMesh(vInner, vOuter);
 	}
 
@@ -20,7 +21,7 @@ public class NineSliceButton : MonoBehaviour
 	public void GenerateDepthMesh()
 	{
 		Vector2 vInner = size * 0.5f;
-		Vector2 vOuter = new Vector2(vInner.x + fBorder, vInner.y + fBorder);
+		Vector2 vOuter = new Vector2(vInner.x + BORDER, vInner.y + BORDER);
 		BuildMesh(vInner, vOuter);
 	}
 
@@ -28,7 +29,7 @@ public class NineSliceButton : MonoBehaviour
 	{
 		float[] fX = { -vOuter.x, -vInner.x, vInner.x, vOuter.x };
 		float[] fY = { -vOuter.y, -vInner.y, vInner.y, vOuter.y };
-		float[] fUV = { 0.0f, fUVBorder, 1.0f - fUVBorder, 1.0f };
+		float[] fUV = { 0.0f, UV_BORDER, 1.0f - UV_BORDER, 1.0f };
 
 		//4x4 vertices from the bottom left, row by row
 		Vector3[] vVertices = new Vector3[16];

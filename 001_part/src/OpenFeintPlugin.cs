@@ -15,10 +15,6 @@ public class OpenFeintPlugin
 	//nOrientation is handed to the Java side as is (1: GameUtility.eOrientation.eLandscape)
 	public OpenFeintPlugin(string sName, string sProductKey, string sProductSecret, string sAppID, int nOrientation)
 	{
-		//the Java side exists only on the device
-		if (Application.platform != RuntimePlatform.Android)
-			return;
-		
 		JavaVM.AttachCurrentThread();
 		
 		// Get a reference to the instance of the Activity that's running currently.
@@ -32,21 +28,16 @@ public class OpenFeintPlugin
 	
 	public void OpenDashboard()
 	{
-		if (null != cls_OpenFeint)
-			cls_OpenFeint.CallStatic("OpenDashboard");
+		cls_OpenFeint.CallStatic("OpenDashboard");
 	}
 	
-	//false when the Java side is not there
 	public bool isUserLoggedIn()
 	{
-		if (null == cls_OpenFeint)
-			return false;
 		return cls_OpenFeint.CallStatic<bool>("isUserLoggedIn");
 	}
 	
 	public void UnlockAchievement(int nAchievementID)
 	{
-		if (null != cls_OpenFeint)
-			cls_OpenFeint.CallStatic("UnlockAchievement", nAchievementID);
+		cls_OpenFeint.CallStatic("UnlockAchievement", nAchievementID);
 	}
 }

@@ -15,6 +15,7 @@ public class SaveManager : MonoBehaviour
 	public static bool bIsLoading = false;
 	public static int nSecondsSinceSave = 0;
 	public static bool bRestoreFromBattle = false;
+	static WWWEvent theRetryEvent;	//what the save-failed prompt's Retry hands to the save
 
 	static string[] CITY_NAMES = 	{	"Worthingvale", "Southberry", "North Hartburg", "Huntsmeadow", 
 										"Grovefield", "Portside", "Eastlawn", "Havenvale", 
@@ -406,8 +407,6 @@ public class SaveManager : MonoBehaviour
 			Game.mPaidArmy.Clear();
 		}
 	}
-
-	static WWWEvent theRetryEvent;
 
 	public static void PromptSaveFailed( WWWEvent inEvent )
 	{

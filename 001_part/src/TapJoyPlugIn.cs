@@ -17,53 +17,44 @@ public class TapJoyPlugIn
 	
 	public TapJoyPlugIn(string sAppID, string sSecretKey)
 	{
-		//the Java side exists only on the device
-		if (Application.platform == RuntimePlatform.Android)
-		{
-			JavaVM.AttachCurrentThread();
-			
-			// Get a reference to the instance of the Activity that's running currently.
-			cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-			
-			// Get a reference to the Java class that we want to talk to.
-			cls_TapJoy = new AndroidJavaClass("com.Aldaza.TapJoy.TapJoyActivity");
-			cls_TapJoy.CallStatic("Init", obj_Activity, sAppID, sSecretKey);
-		}
+		JavaVM.AttachCurrentThread();
+		
+		// Get a reference to the instance of the Activity that's running currently.
+		cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		
+		// Get a reference to the Java class that we want to talk to.
+		cls_TapJoy = new AndroidJavaClass("com.Aldaza.TapJoy.TapJoyActivity");
+		cls_TapJoy.CallStatic("Init", obj_Activity, sAppID, sSecretKey);
 		
 		TapJoyPlugInManager.evnt_CheckTapPoints += UpdatePoints;
 	}
 	
 	public void ActionComplete(string sActionID)
 	{
-		if (null != cls_TapJoy)
-			cls_TapJoy.CallStatic("ActionComplete", sActionID);
+		cls_TapJoy.CallStatic("ActionComplete", sActionID);
 	}
 	
 	public void SetUserID(string sUserID)
 	{
-		if (null != cls_TapJoy)
-			cls_TapJoy.CallStatic("SetUserID", sUserID);
+		cls_TapJoy.CallStatic("SetUserID", sUserID);
 	}
 	
 	public void ShowOffers()
 	{
-		if (null != cls_TapJoy)
-			cls_TapJoy.CallStatic("ShowOffers");
+		cls_TapJoy.CallStatic("ShowOffers");
 	}
 	
 	//the new total arrives later through TapJoyPlugInManager.evnt_CheckTapPoints
 	public void SpendTapPoints(int nPoints)
 	{
-		if (null != cls_TapJoy)
-			cls_TapJoy.CallStatic("SpendTapPoints", nPoints);
+		cls_TapJoy.CallStatic("SpendTapPoints", nPoints);
 	}
 	
 	//asks the Java side; the total arrives later through TapJoyPlugInManager.evnt_CheckTapPoints
 	public void GetTapPoints()
 	{
-		if (null != cls_TapJoy)
-			cls_TapJoy.CallStatic("GetTapPoints");
+		cls_TapJoy.CallStatic("GetTapPoints");
 	}
 	
 	public int GetCurrentPoints()
