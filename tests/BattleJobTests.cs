@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -13,26 +11,6 @@ public class BattleJobTests : GameSession
 	public BattleJobTests()
 	{
 		NewGame();
-	}
-
-	//a tap where the object shows (units and icons share their paths with others)
-	static string TapAt(Component inWhat)
-	{
-		Vector2 v;
-		string sWhy;
-		Assert.True(Commands.ScreenPoint(inWhat.gameObject, out v, out sWhy), sWhy);
-		return Tap(string.Format(CultureInfo.InvariantCulture, "{0},{1}", v.x, v.y));
-	}
-
-	static bool Shown(Gui.eForms inForm)
-	{
-		return Gui.GetVisible(Gui.Forms[(int)inForm]);
-	}
-
-	static UIButton.eState State(string inPath)
-	{
-		bool bActive;
-		return Commands.Find(inPath, out bActive).GetComponent<UIButton>().state;
 	}
 
 	//nCount units of a kind in the paid army, then the city past its first tutorial page and its name
@@ -51,7 +29,7 @@ public class BattleJobTests : GameSession
 		Tap("FormHud/bnArmy");
 		UnityHost.Seed(nSeed);
 		Tap("FormArmy/BnBattle");
-		Assert.True(Shown(Gui.eForms.BattlePicker));
+		Assert.True(Visible(Gui.eForms.BattlePicker));
 		for (int i = 0; i < nCount; i++)
 		{
 			Tap("FormBattlePicker/PlayerIcon0/bnPlus");
@@ -62,7 +40,7 @@ public class BattleJobTests : GameSession
 	static void PastQuest()
 	{
 		UnityHost.Run(1.5f);
-		if (Shown(Gui.eForms.Quest))
+		if (Visible(Gui.eForms.Quest))
 		{
 			Tap("FormQuest/BnContinue");
 			UnityHost.Run(1.5f);
@@ -114,7 +92,7 @@ public class BattleJobTests : GameSession
 		Commands.Do("pause");
 		UnityHost.Run(1f);
 		Commands.Do("resume");
-		string sSave = Path.Combine(sDir, "games", Game.nServerGameID + ".save");
+		string sSave = SaveFile;
 		File.WriteAllText(sSave, new Regex("time=\"(\\d+)\"").Replace(File.ReadAllText(sSave), m => "time=\"" + (long.Parse(m.Groups[1].Value) - 86400) + "\"", 1));
 		Application.LoadLevel("GameScene");
 		UnityHost.Run(3f);
@@ -175,7 +153,7 @@ public class BattleJobTests : GameSession
 		}
 		Assert.Equal("$" + 30 * (n - 1), Text("FormMercenary/theTotalLb"));
 		Tap("FormMercenary/BnBuy");
-		Assert.True(Shown(Gui.eForms.BattlePicker));
+		Assert.True(Visible(Gui.eForms.BattlePicker));
 		Assert.Equal("Mercenary Cost: " + 30 * (n - 1), Text("FormBattlePicker/MercCost"));
 		Battle();
 		Assert.Equal(200 - 30 * (n - 1), Economy.nGold);
@@ -320,7 +298,7 @@ public class BattleJobTests : GameSession
 		Tap("FormCombatBoosters/Haste/bnSelect");
 		Assert.Equal("No Thanks", Text("FormPrompt/Bttn2"));
 		Tap("FormPrompt/Bttn2");
-		Assert.False(Shown(Gui.eForms.Prompt));
+		Assert.False(Visible(Gui.eForms.Prompt));
 		Assert.Equal(UIButton.eState.Disabled, State("FormCombatBoosters/BnBoost"));
 		Assert.Empty(UnityHost.Exceptions);
 	}
@@ -331,7 +309,7 @@ public class BattleJobTests : GameSession
 		City(eEntity.Unit_IronVanguard, 3);
 		Skirmish(2, 3);
 		Battle();
-		Assert.True(Shown(Gui.eForms.CombatTutorial));
+		Assert.True(Visible(Gui.eForms.CombatTutorial));
 		BattleUnit theEnemy = FormBattle.mEnemyUnits[0];
 		TapAt(theEnemy);
 		UnityHost.Run(2f);
@@ -339,7 +317,7 @@ public class BattleJobTests : GameSession
 		Assert.DoesNotContain("eTargetPress", UnityHost.Played);
 
 		Tap("FormTutCombat1/bnOK");
-		Assert.True(Shown(Gui.eForms.TutCombat2));
+		Assert.True(Visible(Gui.eForms.TutCombat2));
 		Tap("FormTutCombat2/bnOK");
 		UnityHost.Run(1f);
 		Assert.All(FormBattle.mPlayerUnits, u => Assert.Equal(2, u.GetDamageMult()));
@@ -356,7 +334,7 @@ public class BattleJobTests : GameSession
 		Tap("FormNPC/bnContinue");
 		Tap("FormConquest/bnClose");
 		PastQuest();
-		Assert.True(Shown(Gui.eForms.BattlePicker));
+		Assert.True(Visible(Gui.eForms.BattlePicker));
 	}
 
 	[Fact]

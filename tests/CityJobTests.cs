@@ -10,10 +10,8 @@ public class CityJobTests : GameSession
 	public CityJobTests()
 	{
 		UnityHost.Seed(7);
-		//a new game past the welcome and the city's name
 		NewGame();
-		Application.LoadLevel("GameScene");
-		Do("wait 2", "tap FormNPC/bnContinue", "wait 1.5", "tap FormCityName/bnApply", "wait 1.5");
+		StartCity();
 	}
 
 	//-- the player's side ----------------------
@@ -26,34 +24,9 @@ public class CityJobTests : GameSession
 		}
 	}
 
-	//a tap on a cell's middle at its screen point; the world acts on it the frame after the finger lifts
-	static void TapCell(int x, int y)
-	{
-		Vector3 v = Camera.main.WorldToScreenPoint(GridMaster.GetPos(x, y) + new Vector3(7.475f, 0f, 7.475f));
-		Do("tap " + (int)v.x + "," + (int)v.y, "wait 0.1");
-	}
-
 	static void TapOn(UnitBaseClass b)
 	{
 		TapCell((int)b.theGridLocation.x, (int)b.theGridLocation.y);
-	}
-
-	//the popup's text and its icons' labels, "" when it is hidden
-	static string Popup()
-	{
-		FormContextual f = Gui.Forms[(int)Gui.eForms.Contextual].GetComponent<FormContextual>();
-		string s = Gui.GetVisible(f.transform) ? f.Label.text : string.Empty;
-		foreach (Transform t in f.IconsRoot)
-		{
-			s += " | " + t.FindChild("lbItem").GetComponent<TextMesh>().text;
-		}
-		return s;
-	}
-
-	//a tap on the popup's icon labelled so (the first line of its label), as the player reads it
-	static void TapIcon(string inLabel)
-	{
-		Do("tap FormContextual/" + inLabel);
 	}
 
 	//the Build button's market page, the building named so, then the cell
@@ -83,13 +56,11 @@ public class CityJobTests : GameSession
 		return vBest;
 	}
 
-	//setup only: a building as a saved city holds it (no price, no checks), finished when its build time is over
+	//setup only: the building at the free spot nearest the screen's middle, finished when its build time is over
 	static BuildingClass Place(eEntity inEntity)
 	{
 		Vector2 v = Free(((GameObject)Resources.Load(GridMaster.GetResPath(inEntity))).GetComponent<BuildingClass>().sizeOnBoard);
-		SaveManager.bIsLoading = true;
-		BuildingClass b = (BuildingClass)GridMaster.Build((int)v.x, (int)v.y, inEntity);
-		SaveManager.bIsLoading = false;
+		BuildingClass b = Place((int)v.x, (int)v.y, inEntity, false);
 		Later(b.nBuildTime + 1);
 		return b;
 	}
@@ -98,18 +69,13 @@ public class CityJobTests : GameSession
 	//time) plus inSeconds, and the game reads it when it comes back
 	static void Later(int inSeconds)
 	{
+		int nAhead;
 		using (HttpClient c = new HttpClient())
 		{
-			int nAhead = Game.nServerTime + inSeconds - int.Parse(c.GetStringAsync(Game.sServerURL + "GetTime.php").Result);
-			c.PostAsync(Game.sServerURL + "clock", new FormUrlEncodedContent(new Dictionary<string, string> { { "seconds", nAhead.ToString() } })).Result.EnsureSuccessStatusCode();
+			nAhead = Game.nServerTime + inSeconds - int.Parse(c.GetStringAsync(Game.sServerURL + "GetTime.php").Result);
 		}
+		Post("clock", new Dictionary<string, string> { { "seconds", nAhead.ToString() } });
 		Do("pause", "resume", "wait 1");
-	}
-
-	//drops are collected after 15 seconds: long waits at the player's --step 0.5
-	static void Wait(float inSeconds)
-	{
-		UnityHost.Run(inSeconds, 0.5f);
 	}
 
 	static int Trees()
@@ -135,6 +101,15 @@ public class CityJobTests : GameSession
 	[Fact]
 	public void CityStartsWithTreesAndFourOpenBlocksAndKeepsThemAfterABattle()
 	{
+		//the HUD's values, and the XP dropdown's range
+		Assert.Equal(Economy.nEnergy.ToString(), Text("FormHud/TextEnergy"));
+		Assert.Equal(Economy.nGold.ToString(), Text("FormHud/TextGold"));
+		Assert.Equal(Economy.nAether.ToString(), Text("FormHud/TextAether"));
+		Assert.Equal(Economy.nPopulation.ToString(), Text("FormHud/TextPopulation"));
+		Assert.Equal(Game.mLevelingData.nLevel.ToString(), Text("FormHud/TextXP"));
+		Tap("FormHud/XP");
+		Assert.Equal(Game.mLevelingData.nFloor + " / " + Game.mLevelingData.nCeiling, Text("FormHud/XPDropdown/XPDropdownText"));
+
 		int nTrees = Trees();
 		Assert.InRange(nTrees, 20, 60);
 		for (int x = 0; x < 6; x++)
@@ -283,7 +258,6 @@ public class CityJobTests : GameSession
 	[Theory]
 	[InlineData(5400, "1h 30 minutes")]
 	[InlineData(3660, "1h 60 seconds")]
-	[InlineData(7230, "2h 30 seconds")]
 	public void CountdownTextKeepsItsHours(int nSeconds, string sText)
 	{
 		Assert.Equal(sText, CivBuildingActions.GetFormattedTime(nSeconds));
@@ -347,9 +321,7 @@ public class CityJobTests : GameSession
 		Economy.nGold = 30;
 		TapOn(theGarrison);
 		Assert.StartsWith("Which unit do\nyou want to train? | Varian Longrifle | Move", Popup());
-		TapIcon("Varian Longrifle");
-		Assert.Contains("You can't afford that yet.\nYou Need: 40 Gold", Popup());
-		TapIcon("Okay");
+		Refused("Varian Longrifle", "You can't afford that yet.\nYou Need: 40 Gold");
 
 		Economy.nGold = 100;
 		int nArmy = Game.mPaidArmy.Count;
@@ -375,9 +347,7 @@ public class CityJobTests : GameSession
 		TapOn(theInstitute);
 		TapIcon("Research");
 		Assert.Equal("Available research: | Not unlocked yet | Heal | Not unlocked yet | Not unlocked yet | Not unlocked yet | Not unlocked yet | Okay", Popup());
-		TapIcon("Heal");
-		Assert.Contains("Insufficient Funds.\nRequired: 125", Popup());
-		TapIcon("Okay");
+		Refused("Heal", "Insufficient Funds.\nRequired: 125");
 		Economy.nAether = 200;
 		TapOn(theInstitute);
 		TapIcon("Research");

@@ -1,7 +1,3 @@
-using System;
-using System.Globalization;
-using System.IO;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -11,35 +7,12 @@ public class CityJobTests2 : GameSession
 	public CityJobTests2()
 	{
 		UnityHost.Seed(1);
-		//a new game past the welcome and the city's name
+		//the tutorial's popups stay away
 		NewGame();
-		Application.LoadLevel("GameScene");
-		//the TaskManager's tutorial hints off: the tutorial stops after the city's name, its popups stay away
-		GameObject.Find("TaskManager").GetComponent<TaskManager>().ShowTutorials = false;
-		UnityHost.Run(2f);
-		Commands.Do("tap FormNPC/bnContinue");
-		UnityHost.Run(1.5f);
-		Commands.Do("tap FormCityName/bnApply");
-		UnityHost.Run(1.5f);
+		StartCity(false);
 	}
 
 	//-- the player's side ----------------------
-
-	static string Pt(Vector3 v)
-	{
-		return v.x.ToString("0", CultureInfo.InvariantCulture) + "," + v.y.ToString("0", CultureInfo.InvariantCulture);
-	}
-
-	//a tap on a cell: the world camera's screen point of the cell
-	static string TapCell(int x, int y)
-	{
-		return Commands.Do("tap " + Cell(x, y));
-	}
-
-	static string Cell(int x, int y)
-	{
-		return Pt(Camera.main.WorldToScreenPoint(GridMaster.GetPos(x, y)));
-	}
 
 	//the popup's icon labelled inLabel (its first line)
 	static Transform Icon(string inLabel)
@@ -54,42 +27,9 @@ public class CityJobTests2 : GameSession
 		return null;
 	}
 
-	//a tap on the popup's icon labelled inLabel, as the player names it
-	static string TapIcon(string inLabel)
-	{
-		return Commands.Do("tap FormContextual/" + inLabel);
-	}
-
 	static int Cost(string inLabel)
 	{
 		return int.Parse(Icon(inLabel).FindChild("lbCost").GetComponent<TextMesh>().text);
-	}
-
-	//the popup as "show" lists it
-	static string Popup()
-	{
-		string s = Commands.Show();
-		return s.Contains("[17 ") ? s.Substring(s.IndexOf("[17 ")) : string.Empty;
-	}
-
-	//-- setup only: a building as a saved city holds it (no price, no checks), done on the next timer pass
-	static void Place(int x, int y, eEntity inEntity, bool bFinished = true)
-	{
-		SaveManager.bIsLoading = true;
-		UnitBaseClass b = GridMaster.Build(x, y, inEntity);
-		SaveManager.bIsLoading = false;
-		if (bFinished)
-		{
-			b.nActionComplete = Game.nServerTime - 1;
-		}
-	}
-
-	//minutes at the player's --step 0.5: game time runs ahead of the server's clock, so the 5-minute save (whose
-	//answer sets the server's time) is held off
-	static void Wait(float inSeconds)
-	{
-		SaveManager.nSecondsSinceSave = 0;
-		UnityHost.Run(inSeconds, 0.5f);
 	}
 
 	static Grid At(int x, int y)
@@ -108,9 +48,7 @@ public class CityJobTests2 : GameSession
 
 		//too little gold: the price popup, still building
 		Economy.nGold = 2;
-		Assert.StartsWith("tapped", TapIcon("Hurry Building"));
-		Assert.Contains("You Need: 5 Gold", Popup());
-		TapIcon("Okay");
+		Refused("Hurry Building", "You Need: 5 Gold");
 		Commands.Do("wait 1");
 		Assert.False(At(12, 12).theTileData.theUnitClass.bFinishedBuilding);
 
@@ -127,21 +65,24 @@ public class CityJobTests2 : GameSession
 		Assert.Empty(UnityHost.Exceptions);
 	}
 
+	//the building at 12,12 set to work on inItem of its inMenu, then its popup again, hurrying for nCost
+	static void Started(string inMenu, string inItem, int nCost)
+	{
+		TapCell(12, 12);
+		TapIcon(inMenu);
+		TapIcon(inItem);
+		TapCell(12, 12);
+		Assert.Equal(nCost, Cost("Hurry Progress"));
+	}
+
 	[Fact]
 	public void HurryPaysGoldForTrainingAndAetherForResearch()
 	{
 		Place(12, 12, eEntity.Bld_GarrisonII);
-		Commands.Do("wait 2");
 		Economy.nAether = 400;
-		TapCell(12, 12);
-		TapIcon("Research");
-		TapIcon("Infantry Damage");
+		Started("Research", "Infantry Damage", 175);
 		Assert.Equal(50, Economy.nAether);
-		TapCell(12, 12);
-		Assert.Equal(175, Cost("Hurry Progress"));
-		TapIcon("Hurry Progress");
-		Assert.Contains("You Need: 175 Aether Crystal", Popup());
-		TapIcon("Okay");
+		Refused("Hurry Progress", "You Need: 175 Aether Crystal");
 		Economy.nAether = 200;
 		TapCell(12, 12);
 		TapIcon("Hurry Progress");
@@ -149,12 +90,8 @@ public class CityJobTests2 : GameSession
 		Assert.Equal(25, Economy.nAether);
 		Assert.Equal(1, Economy.theUpgrades[0]);
 
-		TapCell(12, 12);
-		TapIcon("Production");
-		TapIcon("Varian Longrifle");
+		Started("Production", "Varian Longrifle", 20);
 		Assert.Equal(160, Economy.nGold);
-		TapCell(12, 12);
-		Assert.Equal(20, Cost("Hurry Progress"));
 		TapIcon("Hurry Progress");
 		Commands.Do("wait 2");
 		Assert.Equal(140, Economy.nGold);
@@ -171,16 +108,13 @@ public class CityJobTests2 : GameSession
 		Place(12, 13, eEntity.Bld_DwellingIV);
 		Place(9, 9, eEntity.Bld_InstituteIV);
 		((BuildingClass)At(12, 12).theTileData.theUnitClass).bUpgradeResearched[0] = true;
-		Commands.Do("wait 2");
 		Assert.Equal(800, Economy.nPopulation);
 		Assert.Equal(4, Economy.nInstituteLevel);
 
 		//a tier above the institute's: not researched yet
 		Economy.nAether = 400;
 		TapCell(12, 12);
-		TapIcon("Upgrade");
-		Assert.Contains("You haven't researched that!", Popup());
-		TapIcon("Okay");
+		Refused("Upgrade", "You haven't researched that!");
 
 		//too little aether: the institute stays, and stays the only one
 		Economy.nAether = 10;
@@ -191,7 +125,7 @@ public class CityJobTests2 : GameSession
 		TapIcon("Okay");
 		Economy.nAether = 400;
 		TapCell(9, 9);
-		Assert.StartsWith("tapped", TapIcon("Upgrade"));
+		TapIcon("Upgrade");
 		Assert.Equal(eEntity.Bld_InstituteV, At(9, 9).theTileData.theUnitClass.theEntity);
 		Assert.Equal(150, Economy.nAether);
 		Economy.nGold = 1000;
@@ -238,7 +172,6 @@ public class CityJobTests2 : GameSession
 	public void MoveCarriesABuildingOrATree()
 	{
 		Place(12, 12, eEntity.Bld_DwellingI);
-		Commands.Do("wait 2");
 		TapCell(12, 12);
 		TapIcon("Move");
 		Assert.StartsWith("dragged", Commands.Do("drag " + Cell(12, 12) + " " + Cell(10, 13)));
@@ -278,7 +211,6 @@ public class CityJobTests2 : GameSession
 	public void DemolishAsksFirstAndTreesNeedLevelThreeAndRegrow()
 	{
 		Place(12, 12, eEntity.Bld_DwellingI);
-		Commands.Do("wait 2");
 		int nEnergy = Economy.nEnergy;
 		TapCell(12, 12);
 		TapIcon("Delete");
@@ -322,7 +254,6 @@ public class CityJobTests2 : GameSession
 	public void ExpandBuysALockedBlockForAether()
 	{
 		Place(12, 12, eEntity.Bld_CapitolI);
-		Commands.Do("wait 2");
 		int nEnergy = Economy.nEnergy;
 		TapCell(12, 12);
 		Assert.Equal(500, Cost("Expand"));
@@ -398,8 +329,8 @@ public class CityJobTests2 : GameSession
 
 		//the finished building's experience drop, tapped: level 60, half the cap (49) back, the flag, Hero
 		Place(12, 12, eEntity.Bld_DwellingI);
-		Commands.Do("wait 4");
-		Assert.StartsWith("tapped", Commands.Do("tap Collectable(Clone)"));
+		Commands.Do("wait 2");
+		Tap("Collectable(Clone)");
 		Assert.Equal(60, Game.mLevelingData.nLevel);
 		Assert.Equal(1, Game.mLevelingData.nFloor);
 		Assert.Equal(29, Economy.nEnergy);
@@ -410,7 +341,7 @@ public class CityJobTests2 : GameSession
 
 		//a drop left alone pays 15 s after it falls
 		Place(13, 12, eEntity.Bld_DwellingI);
-		Commands.Do("wait 14");
+		Commands.Do("wait 12");
 		Assert.Equal(1, Game.mLevelingData.nFloor);
 		Commands.Do("wait 4");
 		Assert.Equal(3, Game.mLevelingData.nFloor);

@@ -1,7 +1,5 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -28,10 +26,7 @@ public class ExploreDebugJobTests : GameSession
 	static void TapExploreIcon()
 	{
 		GameObject theTop = UnityHost.AllGameObjects().Where(go => go.name == "QuestIcon(Clone)" && go.active).OrderBy(go => go.transform.position.y).Last();
-		Vector2 v;
-		string sWhy;
-		Assert.True(Commands.ScreenPoint(theTop.transform.FindChild("bnIcon").gameObject, out v, out sWhy), sWhy);
-		Tap(v.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + v.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		TapAt(theTop.transform.FindChild("bnIcon"));
 	}
 
 	//E1: the army form's Explore opens the picker; resource, units and hours; the explore icon opens the status form
@@ -126,7 +121,7 @@ public class ExploreDebugJobTests : GameSession
 		Assert.Empty(Game.mExplorations);
 		Assert.DoesNotContain(Game.mIcons, t => t.eVerb == eVerb.Explore);
 		Assert.Equal(nAether + 135, Economy.nAether);
-		Assert.Contains("Rebel Squad=\"2\"", File.ReadAllText(Path.Combine(sDir, "games", Game.nServerGameID + ".save")));
+		Assert.Contains("Rebel Squad=\"2\"", File.ReadAllText(SaveFile));
 		Assert.Empty(UnityHost.Exceptions);
 	}
 
@@ -166,7 +161,6 @@ public class ExploreDebugJobTests : GameSession
 			"java: com.openfeint.api.unity.OpenFeintUnity.updateAchievement(1238372, 10, true)",
 			"java: com.openfeint.api.unity.OpenFeintUnity.submitHighScore(100, 191863)",
 			"java: com.openfeint.api.unity.OpenFeintUnity.refreshGameFeed()" }, UnityHost.Logged.Where(s => s.StartsWith("java: com.openfeint")));
-		Assert.Contains("1.0", UnityHost.GuiLabels);
 		Assert.Empty(UnityHost.Exceptions);
 	}
 

@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -12,13 +9,6 @@ using Xunit;
 // the main-menu jobs (M1-M8) driven by the player's commands, against the server stand-in
 public class MainMenuJobTests : GameSession
 {
-	public MainMenuJobTests()
-	{
-		//as a fresh start of the game
-		Game.nServerGameID = -1;
-		Game.mGameIDs.Clear();
-	}
-
 	//a city saved earlier on this device, in the game's own save format; answers its game id
 	int SaveCity(string inName, int inGold)
 	{
@@ -30,34 +20,18 @@ public class MainMenuJobTests : GameSession
 		SaveManager.SaveInt(ref sSave, "gold", inGold);
 		SaveManager.SaveInt(ref sSave, "level", 1);
 		SaveManager.SaveNewline(ref sSave);
-		using (HttpClient theClient = new HttpClient())
-		{
-			FormUrlEncodedContent theForm = new FormUrlEncodedContent(new Dictionary<string, string> {
-				{ "uuid", SystemInfo.deviceUniqueIdentifier }, { "gid", "0" }, { "name", inName }, { "save", sSave } });
-			string sReply = theClient.PostAsync(Game.sServerURL + "PutSave.php", theForm).Result.Content.ReadAsStringAsync().Result;
-			return int.Parse(((Hashtable)MiniJSON.JsonDecode(sReply))["GameID"].ToString());
-		}
+		string sReply = Post("PutSave.php", new Dictionary<string, string> {
+			{ "uuid", SystemInfo.deviceUniqueIdentifier }, { "gid", "0" }, { "name", inName }, { "save", sSave } });
+		return int.Parse(((Hashtable)MiniJSON.JsonDecode(sReply))["GameID"].ToString());
 	}
 
-	//two cities, the second saved later (the server answers them latest first)
-	void SaveTwoCities(out int nOld, out int nNew)
+	//two cities, the second saved later (the server answers them latest first), then the main menu
+	void BootWithTwoCities(out int nOld, out int nNew)
 	{
 		nOld = SaveCity("Oldtown", 111);
 		Thread.Sleep(1100);
 		nNew = SaveCity("Newtown", 222);
-	}
-
-	static void Boot()
-	{
-		Application.LoadLevel("Startup");
-		UnityHost.Run(2.5f);
-		Assert.Equal("MainMenu", Application.loadedLevelName);
-	}
-
-	static UIButton.eState State(string inPath)
-	{
-		bool bActive;
-		return Commands.Find(inPath, out bActive).GetComponent<UIButton>().state;
+		Boot();
 	}
 
 	//M1: the plugin wrappers at once, the main menu after the loader's delay
@@ -85,8 +59,7 @@ public class MainMenuJobTests : GameSession
 	public void MainMenuShowsTheLatestCityAndLogsIntoIt()
 	{
 		int nOld, nNew;
-		SaveTwoCities(out nOld, out nNew);
-		Boot();
+		BootWithTwoCities(out nOld, out nNew);
 		Assert.Contains("Found 2 GameSave(s)", UnityHost.Logged);
 		Assert.Equal("Newtown", Text("FormMain/CityName"));
 		Assert.Equal(nNew, Game.nServerGameID);
@@ -190,9 +163,12 @@ public class MainMenuJobTests : GameSession
 		Assert.Equal("On", Text("FormIngameOptions/InfoSound"));
 		Assert.Equal("On", Text("FormIngameOptions/InfoMusic"));
 		Assert.Equal(1, PlayerPrefs.GetInt("SoundMuted"));
+		Tap("FormIngameOptions/bnClose");
 		UnityHost.Played.Clear();
-		Sound.PlaySound(Sound.eSoundID.eAccept);
-		Assert.Contains("eAccept", UnityHost.Played);
+		Tap("FormHud/bnExchange");
+		Tap("FormExchange/bnGold");
+		Tap("FormExchange/BnExchange");
+		Assert.Contains("ePurchase", UnityHost.Played);
 		Assert.Empty(UnityHost.Exceptions);
 	}
 
@@ -202,6 +178,7 @@ public class MainMenuJobTests : GameSession
 	{
 		PlayerPrefs.SetInt("MarketTutorial", 1);
 		Boot();
+		Assert.Contains("Found 0 GameSave(s)", UnityHost.Logged);
 		Assert.Equal(UIButton.eState.Disabled, State("FormMain/Continue"));
 		UnityHost.Played.Clear();
 		Tap("FormMain/Continue");
@@ -213,6 +190,8 @@ public class MainMenuJobTests : GameSession
 		Tap("FormFaction/Close");
 		Assert.False(Visible(Gui.eForms.Faction));
 		Tap("FormMain/New");
+		Tap("FormFaction/Coalition");
+		Assert.True(Game.bIsMemberOfCoalition);
 		Tap("FormFaction/Underground");
 		Assert.False(Game.bIsMemberOfCoalition);
 		Assert.Contains("now in Loader", Commands.Do("tap FormFaction/Start"));
@@ -232,8 +211,7 @@ public class MainMenuJobTests : GameSession
 	public void ContinuePicksACityAndLoadsIt()
 	{
 		int nOld, nNew;
-		SaveTwoCities(out nOld, out nNew);
-		Boot();
+		BootWithTwoCities(out nOld, out nNew);
 		Tap("FormMain/Continue");
 		Assert.True(Visible(Gui.eForms.CityPicker));
 		Assert.Equal("Newtown", Text("FormCityPicker/City1/lbText"));

@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -13,9 +9,6 @@ public class MarketSaveJobTests : GameSession
 	public MarketSaveJobTests()
 	{
 		UnityHost.Seed(1);
-		//as a fresh start of the game
-		Game.nServerGameID = -1;
-		Game.mGameIDs.Clear();
 		Game.nLastSavePlayTime = 0;
 		SaveManager.bRestoreFromBattle = false;
 		FormMarket.theAllMarketArray = null;
@@ -30,23 +23,7 @@ public class MarketSaveJobTests : GameSession
 
 	string ServerSave()
 	{
-		return File.ReadAllText(Path.Combine(sDir, "games", Game.nServerGameID + ".save"));
-	}
-
-	//boot, a new Coalition city, its first dialog and its name (the name saves it to the server)
-	static void NewCity()
-	{
-		Application.LoadLevel("Startup");
-		Commands.Do("wait 2");
-		Tap("FormMain/New");
-		Tap("FormFaction/Coalition");
-		Tap("FormFaction/Start");
-		Commands.Do("wait 3");
-		Tap("FormNPC/bnContinue");
-		Commands.Do("wait 1.5");
-		Tap("FormCityName/bnApply");
-		Commands.Do("wait 2");
-		Assert.True(Game.nServerGameID > 0);
+		return File.ReadAllText(SaveFile);
 	}
 
 	//a household bought in the market's civilian page and placed in the middle of the screen
@@ -171,11 +148,7 @@ public class MarketSaveJobTests : GameSession
 		NewCity();
 
 		//aether credited on the server for this game arrives when the market opens
-		using (HttpClient theClient = new HttpClient())
-		{
-			FormUrlEncodedContent theForm = new FormUrlEncodedContent(new Dictionary<string, string> { { "gameid", Game.nServerGameID.ToString() }, { "amount", "25" } });
-			Assert.Equal("25", theClient.PostAsync(Game.sServerURL + "credit", theForm).Result.Content.ReadAsStringAsync().Result);
-		}
+		Credit(25);
 		Tap("FormHud/bnMarket");
 		Commands.Do("wait 1");
 		Assert.Equal(35, Economy.nAether);
@@ -207,8 +180,8 @@ public class MarketSaveJobTests : GameSession
 		Assert.Contains(UnityHost.Logged, s => s.Contains("TapJoyActivity.GetTapPoints()"));
 		GameObject.Find("TapJoyPlugInManager").SendMessage("CheckTapPointsListen", "50");
 		Assert.Equal("Tapjoy: 50", Text("FormTapjoy/TextTapjoy"));
-		Assert.Equal(UIButton.eState.Disabled, Commands.Find("FormTapjoy/Buy10", out bool _).GetComponent<UIButton>().state);
-		Assert.Equal(UIButton.eState.Normal, Commands.Find("FormTapjoy/Buy1", out bool _).GetComponent<UIButton>().state);
+		Assert.Equal(UIButton.eState.Disabled, State("FormTapjoy/Buy10"));
+		Assert.Equal(UIButton.eState.Normal, State("FormTapjoy/Buy1"));
 		Assert.Empty(UnityHost.Exceptions);
 	}
 
@@ -234,11 +207,10 @@ public class MarketSaveJobTests : GameSession
 		int nTime = int.Parse(Regex.Match(sSave, " time=\"(\\d+)\"").Groups[1].Value);
 		int nLastEnergy = int.Parse(Regex.Match(sSave, "lastEnergy=\"(\\d+)\"").Groups[1].Value);
 		sSave = sSave.Replace(" time=\"" + nTime + "\"", " time=\"" + (nTime - 86400) + "\"").Replace("lastEnergy=\"" + nLastEnergy + "\"", "lastEnergy=\"" + (nLastEnergy - 86400) + "\"");
-		File.WriteAllText(Path.Combine(sDir, "games", Game.nServerGameID + ".save"), sSave);
+		File.WriteAllText(SaveFile, sSave);
 
 		//Continue from the main menu: the Loader, then the city from the server
-		Application.LoadLevel("Startup");
-		Commands.Do("wait 2");
+		Boot();
 		Tap("FormMain/Continue");
 		Commands.Do("wait 3");
 		Assert.Equal("GameScene", Application.loadedLevelName);

@@ -1,39 +1,9 @@
-using System;
 using System.Collections.Generic;
 using Xunit;
 
-// the task-script reader and the save line format, which need no scene
+// the save line format of tasks and values, which needs no scene
 public class SaveFormatTests
 {
-	[Fact]
-	public void TaskScriptLinesBecomeTasks()
-	{
-		string script = "verb=\"create\" entity=\"Mill 1\" quantity=\"2\" at=\"3,4\" string=\"Build a \\\"mill\\\"\\nnow\"\r\n\n"
-			+ "verb=\"collect\" entity=\"Gold\" when=\"Gold\" whenOp=\">=\" whenValue=\"300\" time=\"60\"\n";
-		List<TaskNode> tasks = TaskManager.LoadTasks(script);
-
-		Assert.Equal(2, tasks.Count);
-		Assert.Equal(eVerb.Create, tasks[0].eVerb);
-		Assert.Equal(eEntity.Bld_MillI, tasks[0].eEntity);
-		Assert.Equal(2, tasks[0].nQuantity);
-		Assert.Equal(new UnityEngine.Vector2(3, 4), tasks[0].mAt);
-		Assert.Equal("Build a \"mill\"\nnow", tasks[0].sString);
-		Assert.Equal(eEntity.Res_Gold, tasks[1].eWhenType);
-		Assert.Equal(TaskNode.eWhenCompare.GreaterOrEqual, tasks[1].eWhenOp);
-		Assert.Equal(300, tasks[1].nWhenValue);
-		Assert.Equal(60, tasks[1].nTime);
-	}
-
-	[Fact]
-	public void TaskScriptWithBadValues()
-	{
-		// an unknown verb is warned about and left as None; a non-numeric number stops the reader
-		List<TaskNode> tasks = TaskManager.LoadTasks("verb=\"fly\" entity=\"Gold\"");
-		Assert.Equal(eVerb.None, tasks[0].eVerb);
-		Assert.Equal(eEntity.Res_Gold, tasks[0].eEntity);
-		Assert.Throws<FormatException>(() => TaskManager.LoadTasks("verb=\"create\" quantity=\"two\""));
-	}
-
 	[Fact]
 	public void TaskWithSubtasksSavesAndLoadsBack()
 	{

@@ -1,7 +1,5 @@
-using System;
 using System.Collections;
 using System.IO;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -17,29 +15,13 @@ public class ServiceJobTests : GameSession
 	public ServiceJobTests()
 	{
 		Game.theGLAchievements = new GL_Achievements();
-		Application.LoadLevel("Startup");
-		UnityHost.Run(2f);
-		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Boot();
 		UnityHost.JavaAnswers[FB + "GetStatus"] = a => bFBSignedIn;
 	}
 
 	static bool Logged(string inLine)
 	{
 		return UnityHost.Logged.Contains(inLine);
-	}
-
-	//a new game from the main menu, past the tutorial's first two steps (the NPC and the city name)
-	static void NewCity()
-	{
-		Tap("FormMain/New");
-		Tap("FormFaction/Coalition");
-		Tap("FormFaction/Start");
-		UnityHost.Run(3f);
-		Assert.Equal("GameScene", Application.loadedLevelName);
-		Tap("FormNPC/bnContinue");
-		UnityHost.Run(1.5f);
-		Tap("FormCityName/bnApply");
-		UnityHost.Run(1.5f);
 	}
 
 	[Fact]

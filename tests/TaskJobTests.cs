@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -27,24 +23,16 @@ public class TaskJobTests : GameSession
 		}
 	}
 
-	//a new Coalition city from the main menu, up to its first dialog
-	static void NewCity()
-	{
-		Application.LoadLevel("Startup");
-		Play("wait 2", "tap FormMain/New", "tap FormFaction/Coalition", "tap FormFaction/Start", "wait 3");
-	}
-
-	//the first tutorial steps: the dialog, the city's name, then Build and a household placed mid-screen and finished
+	//the tutorial's first steps after the city's name: Build and a household placed mid-screen and finished
 	static void FirstHousehold()
 	{
-		Play("tap FormNPC/bnContinue", "wait 1.5", "tap FormCityName/bnApply", "wait 1.5", "tap FormHud/bnBuild", "wait 1",
-			"tap FormMarket/Slot1", "wait 1.5", "tap FormQuest/BnContinue", "tap 240,160", "wait 32");
+		Play("tap FormHud/bnBuild", "wait 1", "tap FormMarket/Slot1", "wait 1.5", "tap FormQuest/BnContinue", "tap 240,160", "wait 32");
 	}
 
 	[Fact]
 	public void TutorialRunsItsDialogsQuestsAndRewards()
 	{
-		NewCity();
+		NewCity(false);
 		Assert.Contains("Welcome, Governor!", Text("FormNPC/Label"));
 		Play("tap FormNPC/bnContinue", "wait 1.5");
 		Assert.True(Visible(Gui.eForms.CityName));
@@ -75,7 +63,6 @@ public class TaskJobTests : GameSession
 	public void MarketTutorialWaitsForItsGoldThenOpensTheMarket()
 	{
 		NewCity();
-		Play("tap FormNPC/bnContinue", "wait 1.5", "tap FormCityName/bnApply", "wait 1.5");
 		//no dialog waits, but with 200 gold the task stays in the log; the exchange brings 500
 		Assert.Empty(Game.mGuis);
 		Assert.Contains(Game.mTaskLog, t => t.sTaskName == "Market Tutorial 01");
@@ -138,10 +125,7 @@ public class TaskJobTests : GameSession
 
 		//signed in: an institute (its aether earned on the server, loaded as the market opens) unlocks Higher Learning
 		UnityHost.JavaAnswers["com.Aldaza.OpenFeint.OpenFeintActivity.isUserLoggedIn"] = a => true;
-		using (HttpClient theClient = new HttpClient())
-		{
-			theClient.PostAsync(Game.sServerURL + "credit", new FormUrlEncodedContent(new Dictionary<string, string> { { "gameid", Game.nServerGameID.ToString() }, { "amount", "20" } })).GetAwaiter().GetResult();
-		}
+		Credit(20);
 		Play("tap FormHud/bnBuild", "wait 1");
 		Assert.Equal("You received 20 Aether", Text("FormContextual/PosRoot/IconsRoot/Icon(Clone)/lbItem"));
 		Play("tap FormContextual/bnCancel", "tap FormMarket/Slot4", "wait 1.5", "tap 280,160", "wait 62");
@@ -150,7 +134,7 @@ public class TaskJobTests : GameSession
 
 		//saved with the game as the player logs out, and loaded back with it by a fresh start's Continue
 		Play("tap FormHud/bnOptions", "wait 1", "tap FormIngameOptions/bnLogOut", "wait 3");
-		string sSave = File.ReadAllText(Path.Combine(sDir, "games", Game.nServerGameID + ".save"));
+		string sSave = File.ReadAllText(SaveFile);
 		Assert.Contains("HigherLearning=\"1\" ", sSave);
 		Assert.Contains("AllInTheFamilyCount=\"1\" ", sSave);
 		Game.theGLAchievements = new GL_Achievements();
