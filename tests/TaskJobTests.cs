@@ -58,8 +58,9 @@ public class TaskJobTests : GameSession
 		Assert.Contains(Game.mTaskLog, t => t.sTaskName == "Battle Tutorial 00");
 		Play("tap FormQuest/BnContinue", "tap 240,160", "wait 32");
 
-		//built: the quest's rewards, then the next quest in the chain
+		//built: the quest's rewards, then the next quest in the chain (with this seed, the random quest they start is a household)
 		Assert.Equal("Quest Completed!\nHere are your rewards:", Text("FormRewards/Label"));
+		UnityHost.Seed(8);
 		Play("tap FormRewards/bnContinue", "wait 1.5");
 		Assert.Equal("Build a Mill", Text("FormQuest/Task0/lbMessage"));
 		int nGold = Economy.nGold;
@@ -68,6 +69,16 @@ public class TaskJobTests : GameSession
 		//the battle tutorial waited for a population of 10: now it is an icon
 		Assert.DoesNotContain(Game.mTaskLog, t => t.sTaskName == "Battle Tutorial 00");
 		Assert.Contains(Game.mIcons, t => t.sTaskName == "Battle Tutorial 00");
+
+		//a mill hurried, its wheat grown and harvested: the rewards, then the quest just queued, not a random one before it
+		Play("tap FormHud/bnBuild", "wait 1", "tap FormMarket/Slot2", "wait 1.5", "tap 200,160", "wait 2", "tap 200,160", "wait 1",
+			"tap FormContextual/Hurry Building", "wait 2", "tap 200,160", "wait 1", "tap FormContextual/Production", "wait 1", "tap FormContextual/Wheat");
+		using (HttpClient theClient = new HttpClient())
+		{
+			theClient.PostAsync(Game.sServerURL + "clock", new FormUrlEncodedContent(new Dictionary<string, string> { { "seconds", "600" } })).GetAwaiter().GetResult();
+		}
+		Play("pause", "resume", "wait 1", "tap 200,160", "wait 2", "tap FormRewards/bnContinue", "wait 1.5");
+		Assert.Equal("Explore for gold", Text("FormQuest/Task0/lbMessage"));
 		Assert.Empty(UnityHost.Exceptions);
 	}
 

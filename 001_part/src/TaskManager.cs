@@ -447,6 +447,7 @@ public class TaskManager : MonoBehaviour
                 break;
 
             case eVerb.Quest:
+                FormQuest.nQuestIndex = Game.mQuests.Count;
                 Game.mQuests.Add(inTask);
                 break;
 
