@@ -127,6 +127,23 @@ public class ExploreDebugJobTests : GameSession
 		Assert.DoesNotContain(Game.mIcons, t => t.eVerb == eVerb.Explore);
 		Assert.Equal(nAether + 135, Economy.nAether);
 		Assert.Contains("Rebel Squad=\"2\"", File.ReadAllText(Path.Combine(sDir, "games", Game.nServerGameID + ".save")));
+
+		//the longrifle sent alone and lost (this seed, after the tutorial's dialog): a trip that loses every unit brings nothing back
+		Tap("FormHud/bnArmy");
+		Tap("FormArmy/BnExplore");
+		Tap("FormExplorePicker/PlayerIcon0/bnPlus");
+		Tap("FormExplorePicker/ResAether/bnAether");
+		Tap("FormExplorePicker/BnExplore");
+		Game.mExplorations[0].nTime = 2;
+		UnityHost.Run(2.5f);
+		Tap("FormNPC/bnContinue");
+		UnityHost.Seed(5);
+		UnityHost.Run(2.5f);
+		Assert.Contains("have all perished", Text("FormExploreResults/TextDescription"));
+		Tap("FormExploreResults/bnClose");
+		UnityHost.Run(16f);
+		Assert.Equal(nAether + 135, Economy.nAether);
+		Assert.Equal(new[] { eEntity.Unit_RebelSquad, eEntity.Unit_RebelSquad }, Game.mPaidArmy);
 		Assert.Empty(UnityHost.Exceptions);
 	}
 

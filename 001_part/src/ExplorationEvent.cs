@@ -138,10 +138,11 @@ public class ExplorationEvent
 		finalDescription += title;
 		finalDescription += " in search of ";
 		finalDescription += resourcename;
-		// When everyone is lost, returnline and the reward sentence are left out entirely.
+		// When everyone is lost, returnline and the reward sentence are left out entirely, and the trip pays as an empty-handed one.
 		if (allUnitsLost)
 		{
 			finalDescription += "have all perished " + fakeExplore.sBadEvents[UnityEngine.Random.Range(0, fakeExplore.sBadEvents.Length)];
+			successful = false;
 		}
 		// have the troops returned?
 		else
