@@ -372,6 +372,22 @@ public class CityJobTests2 : GameSession
 		Assert.Contains("You need more energy.", Popup());
 		Assert.Contains("Wait ", Popup());
 		Assert.Equal(eSpaceType.Tree, At((int)v.x, (int)v.y).theTileData.eSpaceType);
+		//nor a household's production, nor the capitol's Expand: the same popup, and nothing spent
+		Place(14, 14, eEntity.Bld_DwellingI);
+		Place(12, 12, eEntity.Bld_CapitolI);
+		Commands.Do("wait 2");
+		TapIcon("Okay");
+		TapCell(14, 14);
+		TapIcon("Production");
+		TapIcon("Population");
+		Assert.Contains("You need more energy.", Popup());
+		TapIcon("Okay");
+		TapCell(12, 12);
+		TapIcon("Expand");
+		Assert.Contains("You need more energy.", Popup());
+		Assert.NotEqual(eOperation.Expand, WorldNavControls.theOp);
+		Commands.Do("wait 1");
+		Assert.Equal("0", Text("FormHud/TextEnergy"));
 
 		//a point each 150 s of server time, the first one after the wait the popup tells, up to 20 + level / 2
 		Wait(Economy.nLastEnergy + Economy.nEnergyDelay - Game.nServerTime + 2);

@@ -611,6 +611,10 @@ public static class CivBuildingActions {
 	
 	public static void PickProduction(TaskNode theNode)
 	{
+		if (GridMaster.ReduceToLevelOne(theBuildingClass.theEntity) != eEntity.Bld_MillI && !Economy.EnergyCheck())
+		{
+			return;
+		}
 		Gui.SetVisible(Gui.Forms[17], false);
 		theBuildingClass.eDoingThisNow = theNode.eEntity;
 		theBuildingClass.nActionComplete = Game.nServerTime + GetTheTime (theNode.eEntity);
@@ -721,6 +725,10 @@ public static class CivBuildingActions {
 	
 	public static void Expansion(TaskNode theNode)
 	{
+		if (!Economy.EnergyCheck())
+		{
+			return;
+		}
 		Camera.main.orthographicSize = 85f;
 		Gui.SetVisible(Gui.Forms[17], false);
 		WorldNavControls.theOp = eOperation.Expand;
