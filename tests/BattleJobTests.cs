@@ -387,10 +387,10 @@ public class BattleJobTests : GameSession
 		Tap("FormBattlePicker/bnClose");
 		Assert.Empty(Game.mBattles);
 
-		//the mercenaries' ark: two CSA Pirates and a RebelSquad
-		Tap("FormHud/bnArmy");
-		Tap("FormArmy/bnConquest");
+		//the mercenaries' ark: two CSA Pirates and a RebelSquad, on the map the HUD's Map button opens
+		Tap("FormHud/bnMap");
 		UnityHost.Run(2f);
+		Assert.True(Shown(Gui.eForms.Conquest));
 		Brief(8);
 		for (int i = 0; i < 3; i++)
 		{

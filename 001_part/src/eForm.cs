@@ -13,6 +13,6 @@ public enum eForm
 	Battle = 9, //the battle picker
 	Highlight = 18,
 	IngameOptions = 22,
-	Map = 28,
+	Map = 16, //the conquest map (FormConquest, its BattleMap)
 	DangerMessage = 13, //the explore status form: the explore icon opens it
 }

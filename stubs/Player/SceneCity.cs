@@ -304,6 +304,7 @@ public static class SceneCity
 		Bn(t, "bnMarket", "GuiMarket", -1.9f, -4.5f, "Market");
 		Bn(t, "bnExchange", "GuiExchange", 0.3f, -4.5f, "Exchange");
 		Bn(t, "bnOptions", "GuiOptions", 2.5f, -4.5f, "Options");
+		Bn(t, "bnMap", "GuiMap", 4.7f, -4.5f, "Map");
 		Transform theDrop = SceneKit.Obj("XPDropdown", t, 5f, 3f, 0f).transform;
 		Transform theBlue = SceneKit.Obj("TheBlueFlag", t, 0f, 2.8f, 0f).transform;
 		Transform theRed = SceneKit.Obj("TheRedFlag", t, 0f, 2.8f, 0f).transform;
