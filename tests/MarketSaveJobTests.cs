@@ -84,7 +84,12 @@ public class MarketSaveJobTests : GameSession
 		Tap("FormMarket/bnMilitary");
 		Assert.Equal("Page: 1 of 1", Text("FormMarket/theText"));
 		Assert.Equal("Quarters", Text("FormMarket/Slot1/lbDescription"));
-		Assert.False(Shown("FormMarket/Slot3"));
+		Assert.Equal("Airfield", Text("FormMarket/Slot3/lbDescription"));
+		//each building the build menu offers, at its prefab's price
+		foreach (eEntity e in new[] { eEntity.Bld_DwellingI, eEntity.Bld_MillI, eEntity.Bld_MarketI, eEntity.Bld_InstituteI, eEntity.Bld_Archives, eEntity.Bld_CapitolI, eEntity.Bld_GarrisonI, eEntity.Bld_WorkshopI, eEntity.Bld_AirfieldI })
+		{
+			Assert.Equal(((GameObject)Resources.Load(GridMaster.GetResPath(e))).GetComponent<BuildingClass>().resourceCost, Array.Find(FormMarket.theAllMarketArray, m => m.eEntity == e)?.fCost);
+		}
 		Tap("FormMarket/bnClose");
 
 		//a building for 5 aether, placed on the grid (energy 20 -> 19)
