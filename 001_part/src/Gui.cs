@@ -45,7 +45,7 @@ public class Gui : MonoBehaviour
 		About,
 		CityName,
 		CityPicker,
-		Map,
+		Unused28, //no form registers slot 28: the HUD's map is the conquest map (eForm.Map)
 		Faction,
 		Tapjoy,
 		Unused, //no form registers slot 31
