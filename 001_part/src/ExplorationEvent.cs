@@ -138,7 +138,8 @@ public class ExplorationEvent
 		finalDescription += title;
 		finalDescription += " in search of ";
 		finalDescription += resourcename;
-		// When everyone is lost, returnline and the reward sentence are left out entirely, and the trip pays as an empty-handed one.
+		// When everyone is lost, returnline and the reward sentence are left out entirely, and the trip
+		// pays as an empty-handed one.
 		if (allUnitsLost)
 		{
 			finalDescription += "have all perished " + fakeExplore.sBadEvents[UnityEngine.Random.Range(0, fakeExplore.sBadEvents.Length)];
