@@ -170,6 +170,7 @@ public class CityJobTests : GameSession
 	{
 		//the institute needs more people
 		Economy.nAether = 60;
+		SetEnergy(20);
 		Vector2 v = Free(2);
 		Buy("Institute", (int)v.x, (int)v.y);
 		Assert.Contains("You don't have enough people yet.\nYou Need: 100", Popup());
@@ -277,11 +278,11 @@ public class CityJobTests : GameSession
 		Later(301);
 
 		//no energy left: nothing is collected
-		Economy.nEnergy = 0;
+		SetEnergy(0);
 		TapOn(theMill);
 		Assert.StartsWith("You need more energy.", Popup());
 		TapIcon("Okay");
-		Economy.nEnergy = nEnergy;
+		SetEnergy(nEnergy);
 		int nGold = Economy.nGold;
 		TapOn(theMill);
 		Assert.Equal(nEnergy - 1, Economy.nEnergy);

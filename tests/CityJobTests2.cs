@@ -42,9 +42,9 @@ public class CityJobTests2 : GameSession
 	[Fact]
 	public void HurryFinishesConstructionForGold()
 	{
-		Place(12, 12, eEntity.Bld_DwellingI, false);
+		BuildingClass b = Place(12, 12, eEntity.Bld_DwellingI, false);
 		TapCell(12, 12);
-		Assert.Contains("construction. 30 seconds left.", Popup());
+		Assert.Contains("construction. " + (b.nActionComplete - Game.nServerTime) + " seconds left.", Popup());
 
 		//too little gold: the price popup, still building
 		Economy.nGold = 2;
@@ -53,14 +53,14 @@ public class CityJobTests2 : GameSession
 		Assert.False(At(12, 12).theTileData.theUnitClass.bFinishedBuilding);
 
 		Economy.nGold = 200;
-		int nEnergy = Economy.nEnergy;
+		SetEnergy(20);
 		TapCell(12, 12);
 		int nCost = Cost("Hurry Building");
 		TapIcon("Hurry Building");
 		Commands.Do("wait 2");
 		Assert.True(At(12, 12).theTileData.theUnitClass.bFinishedBuilding);
 		Assert.Equal(200 - nCost, Economy.nGold);
-		Assert.Equal(nEnergy - 1, Economy.nEnergy);
+		Assert.Equal(19, Economy.nEnergy);
 		Assert.Equal(100, Economy.nPopulation);
 		Assert.Empty(UnityHost.Exceptions);
 	}
@@ -211,7 +211,7 @@ public class CityJobTests2 : GameSession
 	public void DemolishAsksFirstAndTreesNeedLevelThreeAndRegrow()
 	{
 		Place(12, 12, eEntity.Bld_DwellingI);
-		int nEnergy = Economy.nEnergy;
+		SetEnergy(20);
 		TapCell(12, 12);
 		TapIcon("Delete");
 		Assert.Equal("Are you sure?", Text("FormPrompt/lbText"));
@@ -221,7 +221,7 @@ public class CityJobTests2 : GameSession
 		TapIcon("Delete");
 		Commands.Do("tap FormPrompt/Bttn1");
 		Assert.Equal(eSpaceType.Free, At(12, 12).theTileData.eSpaceType);
-		Assert.Equal(nEnergy - 1, Economy.nEnergy);
+		Assert.Equal(19, Economy.nEnergy);
 		Assert.Equal(0, Economy.nPopulation);
 
 		//a tree: cut from level 3 on, with its own log sound
@@ -254,12 +254,12 @@ public class CityJobTests2 : GameSession
 	public void ExpandBuysALockedBlockForAether()
 	{
 		Place(12, 12, eEntity.Bld_CapitolI);
-		int nEnergy = Economy.nEnergy;
+		SetEnergy(20);
 		TapCell(12, 12);
 		Assert.Equal(500, Cost("Expand"));
 		TapIcon("Expand");
 		Assert.Equal(eOperation.Expand, WorldNavControls.theOp);
-		Assert.Equal(nEnergy - 1, Economy.nEnergy);
+		Assert.Equal(19, Economy.nEnergy);
 		TapCell(16, 12);
 		Assert.Contains("You Need: 500 Aether Crystal", Popup());
 		Assert.False(GridMaster.bUnLocked[4, 3]);
@@ -291,7 +291,7 @@ public class CityJobTests2 : GameSession
 	public void EnergyEmptyBlocksAndRegrowsToALevelCap()
 	{
 		Game.mLevelingData.nLevel = 3;
-		Economy.nEnergy = 1;
+		SetEnergy(1);
 		Vector2 v = Tree();
 		TapCell((int)v.x, (int)v.y);
 		TapIcon("Cut Down");
@@ -339,7 +339,7 @@ public class CityJobTests2 : GameSession
 		Game.theOFPlugin = new OpenFeintPlugin("Gaslight", "key", "secret", "id", 1);
 		Game.mLevelingData.nLevel = 59;
 		Game.mLevelingData.nFloor = 99;
-		Economy.nEnergy = 5;
+		SetEnergy(5);
 
 		//the finished building's experience drop, tapped: level 60, half the cap (49) back, the flag, Hero
 		Place(12, 12, eEntity.Bld_DwellingI);

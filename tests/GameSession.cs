@@ -226,6 +226,14 @@ public abstract class GameSession : IDisposable
 		return b;
 	}
 
+	//setup only: energy set to n, its next point a whole period (150 s of server time) away; the game's first update
+	//leaves that point anywhere in the period, as the server's clock reads
+	protected static void SetEnergy(int n)
+	{
+		Economy.nEnergy = n;
+		Economy.nLastEnergy = Game.nServerTime;
+	}
+
 	//minutes at the player's --step 0.5: game time runs ahead of the server's clock, so the 5-minute save (whose
 	//answer sets the server's time) is held off
 	protected static void Wait(float inSeconds)

@@ -85,6 +85,7 @@ public class MarketSaveJobTests : GameSession
 		Tap("FormContextual/bnCancel");
 
 		//an energy refill for 5 aether tops energy up to its cap, not past it
+		SetEnergy(19);
 		Tap("FormMarket/Slot3");
 		Assert.Equal(0, Economy.nAether);
 		Assert.Equal(Economy.GetMaxEnergy(ref Game.mLevelingData), Economy.nEnergy);
