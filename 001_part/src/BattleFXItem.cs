@@ -61,7 +61,7 @@ public class BattleFXItem : MonoBehaviour {
 						anim[name].speed *= -1;
 					}
 				}
-				anim.Play(name, PlayMode.StopAll);
+				anim.Play(name, PlayMode.StopSameLayer);
 			}
 		}
 	}

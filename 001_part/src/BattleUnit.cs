@@ -73,12 +73,11 @@ public class BattleUnit : UnitBaseClass {
 		if (spot >= 0) {
 			Destroy(mBoostIcons[spot].gameObject);
 			mBoostIcons.RemoveAt(spot);
+			// The icons left of the gap move right and those right of it move left, by half a slot
+			// each, so the row stays centred.
+			for (int i = 0; i < mBoostIcons.Count; i++)
+				mBoostIcons[i].localPosition += Vector3.right * (i < spot ? .35f : -.35f);
 		}
-
-		// Runs even when the icon was not found, so a bad call still moves the row right by half a
-		// slot.
-		for (int i = 0; i < mBoostIcons.Count; i++)
-			mBoostIcons[i].localPosition += Vector3.right * .35f;
 	}
 	public void SetIdleIndex(int inIndex) { idleIndex = inIndex; }
 	public BattleUnit GetTarget() { return mManualTarget; }

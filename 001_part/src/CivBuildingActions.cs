@@ -324,8 +324,8 @@ public static class CivBuildingActions {
 			{
 				bonus = 1.2f;
 			}
-			// GetMillInfo reads theBuildingClass, not theBuilding, so both must refer to the same
-			// building when this runs.
+			// GetMillInfo reads theBuildingClass, not theBuilding; both callers set it to this
+			// building first.
 			Economy.GiveExp(GetMillInfo(theBuilding.eDoingThisNow, false), GridMaster.GetPos(x,y));
 			// Gold is level times the action payout times the bonus. For example, level 3 with the
 			// third action and research gives 3 × 125 × 1.2 = 450.
@@ -404,7 +404,11 @@ public static class CivBuildingActions {
 		if ((int)theBuilding.eDoingThisNow >= 300 && (int)theBuilding.eDoingThisNow <= 323)
 		{
 			HandleTechFinish(x, y);
+			// DoOnHarvest's times and payouts read theBuildingClass's actions: this building's, then the tapped one again
+			CivBuildingClass theTapped = theBuildingClass;
+			theBuildingClass = theBuilding;
 			DoOnHarvest(x, y);
+			theBuildingClass = theTapped;
 		}
 		else if (theBuilding.theEntity != eEntity.Bld_CapitolI)
 		{
@@ -435,13 +439,15 @@ public static class CivBuildingActions {
 		
 		// The icon is borrowed from the first child of a tree prefab. Its stack manager is removed
 		// so it is not treated as a tree.
-		GridMaster.theGrid [x, y].alertGameObject = ((GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/Units/Tree1"))).transform.GetChild(0).gameObject;
+		GameObject theTree = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/Units/Tree1"));
+		GridMaster.theGrid [x, y].alertGameObject = theTree.transform.GetChild(0).gameObject;
 		GridMaster.theGrid [x, y].alertGameObject.name = "icon";
 		Transform srcTransform = GridMaster.theGrid [x, y].theChildGO.transform;
 		Transform destTransform = GridMaster.theGrid [x, y].alertGameObject.transform;
 		UnityEngine.Object.Destroy (GridMaster.theGrid [x, y].alertGameObject.GetComponent<ManageVisibleStack> ());
 		destTransform.eulerAngles = Vector3.zero;
 		destTransform.parent = GridMaster.theGrid [x, y].theGameObject.transform;
+		UnityEngine.Object.Destroy (theTree);	//the rest of the tree is not needed
 		// The icon is lifted 0.01 above the building so it draws on top.
 		destTransform.localPosition = new Vector3 (0, 0, srcTransform.localPosition.z + 0.01f);
 		destTransform.localEulerAngles = Vector3.zero;

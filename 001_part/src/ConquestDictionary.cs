@@ -12,7 +12,7 @@ public class ConquestDictionary : ScriptableObject {
 
     private const string ASSET_PATH = "Tasks/Conquest/ConquestBattles";
 
-    private const string DICT_PATH = "Tasks/Conquest/Tasks/conquest_dialog.asset";
+    private const string DICT_PATH = "Tasks/Conquest/Tasks/conquest_dialog";
 
     private static ConquestDictionary inst;
 

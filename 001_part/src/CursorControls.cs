@@ -96,6 +96,7 @@ public class CursorControls : MonoBehaviour {
             else
             {  
                 GetTheCurrentSelection().position = vOffScreenMarkLoc;
+                return false;	//off the grid: no cell, so the pointer hides
             }
         }
 
@@ -360,7 +361,7 @@ public class CursorControls : MonoBehaviour {
             if (stuff.sizeOnBoard != 1)
             {
                 theCord = where;
-                vGridPos = new Vector3((x - 11.0f) * step, 1.0f, (y - 11.0f) * step);
+                vGridPos = new Vector3((where.x - 11.0f) * step, 1.0f, (where.y - 11.0f) * step);
     
                 theCurSize = 2;
 

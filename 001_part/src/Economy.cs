@@ -45,6 +45,7 @@ public class Economy : MonoBehaviour {
         nGold = 200;
 
         nInstituteLevel = 0;
+        nAllowedLevel = 1;
         nLastEnergy = 0;
 
         bTechUnlocked = false;
@@ -868,9 +869,9 @@ public class Economy : MonoBehaviour {
             }
             return true;
         } else if(nCost > nHasResources || nPop > nLocalPop) {
-			// Compared with the unbonused population, so when the bonus covers the gap, the cost
+			// Compared with the bonused population, so when the bonus covers the gap, the cost
 			// message is shown instead.
-			if(nPop > nPopulation){
+			if(nPop > nLocalPop){
 				NotEnoughResources(nPop, eEntity.Res_Population, false);
 			}
             else if(bGold){
@@ -945,13 +946,12 @@ public class Economy : MonoBehaviour {
 		int nDifference = (Game.nServerTime - nLastEnergy) / nEnergyDelay;
 		nLastEnergy += (nDifference*nEnergyDelay);
 		nEnergy += nDifference;
-        // The cap is read from the leveling data before the saved level is loaded on the following
-        // lines, so it uses whatever level was current before this load.
-        nEnergy = Mathf.Min(nEnergy, GetMaxEnergy(ref Game.mLevelingData));
 		// Level, floor and ceiling default to 0, 0 and 100 when the keys are missing.
 		Game.mLevelingData.nLevel = SaveManager.LoadInt(ref ioSaveString, "level", 0);
 		Game.mLevelingData.nFloor = SaveManager.LoadInt(ref ioSaveString, "xpFloor", 0);
 		Game.mLevelingData.nCeiling = SaveManager.LoadInt(ref ioSaveString, "xpCeiling", 100);
+        // The cap is read once the saved level is loaded.
+        nEnergy = Mathf.Min(nEnergy, GetMaxEnergy(ref Game.mLevelingData));
 		nNextTree = SaveManager.LoadInt(ref ioSaveString, "nextTree", 0);
         #region array loading
 		// The current array is passed as the fallback, so a missing key keeps the in-memory

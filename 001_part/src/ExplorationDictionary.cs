@@ -287,7 +287,7 @@ public class ExplorationDictionary
 				// from one encounter line. Edits meant for both destinations have to be made in
 				// both arrays.
 				possibleCauses = new string[]{
-				"in a cave-in  ",
+				"in a cave-in.  ",
 				"in a fight with a bear.  ",
 				"in a fight with a Cave Beetle.  ",
 				"from a short walk across a deep pit.  ",
@@ -705,7 +705,7 @@ public class ExplorationDictionary
 				//DONOVAN'S CAVERN
 				destination = "Donovan's Cavern";
 				possibleCauses = new string[]{
-				"in a cave-in  ",
+				"in a cave-in.  ",
 				"in a fight with a bear.  ",
 				"in a fight with a Cave Beetle.  ",
 				"from a short walk across a deep pit.  ",

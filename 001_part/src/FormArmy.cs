@@ -189,6 +189,7 @@ public class FormArmy : MonoBehaviour
         // With no matching icon, nUnpaidIndex stays -1 and still passes this check.
         if (nUnpaidIndex < mUnpaidGroups.Count)
             DoPayUnit(nUnpaidIndex);
+        UpdateButtonStates();
     }
 
     void GuiPayAll()

@@ -32,6 +32,7 @@ public class FormCityName : MonoBehaviour
 	// -------------------------------------------
 	void OnEnable()
 	{
+		mKeyboard = null;	//a keyboard of an earlier showing writes no more
 		CityName.text = PlayerPrefs.GetString("CityName");
 	}
 	// -------------------------------------------
@@ -96,7 +97,7 @@ public class FormCityName : MonoBehaviour
 	bool GetProfanityMatch(string inCityName)
 	{
 		string SpacedCityName = " " + inCityName + " ";
-		string[] ProfanityEntries = Profanity.text.Replace("\r", String.Empty).Split('\n');
+		string[] ProfanityEntries = Profanity.text.Replace("\r", String.Empty).Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 		
 		for (int i = 0; i < ProfanityEntries.Length; i++)
 		{

@@ -70,7 +70,8 @@ public class FormExploreResults : MonoBehaviour
 			List<eEntity> survivors = new List<eEntity>();
 			for (int i = 0; i < squad.Count; i++)
 			{
-				// Each unit survives when the danger value exceeds a roll from 0 to 100.
+				// Each unit is lost when the danger value exceeds a roll from 0 to 100; the list holds the
+				// lost units (ExplorationEvent's lostUnits).
 				if (fDanger > Random.Range(0.0f, 100.0f))
 					survivors.Add(squad[i]);
 			}

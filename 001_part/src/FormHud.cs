@@ -118,7 +118,7 @@ public class FormHud : MonoBehaviour
 		}
 		
 		// This runs even when the flag was already visible, which refreshes the label text.
-		Transform Child = Flag.FindChild("lbValue");
+		Transform Child = (null != Flag) ? Flag.FindChild("lbValue") : null;
 		if ( null != Child )
 		{
 			Child.GetComponent<TextMesh>().text = "LEVEL UP!";

@@ -474,7 +474,7 @@ public class FormMarket : MonoBehaviour
 
                 //Array is read in a hashtable format, so each object has a name and a value appended...
 
-                if (theObject.GetType() == typeof(System.Collections.ArrayList))
+                if (theObject != null && theObject.GetType() == typeof(System.Collections.ArrayList))
                 {
                     ArrayList theAlist = (ArrayList)theObject;
                     theMarketArray = new MarketButtonData[theAlist.Count];
@@ -530,17 +530,18 @@ public class FormMarket : MonoBehaviour
             HideThinkingScreen();
         }
 
+        StopCoroutine("IEStartTimeout");
         bIsStoreDownloading = false;
     }
 
     /// <summary>
     /// Only one timeout watcher is started per download, so a second request while one is running
-    /// adds no extra timer.
+    /// adds no extra timer; a finished download stops its watcher.
     /// </summary>
     void StartTimeout()
     {
         if(bIsStoreDownloading == false)
-            StartCoroutine(IEStartTimeout());
+            StartCoroutine("IEStartTimeout");
     }
 
     System.Collections.IEnumerator IEStartTimeout()
@@ -650,7 +651,7 @@ public class FormMarket : MonoBehaviour
                 if ((int)(Economy.nAether - theItem.fCost) > -1)
                 {
                     Economy.nAether -= (int)theItem.fCost;
-                    Game.mLevelingData.nLevel += theItem.nItemAmount;
+                    Leveling.IncrementLevelExperience(ref Game.mLevelingData, theItem.nItemAmount);
                 }
                 break;
             // The hard-coded Tapjoy entry has the Resources type and Res_Aether, so tapping it

@@ -61,6 +61,7 @@ public class FormMercenary : MonoBehaviour
 		ReceiptSubTotals = new int[8];
 		theTotalLb.GetComponent<TextMesh>().text = "$0";
 		unitsToBuy.Clear();
+		unitsOrder.Clear();	//the receipt rows start again from the first
 		nMercsToBuy = 0;
 		nMercCost = 0;
 		

@@ -814,10 +814,8 @@ public static class GridMaster
         {
             Economy.aUniqueBuildings.Remove(ReduceToLevelOne(en));
         }
-        if (Economy.nLevelSpecificBuildingRegistry[(int)en] > 0)
-        {
-            Economy.nLevelSpecificBuildingRegistry[(int)en]--;
-        }
+        // The level registry needs nothing here: Destroy counts the old level out and Build counts
+        // the new one in.
 
         if (Economy.BuildAllowed(en, true) == true)
         {

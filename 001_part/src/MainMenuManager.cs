@@ -196,7 +196,7 @@ public class MainMenuManager : MonoBehaviour {
 				Gui.ShowPromptOK("A data connection is required to\nplay Gaslight. Please turn on wifi\nor 3G access in your device settings.", "Close", null);
 				TurnOffOnNewContinueButtons(UIButton.eState.Disabled, false);
 			}
-			else
+			else if (Application.internetReachability != NetworkReachability.NotReachable)
 			{
 				TurnOffOnNewContinueButtons(UIButton.eState.Normal, true);
 			}

@@ -10,7 +10,7 @@ public class MeshCombine : MonoBehaviour
 		for (int ix = 0; ix < transform.childCount; ix++) {
 			Mesh theMesh = transform.GetChild (ix).GetComponent<MeshFilter> ().mesh;
 			combine [ix].mesh = theMesh;
-			combine [ix].transform = transform.GetChild (ix).localToWorldMatrix;
+			combine [ix].transform = transform.worldToLocalMatrix * transform.GetChild (ix).localToWorldMatrix;
 			// This is the important part.
 
 			transform.GetChild (ix).gameObject.active = false;

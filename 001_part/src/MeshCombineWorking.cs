@@ -39,8 +39,8 @@ public class MeshCombineWorking  {
         //now fetch all chidlren 
         MeshFilter[] filters = parent.GetComponentsInChildren<MeshFilter>();
 
-        // Sized for every filter found, but skipped filters leave default entries at the end of
-        // the array.
+        // Sized for every filter found; the entries the skipped filters leave unused are cut off
+        // before the combine.
         CombineInstance[] combine = new CombineInstance[filters.Length];
 
         int i = 0;
@@ -71,9 +71,9 @@ public class MeshCombineWorking  {
 
             //transfer mesh and move to parent's space
             combine[i].mesh = filters[j].sharedMesh;
-            // localToWorldMatrix places each piece in world space, so the parent's own transform
-            // is not applied here.
-            combine[i++].transform = filters[j].transform.localToWorldMatrix;
+            // The parent draws the result under its own transform, so each piece goes from world
+            // space into the parent's space.
+            combine[i++].transform = parent.transform.worldToLocalMatrix * filters[j].transform.localToWorldMatrix;
 
             //turn of rendering of this renderer
             filters[j].renderer.enabled = false;
@@ -82,14 +82,16 @@ public class MeshCombineWorking  {
 
 
         //assign the mesh now
+        System.Array.Resize(ref combine, i);
         thisFilter.mesh.CombineMeshes(combine);
 
         //most Qubicle models have several materials - hence several submeshes - for our final result, we can 
        // obliterate it all down to one submesh
         Debug.Log(rememberSubmesh);
         // All sources share one material, taken from the first usable filter. If no filter
-        // qualified, rememberSubmesh is still -1 and this index fails.
-        thisRend.material = filters[rememberSubmesh].renderer.material;
+        // qualified, rememberSubmesh is still -1 and the material is left as it was.
+        if (rememberSubmesh != -1)
+            thisRend.material = filters[rememberSubmesh].renderer.material;
 
     }//end combine meshes 
    

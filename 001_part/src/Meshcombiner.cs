@@ -39,10 +39,14 @@ public class Meshcombiner : MonoBehaviour
 			List<CombineInstance> theCombineList = new List<CombineInstance> ();
 			List<Material> theMaterialList = new List<Material> ();
 			for (int i = 0; i < pMeshFilters2Combine.Length; ++i) {
-				CombineInstance ci = new CombineInstance ();
-				ci.mesh = pMeshFilters2Combine [i].sharedMesh;
-				ci.transform = pMeshFilters2Combine [i].transform.localToWorldMatrix;
-				theCombineList.Add (ci);
+				// One entry per submesh, to match the one material per submesh added below.
+				for (int s = 0; s < pMeshFilters2Combine [i].sharedMesh.subMeshCount; ++s) {
+					CombineInstance ci = new CombineInstance ();
+					ci.mesh = pMeshFilters2Combine [i].sharedMesh;
+					ci.subMeshIndex = s;
+					ci.transform = transform.worldToLocalMatrix * pMeshFilters2Combine [i].transform.localToWorldMatrix;
+					theCombineList.Add (ci);
+				}
 				
 				// Get the materials
 				theMaterialList.AddRange (pMeshRenders [i].materials);

@@ -31,7 +31,7 @@ public class OFUnityTest : MonoBehaviour
             contentHeight *= 2.0f;
         }
 
-        float left = (Screen.width - buttonWidth) / 2.0f;
+        float left = (contentWidth - buttonWidth) / 2.0f;
 
         scrollPosition = GUI.BeginScrollView(scrollRect, scrollPosition, new Rect(0.0f, 0.0f, contentWidth, contentHeight));
 
@@ -87,7 +87,7 @@ public class OFUnityTest : MonoBehaviour
         }
         if (GUI.Button(new Rect(left + buttonWidth / 3.0f * 2.0f + 10.0f, top, buttonWidth / 3.0f - 5.0f, buttonHeight), "Submit High Score"))
         {
-            OpenFeint.SubmitHighScore((long)System.Convert.ToInt32(mHighscore), mLeaderboardID);
+            OpenFeint.SubmitHighScore(System.Convert.ToInt64(mHighscore), mLeaderboardID);
         }
         top += rowStep;
 

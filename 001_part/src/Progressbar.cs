@@ -33,6 +33,7 @@ public class Progressbar : MonoBehaviour {
 	public void SetPercent(float inValue) {
 		fAnimNext = Mathf.Clamp(inValue,0,1);
 		if (!Animated) {
+			fAnimCurrent = fAnimNext;
 			Pivot.localScale = new Vector3(fAnimNext,1,1);
 		}
 	}

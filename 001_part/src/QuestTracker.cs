@@ -74,15 +74,17 @@ public class QuestTracker : MonoBehaviour {
             if(ancillaryTimer > 0.0f)
                 ancillaryTriggered = true;
 
-            // The primary is expected at the second-to-last entry of Game.mQuests and the
-            // ancillary at the last, which is the order RunQuests appends them.
-            if(state == 2 && Game.mQuests.Count > 1) {
+            // The tracker's quests are the icons named after their category (QuestGenerator),
+            // skirmishes included: the primary second to last and the ancillary last, the order
+            // RunQuests and MoveQuests add them.
+            System.Collections.Generic.List<TaskNode> mLive = Game.mIcons.FindAll(t => t.sTaskName != null && System.Enum.IsDefined(typeof(QuestCategory), t.sTaskName));
+            if(state == 2 && mLive.Count > 1) {
                 // Reset the quests that were in progress last time we played.
-                primaryQuest    = new Quest(Game.mQuests[Game.mQuests.Count - 2]);
-                ancillaryQuest  = new Quest(Game.mQuests[Game.mQuests.Count - 1]);
+                primaryQuest    = new Quest(mLive[mLive.Count - 2]);
+                ancillaryQuest  = new Quest(mLive[mLive.Count - 1]);
             }
-            else if(Game.mQuests.Count > 0) {
-                primaryQuest    = new Quest(Game.mQuests[Game.mQuests.Count - 1]);
+            else if(mLive.Count > 0) {
+                primaryQuest    = new Quest(mLive[mLive.Count - 1]);
             }
         }
     }
@@ -198,7 +200,11 @@ public class QuestTracker : MonoBehaviour {
         // When the primary finishes, the ancillary moves up to primary. Either way the ancillary
         // slot is refilled below.
         if(primaryQuest == lastCompleted) {
-            primaryTriggered = false;
+            // The ancillary moves up with its timer; the ancillary slot is refilled untimed.
+            primaryTriggered = ancillaryTriggered;
+            primaryTimer = ancillaryTimer;
+            ancillaryTriggered = false;
+            ancillaryTimer = 0.0f;
             // Remembered so that GetNewQuest avoids repeating this category next time.
             lastQuest = primaryQuest;
             primaryQuest    = ancillaryQuest;

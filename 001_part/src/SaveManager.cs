@@ -237,7 +237,8 @@ public class SaveManager : MonoBehaviour
 		WWW theWWW = new WWW( Game.sServerURL + "GetSave.php", theWWWForm );
 		yield return theWWW;
 		
-		if ( inEvent != null )
+		//a failed request's text is its error page, not a save
+		if ( inEvent != null && theWWW.error == null )
 			inEvent( theWWW.text );
 	}
 	
@@ -287,7 +288,7 @@ public class SaveManager : MonoBehaviour
 					QuestTracker.ancillaryTimer = SaveManager.LoadFloat( ref theSaveString, "trackerAncillary", 0.0f );
 				}
 				
-				if ( Game.nLastSavePlayTime > 36000 )
+				if ( Game.nLastSavePlayTime > 36000 && Game.theGLAchievements != null )
 				{	
 					Game.theGLAchievements.GetSingleTimeAchievement( GL_Achievements.eAchSingleTime.ForeverAlone ).CheckStatus();
 				}

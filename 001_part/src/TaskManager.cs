@@ -710,7 +710,7 @@ public class TaskManager : MonoBehaviour
         System.Object theJSONObject = MiniJSON.JsonDecode(theWWW.text);
 
         //organize result
-        if (theJSONObject.GetType() == typeof(ArrayList))
+        if (theJSONObject != null && theJSONObject.GetType() == typeof(ArrayList))
         {
             ArrayList theAlist = (ArrayList)theJSONObject;
 

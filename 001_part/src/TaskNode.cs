@@ -171,9 +171,9 @@ public class TaskNode : Saveable
         // "3,4" gives x=3 and y=4; a single number sets only x, and extra parts are ignored.
         string[] subStrings = inAt.Split(new char[] { ',' });
         if (subStrings.Length > 0)
-            mAt.x = float.Parse(subStrings[0]);
+            mAt.x = float.Parse(subStrings[0], System.Globalization.CultureInfo.InvariantCulture);
         if (subStrings.Length > 1)
-            mAt.y = float.Parse(subStrings[1]);
+            mAt.y = float.Parse(subStrings[1], System.Globalization.CultureInfo.InvariantCulture);
     }
     public void LoadQuantity(string inQuantity)
     {
@@ -224,6 +224,8 @@ public class TaskNode : Saveable
         SaveManager.SaveInt(ref outString, "quantity", nQuantity);
         SaveManager.SaveInt(ref outString, "time", nTime);
         SaveManager.SaveInt(ref outString, "whenValue", nWhenValue);
+        SaveManager.SaveInt(ref outString, "whenType", (int)eWhenType);
+        SaveManager.SaveInt(ref outString, "whenOp", (int)eWhenOp);
         if (mUnits != null && mUnits.Count > 0)
         {
             // Writes a flag rather than the count; the list writes its own entries right after.
@@ -281,6 +283,9 @@ public class TaskNode : Saveable
         nQuantity = SaveManager.LoadInt(ref inString, "quantity", 0);
         nTime = SaveManager.LoadInt(ref inString, "time", 0);
         nWhenValue = SaveManager.LoadInt(ref inString, "whenValue", 0);
+        // A save without them keeps the condition the task already has.
+        eWhenType = (eEntity)SaveManager.LoadInt(ref inString, "whenType", (int)eWhenType);
+        eWhenOp = (eWhenCompare)SaveManager.LoadInt(ref inString, "whenOp", (int)eWhenOp);
 
         int unitListExists = SaveManager.LoadInt(ref inString, "units", 0);
         // When the flag is 0, mUnits keeps whatever it held before Load.

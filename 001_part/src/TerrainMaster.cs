@@ -90,10 +90,15 @@ public class TerrainMaster : MonoBehaviour
         }
     }
     /// <summary>
-    /// Only re-shows the dimmer. Neither nUnlocksRemaining nor the tile materials are changed back.
+    /// Re-shows the dimmer and counts an open sector as locked again. The tile materials are not
+    /// changed back.
     /// </summary>
     public static void Lock(int x, int y)
     {
+        if (TheChildz[x / 4, y / 4].GetComponent<MeshRenderer>().enabled == false)
+        {
+            nUnlocksRemaining++;
+        }
         TheChildz[x / 4, y / 4].GetComponent<MeshRenderer>().enabled = true;
     }
     /// <summary>
@@ -504,9 +509,10 @@ public static class WarBuildingActions
             if (theBuildingClass.eDoingThisNow < eEntity.Res_StrikeR)
             {
                 //Achievement "Harder Better"
-                if (Economy.theUpgrades[theBuildingClass.eDoingThisNow - eEntity.Res_FireR] == 3)
+                if (Economy.theUpgrades[theBuildingClass.eDoingThisNow - eEntity.Res_FireR] == 2)
                 {
-                    // Checked while the level is still 3, so it fires on the step to level 4.
+                    // Checked while the level is still 2, so it fires on the step to level 3, the
+                    // last one Research offers.
                     Game.theGLAchievements.GetCountAchievement(GL_Achievements.eAchCount.HarderBetter).CheckStatus();
                 }
                 Economy.theUpgrades[theBuildingClass.eDoingThisNow - eEntity.Res_FireR]++;

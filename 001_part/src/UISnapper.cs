@@ -11,6 +11,7 @@ public class UISnapper : MonoBehaviour {
     public GameObject[] SnapRight;//the game object to position against from the right
     public Vector2[] RightOffset;//the offset amount on each axis
     public GameObject Camera;
+    private bool bYOffsetsApplied = false;//the y offsets move the objects once, at the first snap
 
 
 
@@ -64,7 +65,8 @@ public class UISnapper : MonoBehaviour {
 
     /// <summary>
     /// Screen point (0,0) is the lower-left corner, so left snapping uses the screen's left edge.
-    /// Only x is taken from the camera; y keeps the object's current position plus the offset.
+    /// Only x is taken from the camera; y keeps the object's current position, plus the offset on
+    /// the first snap.
     /// </summary>
     private void HandleSnapping() {
         //handle the snapping, if the arrays are of proper lengths, otherwise we just ignore and put out warning messages
@@ -99,7 +101,7 @@ public class UISnapper : MonoBehaviour {
                 tmpPos.x += ((SnapLeft[idx].transform.localScale.x * .5f) + v2Offset.x );
                 
                 //add the y offset facotr from the vector 2
-                tmpPos.y += (v2Offset.y) ;
+                if (!bYOffsetsApplied) tmpPos.y += (v2Offset.y) ;
 
                 //update the game ojbect position now
                 SnapLeft[idx].transform.position = tmpPos;
@@ -120,7 +122,7 @@ public class UISnapper : MonoBehaviour {
 
         // Here the half scale and the offset are subtracted to push the object inward from the
         // right edge. The y offset is also subtracted, so a positive y offset moves right-side
-        // objects down.
+        // objects down, once.
         if (SnapRight.Length == RightOffset.Length) {
 
             for (int idx = 0; idx < SnapRight.Length; idx++) {
@@ -142,7 +144,7 @@ public class UISnapper : MonoBehaviour {
                 tmpPos.x += (((SnapRight[idx].transform.localScale.x * .5f) + v2Offset.x)) * -1;
 
                 //add the y offset facotr from the vector 2
-                tmpPos.y += (v2Offset.y * -1);
+                if (!bYOffsetsApplied) tmpPos.y += (v2Offset.y * -1);
 
                 //update the game ojbect position now
                 SnapRight[idx].transform.position = tmpPos;
@@ -151,6 +153,8 @@ public class UISnapper : MonoBehaviour {
             }//end for
 
         }//end if sizes match
+
+        bYOffsetsApplied = true;
       
     }//end snapping
 

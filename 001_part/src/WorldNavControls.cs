@@ -249,6 +249,8 @@ public class WorldNavControls : MonoBehaviour
 			}
 			else
 			{
+				theCamHandle.position = vTheTaragetToMoveTo;
+				theCam.camera.orthographicSize = fTheSizeToZoomTo;
 				bInTransit = false;
 			}
 

@@ -145,6 +145,8 @@ namespace UnityEngine
 		public Vector2[] uv { get; set; } = new Vector2[0];
 		public int[] triangles { get; set; } = new int[0];
 		public Bounds bounds { get; set; }
+		//the triangles are one submesh
+		public int subMeshCount { get { return 1; } }
 
 		internal Mesh Copy()
 		{
@@ -191,6 +193,7 @@ namespace UnityEngine
 	public struct CombineInstance
 	{
 		public Mesh mesh { get; set; }
+		public int subMeshIndex { get; set; }
 		public Matrix4x4 transform { get; set; }
 	}
 

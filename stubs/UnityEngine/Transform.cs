@@ -46,6 +46,8 @@ namespace UnityEngine
 			}
 		}
 
+		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
+
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			p = lp + lr * Vector3.Scale(ls, p);
