@@ -211,12 +211,15 @@ public class ExploreDebugJobTests : GameSession
 		Assert.False(Commands.Find("ClusterControl/Cluster0", out bool bActive).active);
 		Assert.NotNull(GameObject.Find("ClusterControl").GetComponent<MeshFilter>().sharedMesh);
 
-		//arrows: the quest icons' origin snaps back to the left edge
+		//arrows: the quest icons' origin snaps back to the left edge; the y offsets moved it and the XP bar once, at the start
 		Transform theOrigin = Commands.Find("FormIcons/OriginPic", out bActive).transform;
-		Vector3 vOrigin = theOrigin.position;
+		Transform theXP = Commands.Find("FormHud/XP", out bActive).transform;
+		Vector3 vOrigin = theOrigin.position, vXP = theXP.position;
 		theOrigin.position = new Vector3(0f, vOrigin.y, vOrigin.z);
 		Commands.Do("key LeftArrow");
+		Commands.Do("key RightArrow");
 		Assert.Equal(vOrigin, theOrigin.position);
+		Assert.Equal(vXP, theXP.position);
 
 		//F logs the options; D deletes every PlayerPrefs key
 		Commands.Do("key F");

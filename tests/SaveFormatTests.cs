@@ -11,6 +11,9 @@ public class SaveFormatTests
 		task.sString = "two\nlines";
 		task.nProgress = 3;
 		task.nTime = 90;
+		task.eWhenType = eEntity.Res_Population;
+		task.eWhenOp = TaskNode.eWhenCompare.GreaterOrEqual;
+		task.nWhenValue = 10;
 		task.mUnits = new List<eEntity> { eEntity.Unit_Longrifles, eEntity.Unit_Longrifles, eEntity.Unit_SteamTank };
 		task.mSubtasks = new List<TaskNode> { new TaskNode(eVerb.Create, eEntity.Bld_MillI, 1), new TaskNode(eVerb.Collect, eEntity.Res_Gold, 50) };
 		task.sComplete = new List<TaskNode> { new TaskNode(eVerb.Reward, eEntity.Res_Gold, 100) };
@@ -26,6 +29,9 @@ public class SaveFormatTests
 		Assert.Equal(5, back.nQuantity);
 		Assert.Equal(3, back.nProgress);
 		Assert.Equal(90, back.nTime);
+		Assert.Equal(eEntity.Res_Population, back.eWhenType);
+		Assert.Equal(TaskNode.eWhenCompare.GreaterOrEqual, back.eWhenOp);
+		Assert.Equal(10, back.nWhenValue);
 		Assert.Equal(task.mUnits, back.mUnits);
 		Assert.Equal(2, back.mSubtasks.Count);
 		Assert.Equal(eEntity.Bld_MillI, back.mSubtasks[0].eEntity);

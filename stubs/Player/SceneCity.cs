@@ -42,9 +42,9 @@ public static class SceneCity
 		UISnapper theSnapper = SceneKit.Add<UISnapper>("UISnapper");
 		theSnapper.Camera = theGuiCam.gameObject;
 		theSnapper.SnapLeft = new GameObject[] { theOrigin.gameObject };
-		theSnapper.LeftOffset = new Vector2[] { new Vector2(0.2f, 0f) };
+		theSnapper.LeftOffset = new Vector2[] { new Vector2(0.2f, 0.1f) };
 		theSnapper.SnapRight = new GameObject[] { theHud.transform.FindChild("XP").gameObject };
-		theSnapper.RightOffset = new Vector2[] { new Vector2(0.3f, 0f) };
+		theSnapper.RightOffset = new Vector2[] { new Vector2(0.3f, 0.1f) };
 
 		//popups
 		HudBuild(ui);
