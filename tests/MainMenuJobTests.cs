@@ -2,7 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -81,6 +85,20 @@ public class MainMenuJobTests : GameSession
 		Assert.Empty(UnityHost.Exceptions);
 	}
 
+	//M2 with the server out of reach while online: no cities, New still set up
+	[Fact]
+	public void UnreachableServerStillSetsUpNew()
+	{
+		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
+		theFree.Start();
+		Game.sServerURL = "http://127.0.0.1:" + ((IPEndPoint)theFree.LocalEndpoint).Port + "/";
+		theFree.Stop();
+		Boot();
+		Assert.Equal(UIButton.eState.Normal, State("FormMain/New"));
+		Assert.Equal(UIButton.eState.Disabled, State("FormMain/Continue"));
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
 	//M2 offline: the data-connection prompt instead of New and Continue, until the connection is back
 	[Fact]
 	public void OfflineMainMenuAsksForADataConnection()
@@ -91,6 +109,10 @@ public class MainMenuJobTests : GameSession
 		Assert.True(Visible(Gui.eForms.Prompt));
 		Assert.Contains("data connection", Text("FormPrompt/lbText"));
 		Assert.Equal("Portside", Text("FormMain/CityName"));
+		Assert.Contains("can't tap", Commands.Do("tap FormMain/New"));
+		//the 2 s recheck with the prompt still up leaves New and Continue off
+		Commands.Do("wait 2.5");
+		Assert.True(Visible(Gui.eForms.Prompt));
 		Assert.Contains("can't tap", Commands.Do("tap FormMain/New"));
 		Tap("FormPrompt/Bttn1");
 		Assert.False(Visible(Gui.eForms.Prompt));
@@ -225,6 +247,42 @@ public class MainMenuJobTests : GameSession
 		Assert.Equal("GameScene", Application.loadedLevelName);
 		Assert.Equal(111, Economy.nGold);
 		Assert.Equal("111", Text("FormHud/TextGold"));
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
+	//M6 with GetSave.php failing: its long error page is not loaded as the city, the new city's trees stay
+	[Fact]
+	public void ContinueDoesNotLoadAFailedSave()
+	{
+		int nOld, nNew;
+		BootWithTwoCities(out nOld, out nNew);
+		//a server that answers its time, and anything else with an error page
+		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
+		theFree.Start();
+		Game.sServerURL = "http://127.0.0.1:" + ((IPEndPoint)theFree.LocalEndpoint).Port + "/";
+		theFree.Stop();
+		using (HttpListener theFailing = new HttpListener())
+		{
+			theFailing.Prefixes.Add(Game.sServerURL);
+			theFailing.Start();
+			Task.Run(() =>
+			{
+				while (theFailing.IsListening)
+				{
+					HttpListenerContext c = theFailing.GetContext();
+					bool bTime = c.Request.Url.AbsolutePath == "/GetTime.php";
+					c.Response.StatusCode = bTime ? 200 : 500;
+					byte[] b = Encoding.UTF8.GetBytes(bTime ? "1000" : "<html><body>500 Internal Server Error</body></html>");
+					c.Response.OutputStream.Write(b, 0, b.Length);
+					c.Response.Close();
+				}
+			});
+			Tap("FormMain/Continue");
+			Assert.Contains("now in Loader", Commands.Do("tap FormCityPicker/City2"));
+			Commands.Do("wait 3");
+		}
+		Assert.Equal("GameScene", Application.loadedLevelName);
+		Assert.Contains(GridMaster.theGrid.Cast<Grid>(), g => g.theTileData.eSpaceType == eSpaceType.Tree);
 		Assert.Empty(UnityHost.Exceptions);
 	}
 
