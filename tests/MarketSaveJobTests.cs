@@ -73,16 +73,24 @@ public class MarketSaveJobTests : GameSession
 		PlaceHousehold();
 		Assert.Equal(5, Economy.nAether);
 
-		//50 aether for a level is more than the 5 held: the popup says so and nothing is spent
+		//50 aether for 150 experience is more than the 5 held: the popup says so and nothing is spent
 		Tap("FormHud/bnMarket");
 		Commands.Do("wait 1");
 		Tap("FormMarket/bnResources");
-		Assert.Equal("Level Up", Text("FormMarket/Slot5/lbDescription"));
+		Assert.Equal("Experience", Text("FormMarket/Slot5/lbDescription"));
 		Tap("FormMarket/Slot5");
 		Assert.Contains("You can't afford that yet", Text("FormContextual/PosRoot/Label"));
 		Assert.Equal(5, Economy.nAether);
 		Assert.Equal(1, Game.mLevelingData.nLevel);
 		Tap("FormContextual/bnCancel");
+
+		//with 55 aether it is bought as experience: one level at the ceiling of 100, the other 50 carried over
+		Economy.nAether = 55;
+		int nFloor = Game.mLevelingData.nFloor;
+		Tap("FormMarket/Slot5");
+		Assert.Equal(5, Economy.nAether);
+		Assert.Equal(2, Game.mLevelingData.nLevel);
+		Assert.Equal(nFloor + 50, Game.mLevelingData.nFloor);
 
 		//an energy refill for 5 aether tops energy up to its cap, not past it
 		SetEnergy(19);
@@ -256,6 +264,9 @@ public class MarketSaveJobTests : GameSession
 	public void LogOutOfflineRetriesTheSave()
 	{
 		NewCity();
+		//a level-20 city (energy cap 30) holding 28 energy, above the level-1 cap of 20
+		Game.mLevelingData.nLevel = 20;
+		SetEnergy(28);
 		Tap("FormHud/bnOptions");
 		Commands.Do("offline");
 		Tap("FormIngameOptions/bnLogOut");
@@ -271,6 +282,14 @@ public class MarketSaveJobTests : GameSession
 		Commands.Do("wait 2");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Contains("gold=\"321\"", ServerSave());
+
+		//Continue after a fresh start: the saved level's cap keeps the 28 energy
+		Boot();
+		Tap("FormMain/Continue");
+		Commands.Do("wait 3");
+		Assert.Equal("GameScene", Application.loadedLevelName);
+		Assert.Equal(20, Game.mLevelingData.nLevel);
+		Assert.Equal(28, Economy.nEnergy);
 		Assert.Empty(UnityHost.Exceptions);
 	}
 }
