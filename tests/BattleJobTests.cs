@@ -75,10 +75,15 @@ public class BattleJobTests : GameSession
 		City(eEntity.Unit_RebelSquad, 0);
 		Tap("FormHud/bnArmy");
 		Assert.Equal("(340 Gold)", Text("FormArmy/PayAllText"));
+		Assert.Equal(UIButton.eState.Grey, State("FormArmy/BnBattle"));
 		Tap("FormArmy/Unpaid0/bnPay");
 		Assert.Equal(190, Economy.nGold);
 		Assert.Equal("x1", Text("FormArmy/Unpaid0/lbUnits"));
 		Assert.Equal("x1", Text("FormArmy/Paid0/lbUnits"));
+
+		//one unit paid: the army can explore and fight
+		Assert.Equal(UIButton.eState.Normal, State("FormArmy/BnExplore"));
+		Assert.Equal(UIButton.eState.Normal, State("FormArmy/BnBattle"));
 
 		//pay all runs out of gold before the Goliath
 		Tap("FormArmy/BnPayAll");
@@ -86,6 +91,12 @@ public class BattleJobTests : GameSession
 		Assert.Equal("140", Text("FormArmy/Unpaid0/lbCost"));
 		Assert.Equal(new List<eEntity> { eEntity.Unit_Goliath }, Game.mUnpaidArmy);
 		Assert.Equal(4, Game.mPaidArmy.Count);
+
+		//the Goliath paid on its own: nothing is left for Pay All
+		Economy.nGold = 140;
+		Tap("FormArmy/Unpaid0/bnPay");
+		Assert.Empty(Game.mUnpaidArmy);
+		Assert.Equal(UIButton.eState.Grey, State("FormArmy/BnPayAll"));
 		Tap("FormArmy/bnClose");
 
 		//saved on pause; the city continued from a save of the day before owes its upkeep again
@@ -141,8 +152,14 @@ public class BattleJobTests : GameSession
 		Tap("FormBattlePicker/bnMerc");
 		Assert.Equal("$220", Text("FormMercenary/Unit0/lbUnits"));
 
+		//a pick called off with Close leaves no receipt row behind: the next pick is on the first row
+		Tap("FormMercenary/Unit1/bnPlus");
+		Tap("FormMercenary/bnClose");
+		Tap("FormBattlePicker/bnMerc");
+
 		//an IronVanguard is more than the 200 gold
 		Tap("FormMercenary/Unit0/bnPlus");
+		Assert.Equal("+ 220", Text("FormMercenary/Reciept0"));
 		Tap("FormMercenary/BnBuy");
 		Assert.Equal("You can't afford that yet.\nYou Need: 220 Gold", Text("FormContextual/PosRoot/Label"));
 		Tap("FormContextual/bnCancel");
