@@ -148,6 +148,11 @@ public class CityJobTests : GameSession
 		//a locked cell is not taken
 		TapCell(7, 12);
 		Assert.Equal(new Vector2(12, 9), GridMaster.lastClick);
+		//a house's popup opened and closed: the last cell tapped
+		BuildingClass theHouse = Place(eEntity.Bld_DwellingI);
+		TapOn(theHouse);
+		TapIcon("Research");
+		TapIcon("Okay");
 
 		Transform theCam = Camera.main.transform;
 		Vector3 vStart = theCam.position;
@@ -160,6 +165,12 @@ public class CityJobTests : GameSession
 		Assert.Equal(75f, Camera.main.orthographicSize);
 		Do("drag pinch 240,160 60 150");
 		Assert.Equal(45f, Camera.main.orthographicSize, 1);
+
+		//panned to the far side, a tap past the ground's edge picks no cell: the house's popup stays shut
+		Do("drag 140,160 440,160", "wait 1", "drag 140,160 440,160", "wait 1", "drag 140,160 440,160", "wait 1");
+		Tap("20,300");
+		UnityHost.Run(0.1f);
+		Assert.Equal(string.Empty, Popup());
 		Assert.Empty(UnityHost.Exceptions);
 	}
 
@@ -309,6 +320,14 @@ public class CityJobTests : GameSession
 		Assert.Equal(nGold + 50, Economy.nGold);
 		Assert.Equal(eEntity.Res_Gold, theArchives.eDoingThisNow);
 		Assert.False(theArchives.bWaitingForAction);
+
+		//the icons borrowed from trees leave no tree behind: each tree clone stands on the grid
+		List<GameObject> mOnGrid = new List<GameObject>();
+		foreach (Grid g in GridMaster.theGrid)
+		{
+			mOnGrid.Add(g.theGameObject);
+		}
+		Assert.DoesNotContain(UnityHost.AllGameObjects(), go => go.name == "Tree1(Clone)" && !mOnGrid.Contains(go));
 		Assert.Empty(UnityHost.Exceptions);
 	}
 
@@ -370,6 +389,20 @@ public class CityJobTests : GameSession
 		TapOn(theGarrison);
 		TapIcon("Research");
 		Assert.StartsWith("Available research: | Not unlocked yet | Infantry Health\nLevel 1", Popup());
+		TapIcon("Okay");
+
+		//the step to level 3, the last one offered (at a level 5 garrison), counts for Harder Better
+		BuildingClass theTop = Place(eEntity.Bld_GarrisonV);
+		Economy.theUpgrades[0] = 2;
+		Economy.nAether = 400;
+		TapOn(theTop);
+		TapIcon("Research");
+		TapIcon("Infantry Damage");
+		Later(8 * 3600 + 1);
+		Assert.Equal(1, Game.theGLAchievements.GetCountAchievement(GL_Achievements.eAchCount.HarderBetter).GrabCurrentCount);
+		TapOn(theTop);
+		TapIcon("Research");
+		Assert.StartsWith("Available research: | Researched | Infantry Health\nLevel 1", Popup());
 		Assert.Empty(UnityHost.Exceptions);
 	}
 }

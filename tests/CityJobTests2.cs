@@ -145,8 +145,22 @@ public class CityJobTests2 : GameSession
 		Commands.Do("wait 2");
 		Assert.Equal(900, Economy.nPopulation);
 		Assert.True(((BuildingClass)At(12, 12).theTileData.theUnitClass).bUpgradeResearched[0]);
+		//the other dwelling raised too: both counted at the top tier
+		Economy.nAether = 400;
+		TapCell(12, 13);
+		TapIcon("Upgrade");
+		Assert.Equal(eEntity.Bld_DwellingV, At(12, 13).theTileData.theUnitClass.theEntity);
+		Assert.Equal(2, Economy.nLevelSpecificBuildingRegistry[(int)eEntity.Bld_DwellingV]);
 		TapCell(12, 12);
 		Assert.Null(Icon("Upgrade"));
+
+		//a new city from the menu: its household waits for an institute of its own again
+		NewCity();
+		Place(12, 12, eEntity.Bld_DwellingI);
+		Economy.nAether = 400;
+		TapCell(12, 12);
+		Refused("Upgrade", "You haven't researched that!");
+		Assert.Equal(eEntity.Bld_DwellingI, At(12, 12).theTileData.theUnitClass.theEntity);
 		Assert.Empty(UnityHost.Exceptions);
 	}
 
