@@ -113,11 +113,55 @@ public class TaskJobTests : GameSession
 		Assert.Equal(1, theBuild.nProgress);
 		Assert.Equal("Quest Completed!\nHere are your rewards:", Text("FormRewards/Label"));
 
-		//done: another random quest comes two minutes later
-		Play("tap FormRewards/bnContinue", "wait 125");
+		//setup: a second random quest, as the tutorial's last rewards start one (with this seed, a household too), and its aether
+		UnityHost.Seed(8);
+		QuestTracker.instance.RunQuests();
+		TaskNode theOther = QuestTracker.instance.ancillaryQuest.task;
+		Credit(5);
+		//a second household, done half a minute after the first, completes it
+		Play("tap FormRewards/bnContinue", "wait 1.5", "tap FormHud/bnBuild", "wait 1", "tap FormContextual/bnCancel", "tap FormMarket/Slot1", "wait 1.5",
+			"tap 280,160", "wait 50");
+		Assert.True(theOther.completed);
+
+		//done: another random quest comes two minutes after the first, the second moving up with its own timer
+		Play("tap FormRewards/bnContinue", "wait 90");
 		Assert.DoesNotContain(theQuest, Game.mQuests);
 		Assert.NotNull(QuestTracker.instance.ancillaryQuest);
 		Assert.Contains(QuestTracker.instance.ancillaryQuest.task, Game.mIcons);
+		TaskNode theFresh = QuestTracker.instance.ancillaryQuest.task;
+		//the second is replaced as its own two minutes end, and the fresh quest moves up unfinished
+		Play("wait 35");
+		Assert.Same(theFresh, QuestTracker.instance.primaryQuest.task);
+		Assert.Empty(UnityHost.Exceptions);
+	}
+
+	[Fact]
+	public void RandomSkirmishStaysTheQuestThroughItsLostBattle()
+	{
+		NewCity();
+		FirstHousehold();
+		//with this seed the random quest is a skirmish: a battle, so the tutorial's mill quest is the last of the quests
+		UnityHost.Seed(1);
+		Play("tap FormRewards/bnContinue", "wait 1", "tap FormQuest/BnContinue", "wait 10");
+		TaskNode theQuest = QuestTracker.instance.primaryQuest.task;
+		Assert.Equal(eVerb.Battle, theQuest.eVerb);
+
+		//setup: two soldiers (as many as the enemy fields), past the combat tutorial
+		PlayerPrefs.SetInt("TutCombat1", 1);
+		Game.mPaidArmy.Add(eEntity.Unit_RebelSquad);
+		Game.mPaidArmy.Add(eEntity.Unit_RebelSquad);
+		//its icon's battle lost: back in the city the skirmish is still the tracker's quest, not the mill's
+		TapIcon(theQuest);
+		Play("tap FormBattlePicker/PlayerIcon0/bnPlus", "tap FormBattlePicker/PlayerIcon0/bnPlus", "tap FormBattlePicker/BnBattle", "wait 3");
+		for (int n = 0; n < 50 && FormBattle.mPlayerUnits.Exists(u => u.fHP > 0f); n++)
+		{
+			TapAt(FormBattle.mEnemyUnits.Find(u => u.fHP > 0f));
+			Play("wait 4.1");
+		}
+		Assert.Equal("Defeat!", Text("FormBattle/ResultRoot/lbText"));
+		Play("wait 8");
+		Assert.Equal("GameScene", Application.loadedLevelName);
+		Assert.Same(theQuest, QuestTracker.instance.primaryQuest.task);
 		Assert.Empty(UnityHost.Exceptions);
 	}
 
