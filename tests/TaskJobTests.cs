@@ -194,6 +194,8 @@ public class TaskJobTests : GameSession
 		Play("tap FormMain/Continue", "wait 5");
 		Assert.True(Game.theGLAchievements.GetSingleTimeAchievement(GL_Achievements.eAchSingleTime.HigherLearning).GrabStatus);
 		Assert.Equal(1, Game.theGLAchievements.GetCountAchievement(GL_Achievements.eAchCount.AllInTheFamily).GrabCurrentCount);
+		//the random quest's icon comes back under its category's name, as the tracker knows it
+		Assert.Contains(Game.mIcons, t => t.sTaskName == "Skirmish");
 		Assert.Empty(UnityHost.Exceptions);
 	}
 

@@ -347,6 +347,7 @@ public class SaveManager : MonoBehaviour
 					if ( theTaskNode == null )
 					{
 						theTaskNode = new TaskNode();
+						theTaskNode.sTaskName = sName;	//a random quest keeps its category's name
 					}
 					theTaskNode.Load( ref theSaveString );
 					Game.mIcons.Add( theTaskNode );
