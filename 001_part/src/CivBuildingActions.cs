@@ -404,7 +404,8 @@ public static class CivBuildingActions {
 		if ((int)theBuilding.eDoingThisNow >= 300 && (int)theBuilding.eDoingThisNow <= 323)
 		{
 			HandleTechFinish(x, y);
-			// DoOnHarvest's times and payouts read theBuildingClass's actions: this building's, then the tapped one again
+			// DoOnHarvest's times and payouts read theBuildingClass's actions: this building's, then
+			// the tapped one's again
 			CivBuildingClass theTapped = theBuildingClass;
 			theBuildingClass = theBuilding;
 			DoOnHarvest(x, y);

@@ -18,7 +18,7 @@ public class TerrainMaster : MonoBehaviour
 
     /// <summary>
     /// Set to 6 * 6 = 36 by Init at each city start, one for each sector. Unlock decrements it and
-    /// Lock never restores it.
+    /// Lock restores it.
     /// </summary>
     public static int nUnlocksRemaining = 36;
 
