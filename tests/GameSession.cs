@@ -22,10 +22,7 @@ public abstract class GameSession : IDisposable
 
 	protected GameSession()
 	{
-		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
-		theFree.Start();
-		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
-		theFree.Stop();
+		int nPort = FreePort();
 		theServer = Servers.Start(nPort, sDir);
 		UnityHost.Reset();
 		UnityHost.PlayerPrefsFile = Path.Combine(sDir, "prefs.txt");
@@ -38,6 +35,16 @@ public abstract class GameSession : IDisposable
 		//as a fresh start of the game
 		Game.nServerGameID = -1;
 		Game.mGameIDs.Clear();
+	}
+
+	//a local port nothing listens on
+	protected static int FreePort()
+	{
+		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
+		theFree.Start();
+		int nPort = ((IPEndPoint)theFree.LocalEndpoint).Port;
+		theFree.Stop();
+		return nPort;
 	}
 
 	static void FreshClock()

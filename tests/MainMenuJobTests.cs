@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -89,10 +88,7 @@ public class MainMenuJobTests : GameSession
 	[Fact]
 	public void UnreachableServerStillSetsUpNew()
 	{
-		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
-		theFree.Start();
-		Game.sServerURL = "http://127.0.0.1:" + ((IPEndPoint)theFree.LocalEndpoint).Port + "/";
-		theFree.Stop();
+		Game.sServerURL = "http://127.0.0.1:" + FreePort() + "/";
 		Boot();
 		Assert.Equal(UIButton.eState.Normal, State("FormMain/New"));
 		Assert.Equal(UIButton.eState.Disabled, State("FormMain/Continue"));
@@ -257,10 +253,7 @@ public class MainMenuJobTests : GameSession
 		int nOld, nNew;
 		BootWithTwoCities(out nOld, out nNew);
 		//a server that answers its time, and anything else with an error page
-		TcpListener theFree = new TcpListener(IPAddress.Loopback, 0);
-		theFree.Start();
-		Game.sServerURL = "http://127.0.0.1:" + ((IPEndPoint)theFree.LocalEndpoint).Port + "/";
-		theFree.Stop();
+		Game.sServerURL = "http://127.0.0.1:" + FreePort() + "/";
 		using (HttpListener theFailing = new HttpListener())
 		{
 			theFailing.Prefixes.Add(Game.sServerURL);
